@@ -1,0 +1,2 @@
+namespace Microsoft.Office.Interop.PowerPoint {
+}
