@@ -4,10 +4,9 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using PPTCompareDLL.Compare;
-using PPTCompareDLL.Settings.Setting;
+using static PPTCompareDLL.Settings.Setting;
 using PPTCompareDLL.Enum;
 using PPTCompareDLL.Diff;
-using PPTCompareDLL.Comparison;
 using PPTCompareDLL.Package;
 using System.IO;
 

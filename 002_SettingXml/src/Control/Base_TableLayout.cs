@@ -5,7 +5,7 @@
  */
 using System.Windows.Forms;
 using PPTCompareDLL.Settings;
-using PPTCompareDLL.Settings.Setting;
+using static PPTCompareDLL.Settings.Setting;
 using System.Xml;
 
 namespace SettingXml.Control

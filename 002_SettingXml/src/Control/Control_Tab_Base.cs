@@ -5,7 +5,7 @@
  * own subscribers.
  */
 using PPTCompareDLL.Settings;
-using PPTCompareDLL.Settings.Setting;
+using static PPTCompareDLL.Settings.Setting;
 using System;
 using System.Windows.Forms;
 using System.Xml;

@@ -14,7 +14,7 @@ using System.Collections.Generic;
 using System.Xml;
 using PPTCompareDLL.Settings;
 using SettingXml.Properties;
-using PPTCompareDLL.Settings.Setting;
+using static PPTCompareDLL.Settings.Setting;
 
 namespace SettingXml.Control
 {

@@ -9,7 +9,7 @@ using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using PPTCompareDLL.Package;
 using PPTCompareDLL.Properties;
-using PPTCompareDLL.Settings.Setting;
+using static PPTCompareDLL.Settings.Setting;
 using PPTCompareDLL.Enum;
 using PPTCompareDLL.PowerPoint;
 using System.IO;

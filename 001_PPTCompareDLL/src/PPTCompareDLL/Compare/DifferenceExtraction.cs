@@ -9,7 +9,7 @@ using PPTCompareDLL.Properties;
 using PPTCompareDLL.Diff;
 using System.Linq;
 using PPTCompareDLL.Enum;
-using PPTCompareDLL.Settings.Setting;
+using static PPTCompareDLL.Settings.Setting;
 using System.IO;
 
 namespace PPTCompareDLL.Compare

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using System.Xml.XPath;
-using PPTCompareDLL.Xml;
 using System.IO;
 using System.Globalization;
 using PPTCompareDLL.Enum;

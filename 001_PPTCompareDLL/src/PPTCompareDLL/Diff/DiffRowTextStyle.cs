@@ -1,6 +1,6 @@
 using PPTCompareDLL.Constant;
 using PPTCompareDLL.Enum;
-using PPTCompareDLL.Settings.Setting;
+using static PPTCompareDLL.Settings.Setting;
 using System;
 using System.Collections.Generic;
 using System.Xml;

@@ -1,6 +1,5 @@
 using PPTCompareDLL.Enum;
-using PPTCompareDLL.Xml;
-using PPTCompareDLL.Settings.Setting;
+using static PPTCompareDLL.Settings.Setting;
 using System.Xml;
 using PPTCompareDLL.Compare;
 using System.Xml.XPath;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using PPTCompareDLL.Constant;
 using PPTCompareDLL.Enum;
-using PPTCompareDLL.Settings.Setting;
+using static PPTCompareDLL.Settings.Setting;
 using System.Xml;
 using PPTCompareDLL.Settings;
 using PPTCompareDLL.Package;

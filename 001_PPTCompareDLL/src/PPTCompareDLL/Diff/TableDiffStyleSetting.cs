@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using PPTCompareDLL.Xml;
 using System.Xml;
 using PPTCompareDLL.Enum;
-using PPTCompareDLL.Settings.Setting;
+using static PPTCompareDLL.Settings.Setting;
 using PPTCompareDLL.Settings;
 
 namespace PPTCompareDLL.Diff

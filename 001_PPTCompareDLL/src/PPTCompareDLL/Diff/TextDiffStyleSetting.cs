@@ -1,7 +1,7 @@
 using System.Xml;
 using PPTCompareDLL.Compare;
 using PPTCompareDLL.Enum;
-using PPTCompareDLL.Settings.Setting;
+using static PPTCompareDLL.Settings.Setting;
 
 namespace PPTCompareDLL.Diff
 {

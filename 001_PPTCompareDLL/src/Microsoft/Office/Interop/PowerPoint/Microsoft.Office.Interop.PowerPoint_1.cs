@@ -26,7 +26,7 @@ namespace Microsoft.Office.Interop.PowerPoint {
         /// Returned as a late-bound IDispatch, so its members are reached by late binding, not by a
         /// typed interface.
         /// </summary>
-        object CustomDocumentProperties {
+        dynamic CustomDocumentProperties {
             [System.Runtime.InteropServices.DispIdAttribute(2021)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.IDispatch)]
             get;
