@@ -77,7 +77,8 @@ namespace PPTCompareDLL.PowerPoint
             if (p != null)
             {
                 p.Close();
-                Marshal.ReleaseComObject(p);
+                if (Marshal.IsComObject(p))
+                    Marshal.ReleaseComObject(p);
                 p = null;
             }
         }
@@ -130,7 +131,8 @@ namespace PPTCompareDLL.PowerPoint
                 for (int i = 0; i < le.Count; i++)
                 {
                     le[i].Delete();
-                    Marshal.ReleaseComObject(le[i]);
+                    if (Marshal.IsComObject(le[i]))
+                        Marshal.ReleaseComObject(le[i]);
                     le[i] = null;
                 }
             }

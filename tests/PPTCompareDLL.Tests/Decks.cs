@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.IO.Packaging;
+using System.Linq;
+using System.Xml.Linq;
+using PPTCompareDLL.PowerPoint;
+
+namespace PPTCompareDLL.Tests
+{
+    /// <summary>
+    /// The decks of tests/decks (made by make_decks.py), copied into a fresh folder per test.
+    /// </summary>
+    public sealed class Decks : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "pptcompare-" + Guid.NewGuid().ToString("N"));
+
+        public Decks()
+        {
+            Directory.CreateDirectory(Folder);
+        }
+
+        public string Copy(string deck, string name = null)
+        {
+            string path = Path.Combine(Folder, name ?? deck);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "decks", deck), path, true);
+            return path;
+        }
+
+        /// <summary>
+        /// The library as the add-in joins it: PPTAccess over the PowerPoint stand-in. The
+        /// interop types are the library's embedded ones, so they are reached late-bound.
+        /// </summary>
+        public static dynamic Access()
+        {
+            return typeof(PPTAccess).GetConstructors()[0].Invoke(new[] { PowerPointStandIn.Application.Start() });
+        }
+
+        /// <summary>
+        /// PPTAccess.Close(ref presentation), which takes the library's embedded Presentation type.
+        /// </summary>
+        public static void Close(dynamic access, ref dynamic presentation)
+        {
+            var args = new object[] { presentation };
+            typeof(PPTAccess).GetMethod("Close").Invoke(access, args);
+            presentation = args[0];
+        }
+
+        /// <summary>
+        /// A part of a saved package, or null where it is missing.
+        /// </summary>
+        public static XDocument Part(string path, string partName)
+        {
+            using (var package = System.IO.Packaging.Package.Open(path, FileMode.Open, FileAccess.Read))
+            {
+                var uri = new Uri(partName, UriKind.Relative);
+                if (!package.PartExists(uri))
+                    return null;
+                using (var stream = package.GetPart(uri).GetStream())
+                    return XDocument.Load(stream);
+            }
+        }
+
+        public static string ContentType(string path, string partName)
+        {
+            using (var package = System.IO.Packaging.Package.Open(path, FileMode.Open, FileAccess.Read))
+                return package.GetPart(new Uri(partName, UriKind.Relative)).ContentType;
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Folder, true);
+        }
+    }
+}

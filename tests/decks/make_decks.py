@@ -1,0 +1,115 @@
+#!/usr/bin/env python3
+"""Writes the small .pptx decks the tests compare (python3 make_decks.py, in this folder)."""
+import struct, zipfile, zlib
+
+P = 'xmlns:a="http://schemas.openxmlformats.org/drawingml/2006/main" xmlns:r="http://schemas.openxmlformats.org/officeDocument/2006/relationships" xmlns:p="http://schemas.openxmlformats.org/presentationml/2006/main"'
+RT = 'http://schemas.openxmlformats.org/officeDocument/2006/relationships/'
+CT = 'application/vnd.openxmlformats-officedocument.'
+EMU = 12700
+
+
+def rels(items):
+    return ('<?xml version="1.0" encoding="UTF-8" standalone="yes"?><Relationships xmlns="http://schemas.openxmlformats.org/package/2006/relationships">'
+            + ''.join('<Relationship Id="%s" Type="%s" Target="%s"/>' % i for i in items) + '</Relationships>')
+
+
+def png(r, g, b, w=8, h=8):
+    raw = b''.join(b'\0' + bytes([r, g, b]) * w for _ in range(h))
+    chunk = lambda t, d: struct.pack('>I', len(d)) + t + d + struct.pack('>I', zlib.crc32(t + d))
+    return b'\x89PNG\r\n\x1a\n' + chunk(b'IHDR', struct.pack('>IIBBBBB', w, h, 8, 2, 0, 0, 0)) + chunk(b'IDAT', zlib.compress(raw)) + chunk(b'IEND', b'')
+
+
+def xfrm(x, y, w, h):
+    return '<a:xfrm><a:off x="%d" y="%d"/><a:ext cx="%d" cy="%d"/></a:xfrm>' % (x * EMU, y * EMU, w * EMU, h * EMU)
+
+
+def text(id, paras, x=40, y=40, w=400, h=100):
+    body = ''.join('<a:p><a:r><a:rPr lang="ja-JP" sz="2000"/><a:t>%s</a:t></a:r></a:p>' % t for t in paras)
+    return ('<p:sp><p:nvSpPr><p:cNvPr id="%d" name="Text %d"/><p:cNvSpPr txBox="1"/><p:nvPr/></p:nvSpPr><p:spPr>%s<a:prstGeom prst="rect"><a:avLst/></a:prstGeom></p:spPr>'
+            '<p:txBody><a:bodyPr wrap="square"/><a:lstStyle/>%s</p:txBody></p:sp>') % (id, id, xfrm(x, y, w, h), body)
+
+
+def pic(id, rid, x=300, y=200, w=100, h=100):
+    return ('<p:pic><p:nvPicPr><p:cNvPr id="%d" name="Picture %d"/><p:cNvPicPr><a:picLocks noChangeAspect="1"/></p:cNvPicPr><p:nvPr/></p:nvPicPr>'
+            '<p:blipFill><a:blip r:embed="%s"/><a:stretch><a:fillRect/></a:stretch></p:blipFill><p:spPr>%s<a:prstGeom prst="rect"><a:avLst/></a:prstGeom></p:spPr></p:pic>') % (id, id, rid, xfrm(x, y, w, h))
+
+
+def table(id, rows, x=40, y=250, w=400, h=80):
+    cols = len(rows[0])
+    grid = ''.join('<a:gridCol w="%d"/>' % (w * EMU // cols) for _ in range(cols))
+    trs = ''.join('<a:tr h="%d">' % (h * EMU // len(rows)) + ''.join(
+        '<a:tc><a:txBody><a:bodyPr/><a:lstStyle/><a:p><a:r><a:rPr lang="ja-JP" sz="1400"/><a:t>%s</a:t></a:r></a:p></a:txBody><a:tcPr/></a:tc>' % c for c in r) + '</a:tr>' for r in rows)
+    return ('<p:graphicFrame><p:nvGraphicFramePr><p:cNvPr id="%d" name="Table %d"/><p:cNvGraphicFramePr><a:graphicFrameLocks noGrp="1"/></p:cNvGraphicFramePr><p:nvPr/></p:nvGraphicFramePr>'
+            '<p:xfrm><a:off x="%d" y="%d"/><a:ext cx="%d" cy="%d"/></p:xfrm><a:graphic><a:graphicData uri="http://schemas.openxmlformats.org/drawingml/2006/table"><a:tbl><a:tblPr firstRow="1" bandRow="1"/>'
+            '<a:tblGrid>%s</a:tblGrid>%s</a:tbl></a:graphicData></a:graphic></p:graphicFrame>') % (id, id, x * EMU, y * EMU, w * EMU, h * EMU, grid, trs)
+
+
+THEME = ('<?xml version="1.0" encoding="UTF-8" standalone="yes"?><a:theme xmlns:a="http://schemas.openxmlformats.org/drawingml/2006/main" name="Office"><a:themeElements>'
+         '<a:clrScheme name="Office"><a:dk1><a:sysClr val="windowText" lastClr="000000"/></a:dk1><a:lt1><a:sysClr val="window" lastClr="FFFFFF"/></a:lt1>'
+         '<a:dk2><a:srgbClr val="44546A"/></a:dk2><a:lt2><a:srgbClr val="E7E6E6"/></a:lt2><a:accent1><a:srgbClr val="4472C4"/></a:accent1><a:accent2><a:srgbClr val="ED7D31"/></a:accent2>'
+         '<a:accent3><a:srgbClr val="A5A5A5"/></a:accent3><a:accent4><a:srgbClr val="FFC000"/></a:accent4><a:accent5><a:srgbClr val="5B9BD5"/></a:accent5><a:accent6><a:srgbClr val="70AD47"/></a:accent6>'
+         '<a:hlink><a:srgbClr val="0563C1"/></a:hlink><a:folHlink><a:srgbClr val="954F72"/></a:folHlink></a:clrScheme>'
+         '<a:fontScheme name="Office"><a:majorFont><a:latin typeface="Calibri"/><a:ea typeface=""/><a:cs typeface=""/></a:majorFont><a:minorFont><a:latin typeface="Calibri"/><a:ea typeface=""/><a:cs typeface=""/></a:minorFont></a:fontScheme>'
+         '<a:fmtScheme name="Office"><a:fillStyleLst><a:solidFill><a:schemeClr val="phClr"/></a:solidFill><a:solidFill><a:schemeClr val="phClr"/></a:solidFill><a:solidFill><a:schemeClr val="phClr"/></a:solidFill></a:fillStyleLst>'
+         '<a:lnStyleLst><a:ln w="6350"><a:solidFill><a:schemeClr val="phClr"/></a:solidFill></a:ln><a:ln w="12700"><a:solidFill><a:schemeClr val="phClr"/></a:solidFill></a:ln><a:ln w="19050"><a:solidFill><a:schemeClr val="phClr"/></a:solidFill></a:ln></a:lnStyleLst>'
+         '<a:effectStyleLst><a:effectStyle><a:effectLst/></a:effectStyle><a:effectStyle><a:effectLst/></a:effectStyle><a:effectStyle><a:effectLst/></a:effectStyle></a:effectStyleLst>'
+         '<a:bgFillStyleLst><a:solidFill><a:schemeClr val="phClr"/></a:solidFill><a:solidFill><a:schemeClr val="phClr"/></a:solidFill><a:solidFill><a:schemeClr val="phClr"/></a:solidFill></a:bgFillStyleLst></a:fmtScheme>'
+         '</a:themeElements></a:theme>')
+TREE = '<p:nvGrpSpPr><p:cNvPr id="1" name=""/><p:cNvGrpSpPr/><p:nvPr/></p:nvGrpSpPr><p:grpSpPr/>'
+CLRMAP = 'bg1="lt1" tx1="dk1" bg2="lt2" tx2="dk2" accent1="accent1" accent2="accent2" accent3="accent3" accent4="accent4" accent5="accent5" accent6="accent6" hlink="hlink" folHlink="folHlink"'
+
+
+def deck(path, slides, comment=False):
+    """slides: list of (shape xml, {rId: (type, name, bytes)})"""
+    z = zipfile.ZipFile(path, 'w', zipfile.ZIP_DEFLATED)
+    over = [('/ppt/presentation.xml', CT + 'presentationml.presentation.main+xml'), ('/ppt/slideMasters/slideMaster1.xml', CT + 'presentationml.slideMaster+xml'),
+            ('/ppt/slideLayouts/slideLayout1.xml', CT + 'presentationml.slideLayout+xml'), ('/ppt/theme/theme1.xml', CT + 'theme+xml')]
+    pr = [('rId1', RT + 'slideMaster', 'slideMasters/slideMaster1.xml'), ('rId2', RT + 'theme', 'theme/theme1.xml')]
+    ids = ''
+    for n, (shapes, extra) in enumerate(slides, 1):
+        over.append(('/ppt/slides/slide%d.xml' % n, CT + 'presentationml.slide+xml'))
+        pr.append(('rId%d' % (n + 2), RT + 'slide', 'slides/slide%d.xml' % n))
+        ids += '<p:sldId id="%d" r:id="rId%d"/>' % (255 + n, n + 2)
+        sr = [('rId1', RT + 'slideLayout', '../slideLayouts/slideLayout1.xml')]
+        for rid, (typ, name, data) in sorted(extra.items()):
+            sr.append((rid, RT + typ, '../' + name))
+            z.writestr('ppt/' + name, data)
+        if comment and n == 1:
+            sr.append(('rId99', RT + 'comments', '../comments/comment1.xml'))
+            over.append(('/ppt/comments/comment1.xml', CT + 'presentationml.comments+xml'))
+            z.writestr('ppt/comments/comment1.xml', '<?xml version="1.0" encoding="UTF-8" standalone="yes"?><p:cmLst %s><p:cm authorId="0" dt="2026-01-01T00:00:00" idx="1"><p:pos x="10" y="10"/><p:text>check this</p:text></p:cm></p:cmLst>' % P)
+        z.writestr('ppt/slides/slide%d.xml' % n, '<?xml version="1.0" encoding="UTF-8" standalone="yes"?><p:sld %s><p:cSld><p:spTree>%s%s</p:spTree></p:cSld><p:clrMapOvr><a:masterClrMapping/></p:clrMapOvr></p:sld>' % (P, TREE, shapes))
+        z.writestr('ppt/slides/_rels/slide%d.xml.rels' % n, rels(sr))
+    if comment:
+        over.append(('/ppt/commentAuthors.xml', CT + 'presentationml.commentAuthors+xml'))
+        pr.append(('rId98', RT + 'commentAuthors', 'commentAuthors.xml'))
+        z.writestr('ppt/commentAuthors.xml', '<?xml version="1.0" encoding="UTF-8" standalone="yes"?><p:cmAuthorLst %s><p:cmAuthor id="0" name="tester" initials="t" lastIdx="1" clrIdx="0"/></p:cmAuthorLst>' % P)
+    z.writestr('[Content_Types].xml', '<?xml version="1.0" encoding="UTF-8" standalone="yes"?><Types xmlns="http://schemas.openxmlformats.org/package/2006/content-types">'
+               '<Default Extension="rels" ContentType="application/vnd.openxmlformats-package.relationships+xml"/><Default Extension="xml" ContentType="application/xml"/><Default Extension="png" ContentType="image/png"/>'
+               + ''.join('<Override PartName="%s" ContentType="%s"/>' % o for o in over) + '</Types>')
+    z.writestr('_rels/.rels', rels([('rId1', RT + 'officeDocument', 'ppt/presentation.xml')]))
+    z.writestr('ppt/presentation.xml', '<?xml version="1.0" encoding="UTF-8" standalone="yes"?><p:presentation %s><p:sldMasterIdLst><p:sldMasterId id="2147483648" r:id="rId1"/></p:sldMasterIdLst>'
+               '<p:sldIdLst>%s</p:sldIdLst><p:sldSz cx="9144000" cy="6858000"/><p:notesSz cx="6858000" cy="9144000"/></p:presentation>' % (P, ids))
+    z.writestr('ppt/_rels/presentation.xml.rels', rels(pr))
+    z.writestr('ppt/slideMasters/slideMaster1.xml', '<?xml version="1.0" encoding="UTF-8" standalone="yes"?><p:sldMaster %s><p:cSld><p:bg><p:bgRef idx="1001"><a:schemeClr val="bg1"/></p:bgRef></p:bg><p:spTree>%s</p:spTree></p:cSld>'
+               '<p:clrMap %s/><p:sldLayoutIdLst><p:sldLayoutId id="2147483649" r:id="rId1"/></p:sldLayoutIdLst></p:sldMaster>' % (P, TREE, CLRMAP))
+    z.writestr('ppt/slideMasters/_rels/slideMaster1.xml.rels', rels([('rId1', RT + 'slideLayout', '../slideLayouts/slideLayout1.xml'), ('rId2', RT + 'theme', '../theme/theme1.xml')]))
+    z.writestr('ppt/slideLayouts/slideLayout1.xml', '<?xml version="1.0" encoding="UTF-8" standalone="yes"?><p:sldLayout %s type="blank"><p:cSld name="Blank"><p:spTree>%s</p:spTree></p:cSld><p:clrMapOvr><a:masterClrMapping/></p:clrMapOvr></p:sldLayout>' % (P, TREE))
+    z.writestr('ppt/slideLayouts/_rels/slideLayout1.xml.rels', rels([('rId1', RT + 'slideMaster', '../slideMasters/slideMaster1.xml')]))
+    z.writestr('ppt/theme/theme1.xml', THEME)
+    z.close()
+
+
+RED, BLUE = png(255, 0, 0), png(0, 0, 255)
+IMG = lambda name, data: {'rId2': ('image', 'media/' + name, data)}
+
+if __name__ == '__main__':
+    deck('basic.pptx', [(text(2, ['Hello world']) + table(3, [['a', 'b'], ['c', 'd']]), {}),
+                        (pic(2, 'rId2'), IMG('image1.png', RED))], comment=True)
+    deck('text_old.pptx', [(text(2, ['The quick brown fox', 'second line']) + text(3, ['box'], 40, 300, 200, 50), {}), (text(2, ['Slide two']), {})])
+    deck('text_new.pptx', [(text(2, ['The quick red fox', 'added line', 'second line']) + text(3, ['box'], 100, 320, 260, 50), {}), (text(2, ['Slide two']), {})])
+    deck('slides_old.pptx', [(text(2, ['Alpha slide text']), {}), (text(2, ['Beta slide text']), {}), (text(2, ['Gamma slide text']), {})])
+    deck('slides_new.pptx', [(text(2, ['Gamma slide text']), {}), (text(2, ['Alpha slide text']), {}), (text(2, ['Brand new slide']), {})])
+    deck('empty.pptx', [])
+    with open('broken.pptx', 'wb') as f:
+        f.write(b'this is not a zip package')
