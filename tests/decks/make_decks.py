@@ -109,7 +109,7 @@ if __name__ == '__main__':
     deck('text_old.pptx', [(text(2, ['The quick brown fox', 'second line']) + text(3, ['box'], 40, 300, 200, 50), {}), (text(2, ['Slide two']), {})])
     deck('text_new.pptx', [(text(2, ['The quick red fox', 'added line', 'second line']) + text(3, ['box'], 100, 320, 260, 50), {}), (text(2, ['Slide two']), {})])
     deck('slides_old.pptx', [(text(2, ['Alpha slide text']), {}), (text(2, ['Beta slide text']), {}), (text(2, ['Gamma slide text']), {})])
-    deck('slides_new.pptx', [(text(2, ['Gamma slide text']), {}), (text(2, ['Alpha slide text']), {}), (text(2, ['Brand new slide']), {})])
+    deck('slides_new.pptx', [(text(2, ['Gamma slide text']), {}), (text(2, ['Alpha slide text']), {}), (text(2, ['Zzz 9876 xyz!']), {})])
     deck('empty.pptx', [])
     with open('broken.pptx', 'wb') as f:
         f.write(b'this is not a zip package')

@@ -1177,11 +1177,11 @@ namespace PPTCompareDLL
 
             // Relative targets such as "../media/x.xml" are resolved against a drive-rooted
             // absolute URI built from the slide path. The prefix is then cut off again to get the
-            // part path.
+            // part path (Mono keeps a "/" before the drive, so it is trimmed first).
             Uri slideDocUri = new Uri("c:" + SlideUrl, UriKind.Absolute);
             Uri targetUri = new Uri(slideDocUri, target);
 
-            XmlDocument targetDoc = PPTXmlAccessor.GetXmlDocumentFromCacheBlank(PPTFileName, targetUri.AbsolutePath.Substring(2));
+            XmlDocument targetDoc = PPTXmlAccessor.GetXmlDocumentFromCacheBlank(PPTFileName, targetUri.AbsolutePath.TrimStart('/').Substring(2));
             return targetDoc;
         }
 
@@ -1217,7 +1217,7 @@ namespace PPTCompareDLL
             Uri slideDocUri = new Uri("c:" + SlideUrl, UriKind.Absolute);
             Uri targetUri = new Uri(slideDocUri, target);
 
-            PPTXmlAccessor.WriteXmlDocumentToCache(xmlDoc, PPTFileName, targetUri.AbsolutePath.Substring(2));
+            PPTXmlAccessor.WriteXmlDocumentToCache(xmlDoc, PPTFileName, targetUri.AbsolutePath.TrimStart('/').Substring(2));
         }
 
         /// <summary>
