@@ -41,6 +41,9 @@ namespace Compare
         /// </summary>
         public static string Run(string oldDeck, string newDeck, bool isSlideChanged, string settingXml)
         {
+            // The library's part caches are kept per process: each comparison starts clear.
+            PackageUtility.ClearPackageReadCache();
+            Util.Init();
             var setting = new Setting();
             setting.ReadSettingXml(settingXml);
             var profile = setting.dataReaderList.FirstOrDefault(d => d.IsDefault) ?? setting.dataReaderList[0];

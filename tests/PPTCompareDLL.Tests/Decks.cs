@@ -5,6 +5,9 @@ using System.Linq;
 using System.Xml.Linq;
 using PPTCompareDLL.PowerPoint;
 
+// The library keeps static caches and lists: one test at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PPTCompareDLL.Tests
 {
     /// <summary>
@@ -33,6 +36,24 @@ namespace PPTCompareDLL.Tests
         public static dynamic Access()
         {
             return typeof(PPTAccess).GetConstructors()[0].Invoke(new[] { PowerPointStandIn.Application.Start() });
+        }
+
+        /// <summary>
+        /// A settings file with one default profile of all six styles, its working folder in this
+        /// folder.
+        /// </summary>
+        public string Settings(bool isNewColumnLeft = true, int matchRate = 50)
+        {
+            string Font(string type, string color, string text) => string.Format(
+                "<StyleData Type=\"{0}\"><FontName>IPAGothic</FontName><FontSize>0</FontSize><IsBold>1</IsBold><IsItalic>0</IsItalic><IsUnderline>1</IsUnderline><FontColor isUse=\"1\">{1}</FontColor><Text>{2}</Text></StyleData>", type, color, text);
+            string Line(string type, string color) => string.Format(
+                "<StyleData Type=\"{0}\"><ImageLineName>Solid</ImageLineName><Size>3</Size><Color isUse=\"1\">{1}</Color></StyleData>", type, color);
+            string path = Path.Combine(Folder, "Setting.xml");
+            File.WriteAllText(path, "<Setting><TempFolder AutoDelete=\"0\">" + Path.Combine(Folder, "work") + "</TempFolder>"
+                + "<SettingData Name=\"テスト\" IsDefault=\"1\" MatchRate=\"" + matchRate + "\"><Column IsNewColumnLeft=\"" + (isNewColumnLeft ? 1 : 0) + "\" />"
+                + "<FontStyle>" + Font("Add", "FF0000", "追加") + Font("Delete", "0000FF", "削除") + Font("Change", "008000", "変更") + "</FontStyle>"
+                + "<ImageStyle>" + Line("Add", "FF0000") + Line("Delete", "0000FF") + Line("Change", "008000") + "</ImageStyle></SettingData></Setting>");
+            return path;
         }
 
         /// <summary>

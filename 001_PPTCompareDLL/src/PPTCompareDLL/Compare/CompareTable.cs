@@ -2290,10 +2290,11 @@ namespace PPTCompareDLL.Compare
         private void AdjustCoordinate(XDocument slideXml, bool isOldSlide)
         {
             // Shifts top-level shapes, including those under mc:Choice, into the table cells:
-            // right by col1Width, plus col2Width for old slides, and down by raw1Height. For
-            // example, with a 9144000-wide slide, an old shape at x=0 moves to 10296303.
+            // right by col1Width, plus col2Width for the slide of the right column (the old one
+            // unless IsNewColumnLeft is off), and down by raw1Height. For example, with a
+            // 9144000-wide slide, a right-column shape at x=0 moves to 10296303.
             int adjuster = 0;
-            if (isOldSlide)
+            if (isOldSlide == this.dataReader.IsNewColumnLeft)
             {
                 adjuster = col2Width;
             }
