@@ -85,6 +85,16 @@ namespace PowerPointStandIn
             Uri uri;
             if (copied.TryGetValue(part.Uri, out uri))
                 return uri;
+            // A picture already in this deck is stored once, as PowerPoint does: the paste relates
+            // to the picture part with the same bytes.
+            if (part.Uri.OriginalString.StartsWith("/ppt/media/"))
+            {
+                byte[] bytes = Bytes(source, part.Uri);
+                uri = presentation.Package.GetParts().Where(p => p.Uri.OriginalString.StartsWith("/ppt/media/"))
+                    .Select(p => p.Uri).FirstOrDefault(u => Bytes(presentation, u).SequenceEqual(bytes));
+                if (uri != null)
+                    return copied[part.Uri] = uri;
+            }
             uri = presentation.FreePartUri(part.Uri.OriginalString);
             copied[part.Uri] = uri;
             var copy = presentation.Package.CreatePart(uri, part.ContentType, CompressionOption.Normal);
@@ -105,6 +115,15 @@ namespace PowerPointStandIn
                 copy.CreateRelationship(PackUriHelper.GetRelativeUri(uri, targetUri), TargetMode.Internal, relationship.RelationshipType, relationship.Id);
             }
             return uri;
+        }
+
+        private static byte[] Bytes(PresentationFile file, Uri partUri)
+        {
+            using (var stream = new MemoryStream())
+            {
+                file.CopyContent(partUri, stream);
+                return stream.ToArray();
+            }
         }
 
         /// <summary>

@@ -71,9 +71,14 @@ def deck(path, slides, comment=False):
         pr.append(('rId%d' % (n + 2), RT + 'slide', 'slides/slide%d.xml' % n))
         ids += '<p:sldId id="%d" r:id="rId%d"/>' % (255 + n, n + 2)
         sr = [('rId1', RT + 'slideLayout', '../slideLayouts/slideLayout1.xml')]
-        for rid, (typ, name, data) in sorted(extra.items()):
-            sr.append((rid, RT + typ, '../' + name))
-            z.writestr('ppt/' + name, data)
+        for rid, (typ, name, data, *sub) in sorted(extra.items()):
+            sr.append((rid, typ if ':' in typ else RT + typ, '../' + name))
+            for part, data, sub in [(name, data, sub)] + [(p[2][3:], p[3], []) for p in (sub[0] if sub else [])]:
+                if 'ppt/' + part not in z.namelist():
+                    z.writestr('ppt/' + part, data)
+                    if part in PARTCT: over.append(('/ppt/' + part, PARTCT[part]))
+            if sub:
+                z.writestr('ppt/%s/_rels/%s.rels' % tuple(name.rsplit('/', 1)), rels([i[:3] for i in sub[0]]))
         if comment and n == 1:
             sr.append(('rId99', RT + 'comments', '../comments/comment1.xml'))
             over.append(('/ppt/comments/comment1.xml', CT + 'presentationml.comments+xml'))
@@ -101,6 +106,61 @@ def deck(path, slides, comment=False):
 
 
 RED, BLUE = png(255, 0, 0), png(0, 0, 255)
+PARTCT = {}
+C = 'xmlns:c="http://schemas.openxmlformats.org/drawingml/2006/chart" xmlns:a="http://schemas.openxmlformats.org/drawingml/2006/main" xmlns:r="http://schemas.openxmlformats.org/officeDocument/2006/relationships"'
+DG = 'xmlns:dgm="http://schemas.openxmlformats.org/drawingml/2006/diagram" xmlns:a="http://schemas.openxmlformats.org/drawingml/2006/main" xmlns:r="http://schemas.openxmlformats.org/officeDocument/2006/relationships"'
+X = '<?xml version="1.0" encoding="UTF-8" standalone="yes"?>'
+
+
+def frame(id, name, uri, inner, x=40, y=250, w=400, h=200):
+    return ('<p:graphicFrame><p:nvGraphicFramePr><p:cNvPr id="%d" name="%s %d"/><p:cNvGraphicFramePr/><p:nvPr/></p:nvGraphicFramePr>'
+            '<p:xfrm><a:off x="%d" y="%d"/><a:ext cx="%d" cy="%d"/></p:xfrm><a:graphic><a:graphicData uri="%s">%s</a:graphicData></a:graphic></p:graphicFrame>') % (id, name, id, x * EMU, y * EMU, w * EMU, h * EMU, uri, inner)
+
+
+def chart(n, series):
+    """A graphicFrame with a bar chart part chart<n>.xml; series: [(name, [values])]"""
+    ser = ''.join('<c:ser><c:idx val="%d"/><c:order val="%d"/><c:tx><c:v>%s</c:v></c:tx><c:val><c:numLit><c:ptCount val="%d"/>%s</c:numLit></c:val></c:ser>' % (
+        i, i, nm, len(v), ''.join('<c:pt idx="%d"><c:v>%s</c:v></c:pt>' % (j, x) for j, x in enumerate(v))) for i, (nm, v) in enumerate(series))
+    part = (X + '<c:chartSpace %s><c:chart><c:plotArea><c:layout/><c:barChart><c:barDir val="col"/><c:grouping val="clustered"/>%s<c:axId val="1"/><c:axId val="2"/></c:barChart>'
+            '<c:catAx><c:axId val="1"/><c:scaling><c:orientation val="minMax"/></c:scaling><c:delete val="0"/><c:axPos val="b"/><c:crossAx val="2"/></c:catAx>'
+            '<c:valAx><c:axId val="2"/><c:scaling><c:orientation val="minMax"/></c:scaling><c:delete val="0"/><c:axPos val="l"/><c:crossAx val="1"/></c:valAx></c:plotArea></c:chart></c:chartSpace>') % (C, ser)
+    PARTCT['charts/chart%d.xml' % n] = CT + 'drawingml.chart+xml'
+    xml = frame(2 + n, 'Chart', 'http://schemas.openxmlformats.org/drawingml/2006/chart',
+                '<c:chart xmlns:c="http://schemas.openxmlformats.org/drawingml/2006/chart" r:id="rId%d"/>' % (10 + n), 40 + 450 * (n - 1), 200, 300, 200)
+    return xml, {'rId%d' % (10 + n): ('chart', 'charts/chart%d.xml' % n, part)}
+
+
+def smartart(nodes, image=None):
+    """A SmartArt graphicFrame: data/layout/quickStyle/colors/drawing parts; nodes: texts, image: png bytes in the first node"""
+    pts = '<dgm:pt modelId="0" type="doc"><dgm:prSet/><dgm:spPr/><dgm:t><a:bodyPr/><a:lstStyle/><a:p><a:endParaRPr lang="ja-JP"/></a:p></dgm:t></dgm:pt>'
+    pts += ''.join('<dgm:pt modelId="%d"><dgm:prSet/><dgm:spPr>%s</dgm:spPr><dgm:t><a:bodyPr/><a:lstStyle/><a:p><a:r><a:rPr lang="ja-JP"/><a:t>%s</a:t></a:r></a:p></dgm:t></dgm:pt>' % (
+        i, '<a:blipFill><a:blip r:embed="rId1"/><a:stretch><a:fillRect/></a:stretch></a:blipFill>' if image and i == 1 else '', t) for i, t in enumerate(nodes, 1))
+    cxn = ''.join('<dgm:cxn modelId="%d" srcId="0" destId="%d" srcOrd="%d" destOrd="0"/>' % (100 + i, i, i - 1) for i in range(1, len(nodes) + 1))
+    data = X + '<dgm:dataModel %s><dgm:ptLst>%s</dgm:ptLst><dgm:cxnLst>%s</dgm:cxnLst><dgm:bg/><dgm:whole/></dgm:dataModel>' % (DG, pts, cxn)
+    dsp = X + ('<dsp:drawing xmlns:dsp="http://schemas.microsoft.com/office/drawing/2008/diagram" xmlns:a="http://schemas.openxmlformats.org/drawingml/2006/main" xmlns:r="http://schemas.openxmlformats.org/officeDocument/2006/relationships"><dsp:spTree><dsp:nvGrpSpPr><dsp:cNvPr id="0" name=""/><dsp:cNvGrpSpPr/></dsp:nvGrpSpPr><dsp:grpSpPr/>%s</dsp:spTree></dsp:drawing>' % ''.join(
+        '<dsp:sp modelId="{%d}"><dsp:nvSpPr><dsp:cNvPr id="0" name=""/><dsp:cNvSpPr/></dsp:nvSpPr><dsp:spPr><a:xfrm><a:off x="%d" y="0"/><a:ext cx="1200000" cy="900000"/></a:xfrm><a:prstGeom prst="rect"><a:avLst/></a:prstGeom>%s</dsp:spPr>'
+        '<dsp:txBody><a:bodyPr/><a:lstStyle/><a:p><a:r><a:rPr lang="ja-JP" sz="1400"/><a:t>%s</a:t></a:r></a:p></dsp:txBody><dsp:txXfrm><a:off x="%d" y="0"/><a:ext cx="1200000" cy="900000"/></dsp:txXfrm></dsp:sp>' % (
+            i, i * 1300000, '<a:blipFill><a:blip r:embed="rId1"/><a:stretch><a:fillRect/></a:stretch></a:blipFill>' if image and i == 0 else '<a:solidFill><a:srgbClr val="4472C4"/></a:solidFill>', t, i * 1300000) for i, t in enumerate(nodes)))
+    sub = [('rId1', RT + 'image', '../media/sa.png', image)] if image else []
+    parts = {'rId20': ('diagramData', 'diagrams/data1.xml', data, sub), 'rId21': ('diagramLayout', 'diagrams/layout1.xml', X + '<dgm:layoutDef %s uniqueId="urn:microsoft.com/office/officeart/2005/8/layout/default"><dgm:layoutNode name="diagram"/></dgm:layoutDef>' % DG),
+             'rId22': ('diagramQuickStyle', 'diagrams/quickStyle1.xml', X + '<dgm:styleDef %s uniqueId="urn:microsoft.com/office/officeart/2005/8/quickstyle/simple1"/>' % DG),
+             'rId23': ('diagramColors', 'diagrams/colors1.xml', X + '<dgm:colorsDef %s uniqueId="urn:microsoft.com/office/officeart/2005/8/colors/accent1_2"/>' % DG),
+             'rId24': ('http://schemas.microsoft.com/office/2007/relationships/diagramDrawing', 'diagrams/drawing1.xml', dsp, sub)}
+    for k, ct in [('data', 'diagramData'), ('layout', 'diagramLayout'), ('quickStyle', 'diagramStyle'), ('colors', 'diagramColors')]:
+        PARTCT['diagrams/%s1.xml' % k] = CT + 'drawingml.%s+xml' % ct
+    PARTCT['diagrams/drawing1.xml'] = 'application/vnd.ms-office.drawingml.diagramDrawing+xml'
+    return frame(2, 'SmartArt', 'http://schemas.openxmlformats.org/drawingml/2006/diagram',
+                 '<dgm:relIds xmlns:dgm="http://schemas.openxmlformats.org/drawingml/2006/diagram" r:dm="rId20" r:lo="rId21" r:qs="rId22" r:cs="rId23"/>', 40, 150, 400, 100), parts
+
+
+def group(inner, x=40, y=150):
+    return ('<p:grpSp><p:nvGrpSpPr><p:cNvPr id="9" name="Group 9"/><p:cNvGrpSpPr/><p:nvPr/></p:nvGrpSpPr><p:grpSpPr><a:xfrm><a:off x="%d" y="%d"/><a:ext cx="%d" cy="%d"/>'
+            '<a:chOff x="0" y="0"/><a:chExt cx="%d" cy="%d"/></a:xfrm></p:grpSpPr>%s</p:grpSp>') % (x * EMU, y * EMU, 400 * EMU, 200 * EMU, 400 * EMU, 200 * EMU, inner)
+
+
+def merge(d, *more):
+    for m in more: d = dict(d, **m)
+    return d
 IMG = lambda name, data: {'rId2': ('image', 'media/' + name, data)}
 
 if __name__ == '__main__':
@@ -111,5 +171,20 @@ if __name__ == '__main__':
     deck('slides_old.pptx', [(text(2, ['Alpha slide text']), {}), (text(2, ['Beta slide text']), {}), (text(2, ['Gamma slide text']), {})])
     deck('slides_new.pptx', [(text(2, ['Gamma slide text']), {}), (text(2, ['Alpha slide text']), {}), (text(2, ['Zzz 9876 xyz!']), {})])
     deck('empty.pptx', [])
+    two = {'rId2': ('image', 'media/image1.png', RED), 'rId3': ('image', 'media/image2.png', BLUE)}
+    pics = lambda *p: ''.join(pic(i + 2, 'rId%d' % (i + 2), *xy) for i, xy in enumerate(p))
+    deck('pics_old.pptx', [(pics((40, 100), (200, 100)), two), (pics((40, 100), (200, 100)), two), (pic(2, 'rId2', 40, 100), IMG('image1.png', RED)), (pics((40, 100), (200, 300)), two)])
+    deck('pics_new.pptx', [(pics((40, 100)) + pic(3, 'rId2', 200, 100), two), (pics((80, 160), (200, 100, 160, 160)), two), (pics((40, 100), (200, 300)), two), (pic(2, 'rId2', 40, 100), IMG('image1.png', RED))])
+    tbl = [['Name', 'Qty'], ['apple', '3'], ['pear', '5']]
+    deck('tables_old.pptx', [(table(3, tbl), {}), (table(3, tbl), {})])
+    deck('tables_new.pptx', [(table(3, [['Name', 'Qty'], ['apple', '4'], ['kiwi', '7'], ['pear', '5']]), {}), (table(3, [tbl[0], tbl[1]]).replace('<a:tc>', '<a:tc gridSpan="2">', 1).replace('<a:tc>', '<a:tc hMerge="1">', 1), {})])
+    c1, c2 = chart(1, [('Sales', [3, 5])]), chart(2, [('Cost', [1, 2])])
+    deck('charts_old.pptx', [(c1[0] + c2[0], merge(c1[1], c2[1]))])
+    c3 = chart(1, [('Revenue', [3, 8])])
+    deck('charts_new.pptx', [(c3[0] + c2[0], merge(c3[1], c2[1]))])
+    deck('smartart_old.pptx', [smartart(['Plan', 'Do'], RED)])
+    deck('smartart_new.pptx', [smartart(['Plan', 'Act', 'Check'], BLUE)])
+    deck('group_old.pptx', [(group(text(4, ['inside group'], 0, 0, 200, 50) + text(5, ['second member'], 200, 100, 200, 50)), {})])
+    deck('group_new.pptx', [(group(text(4, ['inside the group'], 0, 0, 200, 50) + text(5, ['second member'], 200, 100, 200, 50)), {})])
     with open('broken.pptx', 'wb') as f:
         f.write(b'this is not a zip package')

@@ -1463,7 +1463,7 @@ namespace PPTCompareDLL.Compare
                                         foreach (KeyValuePair<XmlNode, Dictionary<string, double[]>> item in distanceSorted)
                                         {
                                             KeyValuePair<string, double[]> matchPic = item.Value.FirstOrDefault();
-                                            if (matchPic.Key == imagePath1)
+                                            if (matchPic.Key == imagePath1 && !remainingImageCol2.Contains(item.Key))
                                             {
                                                 distanceSortedMatched.Add(item.Key, item.Value.FirstOrDefault().Value);
                                             }
@@ -1502,10 +1502,8 @@ namespace PPTCompareDLL.Compare
                                                 distanceArray[toSettled][1] = w;
                                             }
 
-                                            // Among pictures with the same image, the nearest one
-                                            // wins, and a tie goes to the closer area. If the
-                                            // winner is already paired, this picture gets no pair
-                                            // entry.
+                                            // Among unpaired pictures with the same image, the
+                                            // nearest one wins, and a tie goes to the closer area.
                                             int index = SelectTheRowOfTheMinValue(distanceArray);
                                             if (!remainingImageCol2.Contains(distanceSortedMatched.ElementAt(index).Key))
                                             {
