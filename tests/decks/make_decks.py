@@ -73,7 +73,7 @@ def deck(path, slides, comment=False):
         sr = [('rId1', RT + 'slideLayout', '../slideLayouts/slideLayout1.xml')]
         for rid, (typ, name, data, *sub) in sorted(extra.items()):
             sr.append((rid, typ if ':' in typ else RT + typ, '../' + name))
-            for part, data, sub in [(name, data, sub)] + [(p[2][3:], p[3], []) for p in (sub[0] if sub else [])]:
+            for part, data in [(name, data)] + [(p[2][3:], p[3]) for p in (sub[0] if sub else [])]:
                 if 'ppt/' + part not in z.namelist():
                     z.writestr('ppt/' + part, data)
                     if part in PARTCT: over.append(('/ppt/' + part, PARTCT[part]))
@@ -136,7 +136,7 @@ def smartart(nodes, image=None):
     pts += ''.join('<dgm:pt modelId="%d"><dgm:prSet/><dgm:spPr>%s</dgm:spPr><dgm:t><a:bodyPr/><a:lstStyle/><a:p><a:r><a:rPr lang="ja-JP"/><a:t>%s</a:t></a:r></a:p></dgm:t></dgm:pt>' % (
         i, '<a:blipFill><a:blip r:embed="rId1"/><a:stretch><a:fillRect/></a:stretch></a:blipFill>' if image and i == 1 else '', t) for i, t in enumerate(nodes, 1))
     cxn = ''.join('<dgm:cxn modelId="%d" srcId="0" destId="%d" srcOrd="%d" destOrd="0"/>' % (100 + i, i, i - 1) for i in range(1, len(nodes) + 1))
-    data = X + '<dgm:dataModel %s><dgm:ptLst>%s</dgm:ptLst><dgm:cxnLst>%s</dgm:cxnLst><dgm:bg/><dgm:whole/></dgm:dataModel>' % (DG, pts, cxn)
+    data = X + '<dgm:dataModel %s><dgm:ptLst>%s</dgm:ptLst><dgm:cxnLst>%s</dgm:cxnLst><dgm:bg/><dgm:whole/><dgm:extLst><a:ext uri="http://schemas.microsoft.com/office/drawing/2008/diagram"><dsp:dataModelExt xmlns:dsp="http://schemas.microsoft.com/office/drawing/2008/diagram" relId="rId24"/></a:ext></dgm:extLst></dgm:dataModel>' % (DG, pts, cxn)
     dsp = X + ('<dsp:drawing xmlns:dsp="http://schemas.microsoft.com/office/drawing/2008/diagram" xmlns:a="http://schemas.openxmlformats.org/drawingml/2006/main" xmlns:r="http://schemas.openxmlformats.org/officeDocument/2006/relationships"><dsp:spTree><dsp:nvGrpSpPr><dsp:cNvPr id="0" name=""/><dsp:cNvGrpSpPr/></dsp:nvGrpSpPr><dsp:grpSpPr/>%s</dsp:spTree></dsp:drawing>' % ''.join(
         '<dsp:sp modelId="{%d}"><dsp:nvSpPr><dsp:cNvPr id="0" name=""/><dsp:cNvSpPr/></dsp:nvSpPr><dsp:spPr><a:xfrm><a:off x="%d" y="0"/><a:ext cx="1200000" cy="900000"/></a:xfrm><a:prstGeom prst="rect"><a:avLst/></a:prstGeom>%s</dsp:spPr>'
         '<dsp:txBody><a:bodyPr/><a:lstStyle/><a:p><a:r><a:rPr lang="ja-JP" sz="1400"/><a:t>%s</a:t></a:r></a:p></dsp:txBody><dsp:txXfrm><a:off x="%d" y="0"/><a:ext cx="1200000" cy="900000"/></dsp:txXfrm></dsp:sp>' % (
