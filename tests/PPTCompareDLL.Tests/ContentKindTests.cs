@@ -6,10 +6,6 @@ using PPTCompareDLL.Compare;
 using PPTCompareDLL.Diff;
 using Xunit;
 
-// The library keeps static state (the part cache, the flag list and folder) and the stand-in one
-// clipboard, so comparisons must not run side by side.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace PPTCompareDLL.Tests
 {
     /// <summary>
