@@ -212,6 +212,9 @@ namespace SettingXml {
             }
             catch {
                 MessageBox.Show(Properties.Resources.ErrorCannotLoadSettingXml, Properties.Resources.AppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                // A failed OpenXmlFile has already cleared the combo box and _doc, so the saved
+                // settings are opened again.
+                this.LoadSettingFile();
             }
         }
 
@@ -311,12 +314,12 @@ namespace SettingXml {
             // Removing the same index from the reader list and from the combo box keeps the views
             // aligned with the XML.
             this._read.dataReaderList.RemoveAt(n);
-            this.selectComboBox.Items.RemoveAt(n);
-
             // With _curIndex at -1, the selection handler skips validation and UpdateXml skips the
             // write-back, so the panels, still showing the removed profile, never overwrite a
-            // neighbour.
+            // neighbour. It is set before the item is removed, since removing the selected item
+            // may itself clear the selection and raise the handler.
             this._curIndex = -1;    // 削除がかかった時はupdatexmlをしない
+            this.selectComboBox.Items.RemoveAt(n);
             // The next profile moves into the freed index, and deleting the last one selects the
             // new last; for example, deleting index 2 of 3 leaves two items and selects index 1.
             if ( n < this.selectComboBox.Items.Count ) {
@@ -330,10 +333,11 @@ namespace SettingXml {
             // 「デフォルトにする」を1件以上の時に表示許可する
             this.control_Tab_Base1.NameSetting.IsEnabledDefault = ( selectComboBox.Items.Count > 1 );
 
-            // The checkbox is set again because the selection change reloads the panels from the
-            // reader list, whose IsDefault flag this method did not change.
+            // The first reader takes the default mark too, and the checkbox follows it when the
+            // first profile is the one now shown.
             if ( isChangeDefault ) {
-                this.control_Tab_Base1.NameSetting.IsDefault = true;
+                this._read.dataReaderList[0].IsDefault = true;
+                this.control_Tab_Base1.NameSetting.IsDefault = ( this._curIndex == 0 );
                 isChangeDefault = false;
             }
         }
