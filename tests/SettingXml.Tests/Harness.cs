@@ -15,17 +15,19 @@ namespace SettingXml.Tests
 	/// <summary>Drives MainForm as the program joins it, in a temporary application data folder.</summary>
 	public abstract class Harness : IDisposable
 	{
-		protected static readonly string AppData = Path.Combine(Path.GetTempPath(), "settingxml-tests-" + Guid.NewGuid().ToString("N"));
+		protected static readonly string AppData = Path.Combine(Path.GetTempPath(), "settingxml-tests");
 		protected MainForm Form;
 		protected readonly List<string> Seen = new List<string>();
 		private readonly Queue<Action<Form>> _answers = new Queue<Action<Form>>();
 		private readonly Timer _timer = new Timer { Interval = 50 };
+		private int _idle;
 
 		static Harness()
 		{
 			// Mono's ApplicationData folder follows XDG_CONFIG_HOME; Windows' follows APPDATA.
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
 			Environment.SetEnvironmentVariable("APPDATA", AppData);
+			if (Directory.Exists(AppData)) Directory.Delete(AppData, true);
 		}
 
 		protected static string SettingFile => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Renleno", "新旧文書 PowerPoint版", "Setting.xml");
@@ -36,9 +38,16 @@ namespace SettingXml.Tests
 			if (File.Exists(SettingFile)) File.Delete(SettingFile);
 			_timer.Tick += (s, e) => {
 				Form dlg = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Form && f.Visible && f.Modal);
-				if (dlg == null || _answers.Count == 0) return;
-				Seen.Add(string.Join("|", All(dlg).Select(c => c.Text).Where(t => t.Length > 0)));
-				_answers.Dequeue()(dlg);
+				if (dlg == null) return;
+				// A dialog that no test step expected is cancelled after a few seconds, so no test hangs.
+				if (_answers.Count == 0 && ++_idle % 100 == 0) _answers.Enqueue(Press(DialogResult.Cancel));
+				if (_answers.Count == 0) return;
+				// Mono's message box draws its text itself and keeps it in a field.
+				object text = dlg.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(dlg);
+				Seen.Add(text + "|" + string.Join("|", All(dlg).Select(c => c.Text).Where(t => t.Length > 0)));
+				// Answered after the tick returns, since an answer may open the next dialog.
+				Action<Form> answer = _answers.Dequeue();
+				dlg.BeginInvoke(new Action(() => answer(dlg)));
 			};
 			_timer.Start();
 		}
@@ -55,6 +64,14 @@ namespace SettingXml.Tests
 		protected static Action<Form> Press(DialogResult r) => f => f.DialogResult = r;
 		protected static Action<Form> Click(string text) => f => All(f).OfType<Button>().First(b => b.Text == text).PerformClick();
 		protected static Action<Form> Type(string text, DialogResult r) => f => { All(f).OfType<TextBox>().First().Text = text; f.DialogResult = r; };
+
+		protected static Action<Form> PickFile(string path) => f => {
+			All(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+			All(f).OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+		};
+		protected static T In<T>(System.Windows.Forms.Control parent, string name) where T : System.Windows.Forms.Control => (T)All(parent).First(c => c.Name == name);
+
+		protected static string Res(string name) => new System.Resources.ResourceManager("SettingXml.Properties.Resources", typeof(MainForm).Assembly).GetString(name);
 
 		protected static IEnumerable<System.Windows.Forms.Control> All(System.Windows.Forms.Control c) => c.Controls.Cast<System.Windows.Forms.Control>().SelectMany(x => new[] { x }.Concat(All(x)));
 		protected static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
