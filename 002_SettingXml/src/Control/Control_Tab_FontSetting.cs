@@ -114,7 +114,6 @@ namespace SettingXml.Control
 			// 
 			this.fontDataTool_Add.Location = new System.Drawing.Point(10, 15);
 			this.fontDataTool_Add.Name = "fontDataTool_Add";
-			this.fontDataTool_Add.Size = new System.Drawing.Size(360, 80);
 			this.fontDataTool_Add.TabIndex = 0;
 			// 
 			// group_Delete
@@ -131,7 +130,6 @@ namespace SettingXml.Control
 			// 
 			this.fontDataTool_Delete.Location = new System.Drawing.Point(10, 15);
 			this.fontDataTool_Delete.Name = "fontDataTool_Delete";
-			this.fontDataTool_Delete.Size = new System.Drawing.Size(360, 80);
 			this.fontDataTool_Delete.TabIndex = 0;
 			// 
 			// group_Change
@@ -148,7 +146,6 @@ namespace SettingXml.Control
 			// 
 			this.fontDataTool_Change.Location = new System.Drawing.Point(10, 15);
 			this.fontDataTool_Change.Name = "fontDataTool_Change";
-			this.fontDataTool_Change.Size = new System.Drawing.Size(360, 80);
 			this.fontDataTool_Change.TabIndex = 0;
 			// 
 			// Control_Tab_FontSetting

@@ -115,7 +115,6 @@ namespace SettingXml.Control
 			// 
 			this.imageDataTool_Add.Location = new System.Drawing.Point(10, 15);
 			this.imageDataTool_Add.Name = "imageDataTool_Add";
-			this.imageDataTool_Add.Size = new System.Drawing.Size(360, 80);
 			this.imageDataTool_Add.TabIndex = 0;
 			// 
 			// group_Delete
@@ -132,7 +131,6 @@ namespace SettingXml.Control
 			// 
 			this.imageDataTool_Delete.Location = new System.Drawing.Point(10, 15);
 			this.imageDataTool_Delete.Name = "imageDataTool_Delete";
-			this.imageDataTool_Delete.Size = new System.Drawing.Size(360, 80);
 			this.imageDataTool_Delete.TabIndex = 0;
 			// 
 			// group_Change
@@ -149,7 +147,6 @@ namespace SettingXml.Control
 			// 
 			this.imageDataTool_Change.Location = new System.Drawing.Point(10, 15);
 			this.imageDataTool_Change.Name = "imageDataTool_Change";
-			this.imageDataTool_Change.Size = new System.Drawing.Size(360, 80);
 			this.imageDataTool_Change.TabIndex = 0;
 			// 
 			// Control_Tab_ImageSetting
