@@ -177,7 +177,7 @@ namespace PowerPointStandIn
         public void Close()
         {
             Package.Close();
-            ((PresentationList)App.Presentations).Open.Remove(this);
+            App.Presentations.Open.Remove(this);
         }
 
         private void WriteTo(string path, string contentType)

@@ -20,19 +20,9 @@ namespace PPTCompareDLL.Tests
         private static readonly XNamespace Rel = "http://schemas.openxmlformats.org/package/2006/relationships";
         private const string Add = "FF0000", Delete = "0000FF", Change = "008000";
 
-        /// <summary>
-        /// Compares two decks with a profile whose image styles differ in line kind and colour.
-        /// </summary>
         private static string Run(Decks decks, string oldDeck, string newDeck)
         {
-            string settings = Path.Combine(decks.Folder, "Setting.xml");
-            string font = "<FontName>IPAGothic</FontName><FontSize>0</FontSize><IsBold>{0}</IsBold><IsItalic>0</IsItalic><IsUnderline>{1}</IsUnderline><FontColor isUse=\"1\">{2}</FontColor><Text>{3}</Text>";
-            string image = "<StyleData Type=\"{0}\"><ImageLineName>{1}</ImageLineName><Size>3</Size><Color isUse=\"1\">{2}</Color></StyleData>";
-            File.WriteAllText(settings, "<Setting><TempFolder AutoDelete=\"0\">" + decks.Folder + "</TempFolder><SettingData Name=\"d\" IsDefault=\"1\" MatchRate=\"50\"><SpaceStr half=\"_\" wide=\"＿\" /><Column IsNewColumnLeft=\"1\" /><FontStyle>"
-                + "<StyleData Type=\"Add\">" + string.Format(font, 1, 1, Add, "追加") + "</StyleData><StyleData Type=\"Delete\">" + string.Format(font, 0, 0, Delete, "削除") + "</StyleData>"
-                + "<StyleData Type=\"Change\">" + string.Format(font, 1, 0, Change, "変更") + "</StyleData></FontStyle><ImageStyle>"
-                + string.Format(image, "Add", "実線", Add) + string.Format(image, "Delete", "実線", Delete) + string.Format(image, "Change", "破線", Change) + "</ImageStyle></SettingData></Setting>");
-            return global::Compare.Program.Run(decks.Copy(oldDeck, "old_" + oldDeck), decks.Copy(newDeck, "new_" + newDeck), false, settings).Replace('\\', '/');
+            return global::Compare.Program.Run(decks.Copy(oldDeck, "old_" + oldDeck), decks.Copy(newDeck, "new_" + newDeck), false, decks.Settings()).Replace('\\', '/');
         }
 
         private static XElement Slide(string deck, int n) => Decks.Part(deck, "/ppt/slides/slide" + n + ".xml").Root;

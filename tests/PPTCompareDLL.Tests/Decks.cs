@@ -39,20 +39,18 @@ namespace PPTCompareDLL.Tests
         }
 
         /// <summary>
-        /// A settings file with one default profile of all six styles, its working folder in this
-        /// folder.
+        /// A settings file with one default profile of all six styles (the image styles differ in
+        /// line kind and colour), its working folder in this folder.
         /// </summary>
-        public string Settings(bool isNewColumnLeft = true, int matchRate = 50)
+        public string Settings(bool isNewColumnLeft = true)
         {
-            string Font(string type, string color, string text) => string.Format(
-                "<StyleData Type=\"{0}\"><FontName>IPAGothic</FontName><FontSize>0</FontSize><IsBold>1</IsBold><IsItalic>0</IsItalic><IsUnderline>1</IsUnderline><FontColor isUse=\"1\">{1}</FontColor><Text>{2}</Text></StyleData>", type, color, text);
-            string Line(string type, string color) => string.Format(
-                "<StyleData Type=\"{0}\"><ImageLineName>Solid</ImageLineName><Size>3</Size><Color isUse=\"1\">{1}</Color></StyleData>", type, color);
+            string font = "<StyleData Type=\"{0}\"><FontName>IPAGothic</FontName><FontSize>0</FontSize><IsBold>{1}</IsBold><IsItalic>0</IsItalic><IsUnderline>{2}</IsUnderline><FontColor isUse=\"1\">{3}</FontColor><Text>{4}</Text></StyleData>";
+            string line = "<StyleData Type=\"{0}\"><ImageLineName>{1}</ImageLineName><Size>3</Size><Color isUse=\"1\">{2}</Color></StyleData>";
             string path = Path.Combine(Folder, "Setting.xml");
             File.WriteAllText(path, "<Setting><TempFolder AutoDelete=\"0\">" + Path.Combine(Folder, "work") + "</TempFolder>"
-                + "<SettingData Name=\"テスト\" IsDefault=\"1\" MatchRate=\"" + matchRate + "\"><Column IsNewColumnLeft=\"" + (isNewColumnLeft ? 1 : 0) + "\" />"
-                + "<FontStyle>" + Font("Add", "FF0000", "追加") + Font("Delete", "0000FF", "削除") + Font("Change", "008000", "変更") + "</FontStyle>"
-                + "<ImageStyle>" + Line("Add", "FF0000") + Line("Delete", "0000FF") + Line("Change", "008000") + "</ImageStyle></SettingData></Setting>");
+                + "<SettingData Name=\"テスト\" IsDefault=\"1\" MatchRate=\"50\"><SpaceStr half=\"_\" wide=\"＿\" /><Column IsNewColumnLeft=\"" + (isNewColumnLeft ? 1 : 0) + "\" />"
+                + "<FontStyle>" + string.Format(font, "Add", 1, 1, "FF0000", "追加") + string.Format(font, "Delete", 0, 0, "0000FF", "削除") + string.Format(font, "Change", 1, 0, "008000", "変更") + "</FontStyle>"
+                + "<ImageStyle>" + string.Format(line, "Add", "実線", "FF0000") + string.Format(line, "Delete", "実線", "0000FF") + string.Format(line, "Change", "破線", "008000") + "</ImageStyle></SettingData></Setting>");
             return path;
         }
 
