@@ -119,7 +119,7 @@ namespace SettingXml {
         // ヘルプが押された時に呼び出される
         void menu_Help_Click(object sender, EventArgs e) {
             // The manual is looked up next to the executable; starting it by path hands it to the
-            // shell's associated viewer, and any failure to start is ignored without a message.
+            // shell's associated viewer (on Mono, xdg-open), and any failure to start is ignored without a message.
             string path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "新旧文書PowerPoint設定ツール操作手順書.pdf");
             if ( !System.IO.File.Exists(path) ) {
                 MessageBox.Show(
@@ -133,6 +133,10 @@ namespace SettingXml {
             try {
                 System.Diagnostics.Process app = new System.Diagnostics.Process();
                 app.StartInfo.FileName = path;
+                if ( Environment.OSVersion.Platform == PlatformID.Unix ) {
+                    app.StartInfo.FileName = "xdg-open";
+                    app.StartInfo.Arguments = "\"" + path + "\"";
+                }
                 app.Start();
             }
             catch ( Exception ) {

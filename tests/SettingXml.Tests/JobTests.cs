@@ -247,8 +247,20 @@ namespace SettingXml.Tests
 		public void S12_Help_FindsTheManualNextToTheProgram_OrSaysItIsMissing()
 		{
 			string manual = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "新旧文書PowerPoint設定ツール操作手順書.pdf");
+			// A recorder named xdg-open, first on PATH, stands for the desktop's opener on Mono.
+			string bin = Path.Combine(Path.GetTempPath(), "settingxml-opener"), record = Path.Combine(bin, "args");
+			Directory.CreateDirectory(bin);
+			File.Delete(record);
+			File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\nprintf '%s\\n' \"$@\" > \"$0.tmp\" && mv \"$0.tmp\" " + record + "\n");
+			System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+			string path = Environment.GetEnvironmentVariable("PATH");
+			Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
 			Open();
-			Assert.StartsWith("%PDF", File.ReadAllText(manual));
+			try { Do("menu_Help_Click"); }
+			finally { Environment.SetEnvironmentVariable("PATH", path); }
+			for (int i = 0; i < 100 && !File.Exists(record); i++) System.Threading.Thread.Sleep(50);
+			Assert.Equal(manual + "\n", File.ReadAllText(record));
+
 			File.Move(manual, manual + ".away");
 			try
 			{

@@ -334,7 +334,6 @@ namespace SettingXml.Control
 			// 
 			this.fontType_comboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.fontType_comboBox.FormattingEnabled = true;
-			this.fontType_comboBox.ItemHeight = 12;
 			this.fontType_comboBox.Location = new System.Drawing.Point(59, 2);
 			this.fontType_comboBox.Name = "fontType_comboBox";
 			this.fontType_comboBox.Size = new System.Drawing.Size(138, 20);
