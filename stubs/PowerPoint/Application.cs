@@ -1,7 +1,6 @@
 // A stand-in for PowerPoint (not PowerPoint itself): the application and its open presentations,
 // with only the members that PPTCompareDLL calls.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -73,11 +72,6 @@ namespace PowerPointStandIn
             var presentation = new PresentationFile(app, FileName, System.Convert.ToInt32(OpenAndRepair) == -1);
             Open.Add(presentation);
             return presentation;
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return Open.GetEnumerator();
         }
     }
 }

@@ -19,12 +19,11 @@ namespace PowerPointStandIn
 
         /// <summary>
         /// The content type of presentation.xml for each PpSaveAsFileType the stand-in writes:
-        /// ppSaveAsDefault, ppSaveAsOpenXMLPresentation, its macro-enabled kind, the template and
-        /// the macro-enabled template.
+        /// ppSaveAsOpenXMLPresentation, its macro-enabled kind, the template and the macro-enabled
+        /// template.
         /// </summary>
         private static readonly Dictionary<int, string> mainContentTypes = new Dictionary<int, string>
         {
-            { 11, "application/vnd.openxmlformats-officedocument.presentationml.presentation.main+xml" },
             { 24, "application/vnd.openxmlformats-officedocument.presentationml.presentation.main+xml" },
             { 25, "application/vnd.ms-powerpoint.presentation.macroEnabled.main+xml" },
             { 26, "application/vnd.openxmlformats-officedocument.presentationml.template.main+xml" },
@@ -223,13 +222,11 @@ namespace PowerPointStandIn
 
         public float SlideHeight
         {
-            get { return (long)size.Attribute("cy") / 12700f; }
             set { size.SetAttributeValue("cy", (long)Math.Round(value * 12700)); }
         }
 
         public float SlideWidth
         {
-            get { return (long)size.Attribute("cx") / 12700f; }
             set { size.SetAttributeValue("cx", (long)Math.Round(value * 12700)); }
         }
     }
@@ -256,11 +253,6 @@ namespace PowerPointStandIn
             presentation.MainPart.CreateRelationship(PackUriHelper.GetRelativeUri(presentation.MainPart.Uri, uri), TargetMode.Internal,
                 PresentationFile.RelationshipType + "customXml", PresentationFile.FreeRelationshipId(presentation.MainPart.GetRelationships()));
             return new CustomXmlPartItem();
-        }
-
-        public System.Collections.IEnumerator GetEnumerator()
-        {
-            return presentation.MainPart.GetRelationshipsByType(PresentationFile.RelationshipType + "customXml").Select(r => new CustomXmlPartItem()).GetEnumerator();
         }
     }
 
@@ -314,26 +306,11 @@ namespace PowerPointStandIn
         {
             var root = Document(true).Root;
             int pid = root.Elements(C + "property").Select(p => (int)p.Attribute("pid")).DefaultIfEmpty(1).Max() + 1;
-            string valueType;
-            // MsoDocProperties: 1 number, 2 boolean, 3 date, 5 float, 4 (and the rest) string.
-            switch (Convert.ToInt32(Type))
-            {
-                case 1: valueType = "i4"; break;
-                case 2: valueType = "bool"; break;
-                case 3: valueType = "filetime"; break;
-                case 5: valueType = "r8"; break;
-                default: valueType = "lpwstr"; break;
-            }
+            // The library adds string properties (msoPropertyTypeString) only.
             var property = new XElement(C + "property", new XAttribute("fmtid", "{D5CDD505-2E9C-101B-9397-08002B2CF9AE}"),
-                new XAttribute("pid", pid), new XAttribute("name", Name), new XElement(VT + valueType, Value));
+                new XAttribute("pid", pid), new XAttribute("name", Name), new XElement(VT + "lpwstr", Value));
             root.Add(property);
             return new CustomProperty(property);
-        }
-
-        public System.Collections.IEnumerator GetEnumerator()
-        {
-            var doc = Document(false);
-            return (doc == null ? new XElement[0] : doc.Root.Elements(C + "property")).Select(p => new CustomProperty(p)).GetEnumerator();
         }
     }
 

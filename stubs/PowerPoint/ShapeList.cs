@@ -51,12 +51,6 @@ namespace PowerPointStandIn
 
             var tree = Tree;
             int id = tree.Descendants(P + "cNvPr").Select(e => (int)e.Attribute("id")).DefaultIfEmpty(1).Max() + 1;
-            if (Width < 0 || Height < 0)
-                using (var image = System.Drawing.Image.FromFile(FileName))
-                {
-                    Width = Width < 0 ? image.Width * 72f / image.HorizontalResolution : Width;
-                    Height = Height < 0 ? image.Height * 72f / image.VerticalResolution : Height;
-                }
             var picture = new XElement(P + "pic",
                 new XElement(P + "nvPicPr",
                     new XElement(P + "cNvPr", new XAttribute("id", id), new XAttribute("name", "Picture " + (id - 1))),
@@ -172,47 +166,31 @@ namespace PowerPointStandIn
             }
         }
 
+        /// <summary>
+        /// The text margins of a table cell, the only shape whose margins the library reads.
+        /// </summary>
         public Margins TextFrame
         {
             get
             {
-                if (shape.Name == A + "tc")
-                {
-                    var cellProperties = shape.Element(A + "tcPr");
-                    if (cellProperties == null)
-                        shape.Add(cellProperties = new XElement(A + "tcPr"));
-                    return new Margins(cellProperties, "marL", "marT", "marR", "marB");
-                }
-                var body = shape.Element(P + "txBody");
-                return body == null ? null : new Margins(body.Element(A + "bodyPr"), "lIns", "tIns", "rIns", "bIns");
+                var cellProperties = shape.Element(A + "tcPr");
+                if (cellProperties == null)
+                    shape.Add(cellProperties = new XElement(A + "tcPr"));
+                return new Margins(cellProperties);
             }
         }
 
         /// <summary>
-        /// An MsoShapeType: msoPicture 13, msoGroup 6, msoTable 19, msoChart 3, msoSmartArt 24,
-        /// msoPlaceholder 14, msoTextBox 17, msoAutoShape 1, mixed -2.
+        /// An MsoShapeType: msoTable (19) for a table; the library asks for no other kind, so any
+        /// other shape is msoAutoShape (1).
         /// </summary>
         public int Type
         {
-            get
-            {
-                switch (shape.Name.LocalName)
-                {
-                    case "pic": return 13;
-                    case "grpSp": return 6;
-                    case "graphicFrame":
-                        string uri = (string)shape.Descendants(A + "graphicData").First().Attribute("uri");
-                        return uri.EndsWith("/table") ? 19 : uri.EndsWith("/chart") ? 3 : uri.EndsWith("/diagram") ? 24 : -2;
-                    default:
-                        if (shape.Descendants(P + "ph").Any()) return 14;
-                        return shape.Descendants(P + "cNvSpPr").Any(e => (string)e.Attribute("txBox") == "1") ? 17 : 1;
-                }
-            }
+            get { return shape.Name == P + "graphicFrame" && ((string)shape.Descendants(A + "graphicData").First().Attribute("uri")).EndsWith("/table") ? 19 : 1; }
         }
 
         public string AlternativeText
         {
-            get { return (string)shape.Descendants(P + "cNvPr").First().Attribute("descr") ?? ""; }
             set { shape.Descendants(P + "cNvPr").First().SetAttributeValue("descr", value); }
         }
 
@@ -278,18 +256,17 @@ namespace PowerPointStandIn
     }
 
     /// <summary>
-    /// Text margins in points over the body or cell properties; a missing attribute is
-    /// PowerPoint's default (0.1 inch left and right, 0.05 inch top and bottom).
+    /// Text margins in points over the cell properties; a missing attribute is PowerPoint's
+    /// default (0.1 inch left and right, 0.05 inch top and bottom).
     /// </summary>
     public class Margins : MarshalByRefObject
     {
+        private static readonly string[] names = { "marL", "marT", "marR", "marB" };
         private readonly XElement properties;
-        private readonly string[] names;
 
-        internal Margins(XElement properties, params string[] names)
+        internal Margins(XElement properties)
         {
             this.properties = properties;
-            this.names = names;
         }
 
         private float Get(int side)

@@ -55,18 +55,12 @@ namespace PowerPointStandIn
         /// Puts the copied slides after the last slide: each slide part with the parts it relates
         /// to, under free names, its layout related to a layout of this deck.
         /// </summary>
-        public SlideSelection Paste(int Index)
+        public void Paste(int Index)
         {
             if (Index != -1)
                 throw new NotSupportedException("The stand-in pastes after the last slide only.");
             var main = presentation.MainPart;
-            var root = presentation.Xml(main.Uri).Root;
-            var slideIds = root.Element(P + "sldIdLst");
-            if (slideIds == null)
-            {
-                slideIds = new XElement(P + "sldIdLst");
-                root.Element(P + "sldMasterIdLst").AddAfterSelf(slideIds);
-            }
+            var slideIds = presentation.Xml(main.Uri).Root.Element(P + "sldIdLst");
             var copied = new Dictionary<Uri, Uri>();
             foreach (var clip in presentation.App.Clipboard)
             {
@@ -76,8 +70,6 @@ namespace PowerPointStandIn
                 uint id = slideIds.Elements().Select(e => (uint)e.Attribute("id")).DefaultIfEmpty(255u).Max() + 1;
                 slideIds.Add(new XElement(P + "sldId", new XAttribute("id", id), new XAttribute(R + "id", rid)));
             }
-            var items = Items();
-            return new SlideSelection(presentation, items.Skip(items.Count - presentation.App.Clipboard.Count).ToList());
         }
 
         private Uri CopyPart(PresentationFile source, PackagePart part, Dictionary<Uri, Uri> copied)
@@ -154,11 +146,6 @@ namespace PowerPointStandIn
         public void Copy()
         {
             presentation.App.Clipboard = slides.Select(s => new KeyValuePair<PresentationFile, Uri>(presentation, s.PartUri)).ToList();
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return slides.GetEnumerator();
         }
     }
 

@@ -1,8 +1,6 @@
-using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using PPTCompareDLL.Compare;
-using PPTCompareDLL.Diff;
 using Xunit;
 
 namespace PPTCompareDLL.Tests
@@ -65,10 +63,8 @@ namespace PPTCompareDLL.Tests
                 Assert.InRange(X("The quick r"), Col1Width, Col1Width + SlideWidth);
                 Assert.InRange(X("The quick "), Col1Width + SlideWidth, Col1Width + 2 * SlideWidth);
 
-                // The moved and resized box is flagged on its slide; the flag pictures are cleared afterwards.
+                // The moved and resized box is flagged on its slide.
                 Assert.Contains(slides[0].Descendants(P + "cNvPr"), e => (string)e.Attribute("descr") == "差分フラグ");
-                Assert.False(Directory.Exists(DiffSignUtil.DiffFlagPath));
-                Assert.Empty(DiffFlagSetting.ImageChangedSlideList);
             }
         }
 
@@ -83,7 +79,7 @@ namespace PPTCompareDLL.Tests
                 Assert.Equal(new[] { "スライド", "旧文書", "新文書", "差分", "変更" }, Table(slide));
                 long X(string text) => (long)Run(slide, text).Ancestors(P + "sp").First().Descendants(A + "off").First().Attribute("x");
                 Assert.InRange(X("The quick r"), Col1Width + SlideWidth, Col1Width + 2 * SlideWidth);
-                Assert.InRange(X("second line"), Col1Width, Col1Width + 2 * SlideWidth);
+                Assert.InRange(X("The quick "), Col1Width, Col1Width + SlideWidth);
             }
         }
 

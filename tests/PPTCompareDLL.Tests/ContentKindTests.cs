@@ -83,7 +83,7 @@ namespace PPTCompareDLL.Tests
                 var frames = Shapes(Slide(result, 1)).Select(s => Name(s) + ":" + Frame(s)).ToList();
                 Assert.Equal(new[] { "Picture 2:", "Picture 3:" + Add + " solid", "Picture 2:", "Picture 3:" + Delete + " solid" }, frames);
                 // Moved and resized pictures: the change frame (dashed) on both sides, 3 pt wide.
-                var moved = Shapes(Slide(result, 2)).Where(s => Name(s).StartsWith("Picture ") && s.Attribute("descr") == null).Take(4).ToList();
+                var moved = Shapes(Slide(result, 2)).Where(s => Name(s).StartsWith("Picture ") && s.Descendants(P + "cNvPr").First().Attribute("descr") == null).ToList();
                 Assert.All(moved, s => Assert.Equal(Change + " dash", Frame(s)));
                 Assert.Equal("38100", (string)moved[0].Descendants(A + "ln").First().Attribute("w"));
                 Assert.Equal("追加", Summary(Slide(result, 3)));

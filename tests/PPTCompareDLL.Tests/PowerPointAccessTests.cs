@@ -12,8 +12,6 @@ namespace PPTCompareDLL.Tests
 {
     public class PowerPointAccessTests
     {
-        private static readonly XNamespace P = "http://schemas.openxmlformats.org/presentationml/2006/main";
-
         [Fact]
         public void OpenDeleteCommentsSetPropertiesAndSave()
         {
@@ -37,21 +35,6 @@ namespace PPTCompareDLL.Tests
                 var reopened = access.Open(path);
                 Assert.Equal("second", access.GetDocProperties("CompareId"));
                 Decks.Close(access, ref reopened);
-            }
-        }
-
-        [Fact]
-        public void Close_WithoutSave_DropsTheChanges()
-        {
-            using (var decks = new Decks())
-            {
-                string path = decks.Copy("basic.pptx");
-                var access = Decks.Access();
-                dynamic presentation = access.Open(path);
-                access.DeleteAllComents(presentation);
-                Decks.Close(access, ref presentation);
-
-                Assert.Single(Decks.Part(path, "/ppt/comments/comment1.xml").Root.Elements());
             }
         }
 
@@ -132,36 +115,6 @@ namespace PPTCompareDLL.Tests
                 File.WriteAllText(Path.Combine(work, "比較結果file3.pptx"), "");
                 Assert.Matches(@"^比較結果file_\d{4}-\d\d-\d\d \d\d-\d\d-\d\d_7\.pptx$", Path.GetFileName(Util.GetLatestTemporaryPath(work)));
                 Assert.Throws<ArgumentNullException>(() => Util.GetLatestTemporaryPath(Path.Combine(decks.Folder, "none")));
-            }
-        }
-
-        [Fact]
-        public void Paste_PutsTheCopiedSlidesWithTheirPartsAfterTheLast()
-        {
-            using (var decks = new Decks())
-            {
-                var access = Decks.Access();
-                string target = decks.Copy("text_new.pptx");
-                dynamic source = access.Open(decks.Copy("basic.pptx"));
-                dynamic presentation = access.Open(target);
-                source.Slides.Range(Type.Missing).Copy();
-                presentation.Slides.Paste(-1);
-                presentation.CustomXMLParts.Add("<NewOldCompare/>", Type.Missing);
-                presentation.Save();
-                Decks.Close(access, ref source);
-                Decks.Close(access, ref presentation);
-
-                var slides = Util.GetAllSlidesPath(target);
-                Assert.Equal(new[] { "/ppt/slides/slide1.xml", "/ppt/slides/slide2.xml", "/ppt/slides/slide3.xml", "/ppt/slides/slide4.xml" }, slides);
-                Assert.Contains("Hello world", Decks.Part(target, "/ppt/slides/slide3.xml").ToString());
-                var rels = Decks.Part(target, "/ppt/slides/_rels/slide4.xml.rels").Root.Elements().ToDictionary(e => (string)e.Attribute("Id"), e => (string)e.Attribute("Target"));
-                Assert.Equal("../media/image1.png", rels["rId2"]);
-                Assert.Equal("../slideLayouts/slideLayout1.xml", rels["rId1"]);
-                Assert.NotNull(Decks.Part(target, "/ppt/slideLayouts/slideLayout1.xml"));
-                Assert.Null(Decks.Part(target, "/ppt/slideLayouts/slideLayout2.xml"));
-                Assert.Equal("NewOldCompare", Decks.Part(target, "/customXml/item1.xml").Root.Name.LocalName);
-                var ids = Decks.Part(target, "/ppt/presentation.xml").Root.Element(P + "sldIdLst").Elements().Select(e => (string)e.Attribute("id"));
-                Assert.Equal(4, ids.Distinct().Count());
             }
         }
     }

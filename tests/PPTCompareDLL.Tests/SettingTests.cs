@@ -90,10 +90,11 @@ namespace PPTCompareDLL.Tests
         public void ReadSettingXml_WithoutTempFolder_KeepsDefaults()
         {
             var doc = new XmlDocument();
-            doc.LoadXml(@"<Setting><TempFolder AutoDelete=""0"">D:\t</TempFolder><SettingData /></Setting>");
+            doc.LoadXml("<Setting><SettingData /></Setting>");
             var setting = new Setting();
             setting.ReadSettingXml(doc);
 
+            Assert.Equal("", setting.TempFolderName);
             Assert.False(setting.AutoDelete);
             Assert.Equal(50, setting.dataReaderList[0].MatchRate);
             Assert.Equal("", setting.dataReaderList[0].StyleName);
