@@ -38,6 +38,14 @@ namespace PPTCompareDLL.Tests
             return slide.Descendants(A + "r").First(r => (string)r.Element(A + "t") == text);
         }
 
+        /// <summary>
+        /// The left edge of the shape that holds the run.
+        /// </summary>
+        private static long X(XDocument slide, string text)
+        {
+            return (long)Run(slide, text).Ancestors(P + "sp").First().Descendants(A + "off").First().Attribute("x");
+        }
+
         [Fact]
         public void ByPosition_MarksTextChangesWithTheProfileAndPlacesFlags()
         {
@@ -59,9 +67,8 @@ namespace PPTCompareDLL.Tests
                 Assert.NotNull(Run(slides[0], "added_line"));
 
                 // The old shapes sit in the right column, the new ones in the left.
-                long X(string text) => (long)Run(slides[0], text).Ancestors(P + "sp").First().Descendants(A + "off").First().Attribute("x");
-                Assert.InRange(X("The quick r"), Col1Width, Col1Width + SlideWidth);
-                Assert.InRange(X("The quick "), Col1Width + SlideWidth, Col1Width + 2 * SlideWidth);
+                Assert.InRange(X(slides[0], "The quick r"), Col1Width, Col1Width + SlideWidth);
+                Assert.InRange(X(slides[0], "The quick "), Col1Width + SlideWidth, Col1Width + 2 * SlideWidth);
 
                 // The moved and resized box is flagged on its slide.
                 Assert.Contains(slides[0].Descendants(P + "cNvPr"), e => (string)e.Attribute("descr") == "差分フラグ");
@@ -77,9 +84,8 @@ namespace PPTCompareDLL.Tests
                 var slide = Slides(result)[0];
 
                 Assert.Equal(new[] { "スライド", "旧文書", "新文書", "差分", "変更" }, Table(slide));
-                long X(string text) => (long)Run(slide, text).Ancestors(P + "sp").First().Descendants(A + "off").First().Attribute("x");
-                Assert.InRange(X("The quick r"), Col1Width + SlideWidth, Col1Width + 2 * SlideWidth);
-                Assert.InRange(X("The quick "), Col1Width, Col1Width + SlideWidth);
+                Assert.InRange(X(slide, "The quick r"), Col1Width + SlideWidth, Col1Width + 2 * SlideWidth);
+                Assert.InRange(X(slide, "The quick "), Col1Width, Col1Width + SlideWidth);
             }
         }
 

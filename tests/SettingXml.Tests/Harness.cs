@@ -82,7 +82,7 @@ namespace SettingXml.Tests
 		protected Setting Read => Get<Setting>("_read");
 		protected string Status => Get<ToolStripStatusLabel>("lbDefaultName").Text;
 		/// <summary>The control named name inside the panel field panel of MainForm.</summary>
-		protected T Ctl<T>(string panel, string name) where T : System.Windows.Forms.Control => (T)All(Get<System.Windows.Forms.Control>(panel)).First(c => c.Name == name);
+		protected T Ctl<T>(string panel, string name) where T : System.Windows.Forms.Control => In<T>(Get<System.Windows.Forms.Control>(panel), name);
 
 		/// <summary>The saved file, read as the library reads it.</summary>
 		protected static Setting Saved()
