@@ -1,6 +1,11 @@
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using PPTCompareDLL.Compare;
+using PPTCompareDLL.Enum;
+using PPTCompareDLL.Package;
+using PPTCompareDLL.PowerPoint;
+using PPTCompareDLL.Settings;
 using Xunit;
 
 namespace PPTCompareDLL.Tests
@@ -103,6 +108,70 @@ namespace PPTCompareDLL.Tests
                 Assert.Equal(new[] { "新：", "2", "旧：", "1" }, Texts(slides[1].Descendants(A + "tc").ElementAt(4)));
                 Assert.Equal(new[] { "旧：", "2" }, Texts(slides[2].Descendants(A + "tc").ElementAt(4)));
                 Assert.Contains("Beta_slide_text", string.Concat(Texts(slides[2].Root)));
+            }
+        }
+
+        [Fact]
+        public void ByPosition_BlankSlidesOutlinedRunsAndStyleColours()
+        {
+            using (var decks = new Decks())
+            {
+                string result = global::Compare.Program.Run(decks.Copy("blank_old.pptx"), decks.Copy("blank_new.pptx"), false, decks.Settings());
+                var slides = Slides(result);
+
+                Assert.Equal("変更", Table(slides[0]).Last());
+                Assert.Equal("", Table(slides[1]).Last());
+                // The profile's font goes into the run properties, not into the run's outline.
+                Assert.NotEmpty(slides[0].Descendants(A + "latin"));
+                Assert.All(slides[0].Descendants(A + "latin"), l => Assert.Equal(A + "rPr", l.Parent.Name));
+                // The style's fill changed from an RGB colour to a theme colour: both boxes take the change frame.
+                var boxes = slides[0].Descendants(P + "sp").Where(sp => Texts(sp).Contains("Styled box")).ToList();
+                Assert.Equal(2, boxes.Count);
+                Assert.All(boxes, b => Assert.Equal("008000", (string)b.Element(P + "spPr").Element(A + "ln").Descendants(A + "srgbClr").Single().Attribute("val")));
+            }
+        }
+
+        [Fact]
+        public void BySimilarity_KeepsTheLongestInOrderChainOfOldSlides()
+        {
+            using (var decks = new Decks())
+            {
+                // New order of the old slides: 1, 3, 6, 4, 5, 2. Old 1, 3, 4, 5 stay paired; 6 and 2 move.
+                string result = global::Compare.Program.Run(decks.Copy("order_old.pptx"), decks.Copy("order_new.pptx"), true, decks.Settings());
+                Assert.Equal(new[] { "", "スライド削除", "", "スライド追加", "", "", "スライド削除", "スライド追加" }, Slides(result).Select(s => Table(s).Last()));
+            }
+        }
+
+        /// <summary>
+        /// The add-in's other form: the matching list that CreateCompareTable returns is handed to
+        /// ExtractingDifference.
+        /// </summary>
+        private static string RunWithMatchingList(Decks decks, string oldDeck, string newDeck, bool isSlideChanged, bool isNewColumnLeft)
+        {
+            PackageUtility.ClearPackageReadCache();
+            Util.Init();
+            var setting = new Setting();
+            setting.ReadSettingXml(decks.Settings(isNewColumnLeft));
+            PPTAccess access = Decks.Access();
+            string copy = setting.TempFolderName + @"\" + Path.GetFileName(Util.GetAnotherNewTemporaryPath(setting.TempFolderName, NewOrOld.New));
+            Util.CopyToWorkFolder(access, decks.Copy(newDeck), copy, false);
+            var matching = new CompareTable(copy, decks.Copy(oldDeck), access, setting.dataReaderList[0], isSlideChanged).CreateCompareTable();
+            new DifferenceExtraction(copy, setting.dataReaderList[0], matching).ExtractingDifference(matching);
+            PPTXmlAccessor.WriteXmlDocumentToPackage(copy);
+            return copy;
+        }
+
+        [Fact]
+        public void MatchingListForm_LabelsSlidesAsTheOtherFormAndComparesKindsOnOneSideOnly()
+        {
+            using (var decks = new Decks())
+            {
+                string result = RunWithMatchingList(decks, "slides_old.pptx", "slides_new.pptx", true, false);
+                Assert.Equal(new[] { "スライド追加", "", "スライド削除", "スライド削除", "スライド追加" }, Slides(result).Select(s => Table(s).Last()));
+
+                // Slide 3 of the chart decks has a chart in the new deck only.
+                result = RunWithMatchingList(decks, "charts_old.pptx", "charts_new.pptx", false, true);
+                Assert.Equal(new[] { "変更", "変更", "追加" }, Slides(result).Select(s => Table(s).Last()));
             }
         }
 

@@ -18,11 +18,12 @@ namespace PPTCompareDLL.Tests
         private static readonly XNamespace P = "http://schemas.openxmlformats.org/presentationml/2006/main";
         private static readonly XNamespace R = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
         private static readonly XNamespace Rel = "http://schemas.openxmlformats.org/package/2006/relationships";
+        private static readonly XNamespace C = "http://schemas.openxmlformats.org/drawingml/2006/chart";
         private const string Add = "FF0000", Delete = "0000FF", Change = "008000";
 
-        private static string Run(Decks decks, string oldDeck, string newDeck)
+        private static string Run(Decks decks, string oldDeck, string newDeck, bool isNewColumnLeft = true)
         {
-            return global::Compare.Program.Run(decks.Copy(oldDeck, "old_" + oldDeck), decks.Copy(newDeck, "new_" + newDeck), false, decks.Settings()).Replace('\\', '/');
+            return global::Compare.Program.Run(decks.Copy(oldDeck, "old_" + oldDeck), decks.Copy(newDeck, "new_" + newDeck), false, decks.Settings(isNewColumnLeft)).Replace('\\', '/');
         }
 
         private static XElement Slide(string deck, int n) => Decks.Part(deck, "/ppt/slides/slide" + n + ".xml").Root;
@@ -58,6 +59,12 @@ namespace PPTCompareDLL.Tests
             return Decks.Part(deck, "/ppt/" + ((string)rel.Attribute("Target")).Substring(3)).Root;
         }
 
+        /// <summary>
+        /// The chart part of each chart on a slide.
+        /// </summary>
+        private static List<XElement> Charts(string deck, int slide) => Shapes(Slide(deck, slide)).Where(s => Name(s).StartsWith("Chart"))
+            .Select(s => Related(deck, slide, (string)s.Descendants().First(e => e.Name.LocalName == "chart").Attribute(R + "id"))).ToList();
+
         [Theory]
         [InlineData("pics"), InlineData("tables"), InlineData("charts"), InlineData("smartart"), InlineData("group")]
         public void SameDecksShowNoDifference(string kind)
@@ -86,6 +93,8 @@ namespace PPTCompareDLL.Tests
                 var moved = Shapes(Slide(result, 2)).Where(s => Name(s).StartsWith("Picture ") && s.Descendants(P + "cNvPr").First().Attribute("descr") == null).ToList();
                 Assert.All(moved, s => Assert.Equal(Change + " dash", Frame(s)));
                 Assert.Equal("38100", (string)moved[0].Descendants(A + "ln").First().Attribute("w"));
+                // The page resize keeps each picture's aspect lock.
+                Assert.All(Shapes(Slide(result, 1)), s => Assert.Equal("1", (string)s.Descendants(A + "picLocks").Single().Attribute("noChangeAspect")));
                 Assert.Equal("追加", Summary(Slide(result, 3)));
                 Assert.Equal("削除", Summary(Slide(result, 4)));
             }
@@ -110,6 +119,11 @@ namespace PPTCompareDLL.Tests
                 Assert.Equal(Delete, RunColours(merged[1])["Qty"]);
                 Assert.Equal(Delete, RunColours(merged[1])["5"]);
                 Assert.Equal("変更", Summary(Slide(result, 2)));
+
+                // Slide 3: two old tables reach the rate; the closer one is paired, the other deleted.
+                var three = Shapes(Slide(result, 3));
+                Assert.Equal(Delete, RunColours(three[1])["kiwi"]);
+                Assert.Equal(Delete, RunColours(three[2])["6"]);
             }
         }
 
@@ -119,12 +133,30 @@ namespace PPTCompareDLL.Tests
             using (var decks = new Decks())
             {
                 string result = Run(decks, "charts_old.pptx", "charts_new.pptx");
-                var charts = Shapes(Slide(result, 1)).Where(s => Name(s).StartsWith("Chart")).Select(s => Related(result, 1, (string)s.Descendants().First(e => e.Name.LocalName == "chart").Attribute(R + "id"))).ToList();
+                var charts = Charts(result, 1);
                 Assert.Equal(4, charts.Count);
                 // Chart 3 changed its series name and a value; chart 4 is the same on both sides.
                 Assert.Contains("Revenue", charts[0].Value);
                 Assert.Contains("Sales", charts[2].Value);
                 Assert.Equal(new[] { Change + " dash", "", Change + " dash", "" }, charts.Select(Frame));
+
+                // Slide 2: a series name between two sheet references changed. Only the chart
+                // space's own shape properties take the frame; the series keep theirs.
+                var referenced = Charts(result, 2);
+                Assert.Equal(2, referenced.Count);
+                Assert.All(referenced, c => Assert.Equal(Change + " dash", Frame(c.Elements(C + "spPr").Single())));
+                Assert.All(referenced, c => Assert.All(c.Descendants(C + "ser"), s => Assert.NotNull(s.Element(C + "spPr"))));
+            }
+        }
+
+        [Fact]
+        public void ChartOnlyInTheNewDeck_NewColumnRight_IsAdded()
+        {
+            using (var decks = new Decks())
+            {
+                string result = Run(decks, "charts_old.pptx", "charts_new.pptx", isNewColumnLeft: false);
+                Assert.Equal(new[] { Add + " solid" }, Charts(result, 3).Select(Frame));
+                Assert.Equal("追加", Summary(Slide(result, 3)));
             }
         }
 

@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using System.Xml.Linq;
 using PPTCompareDLL.Compare;
 using PPTCompareDLL.Enum;
+using PPTCompareDLL.Package;
 using PPTCompareDLL.PowerPoint;
 using Xunit;
 
@@ -83,7 +84,8 @@ namespace PPTCompareDLL.Tests
         {
             using (var decks = new Decks())
             {
-                PPTAccess access = Decks.Access();
+                dynamic powerPoint = PowerPointStandIn.Application.Start();
+                var access = (PPTAccess)typeof(PPTAccess).GetConstructors()[0].Invoke(new object[] { powerPoint });
                 string work = Path.Combine(decks.Folder, "work");
                 string copy = Util.GetAnotherNewTemporaryPath(work, NewOrOld.New);
                 Util.CopyToWorkFolder(access, decks.Copy("basic.pptx"), copy, false);
@@ -96,6 +98,24 @@ namespace PPTCompareDLL.Tests
 
                 var ex = Assert.Throws<CompareException>(() => Util.CopyToWorkFolder(access, decks.Copy("broken.pptx", "broken.ppt"), Path.Combine(work, "x.pptx"), false));
                 Assert.Equal("ファイルが保護されているか、壊れているため比較できません。", ex.Message);
+
+                // A conversion that can't be saved still closes the presentation it opened.
+                Assert.Throws<CompareException>(() => Util.CopyToWorkFolder(access, decks.Copy("basic.pptx", "legacy.ppt"), Path.Combine(decks.Folder, "missing", "x.pptx"), false));
+                Assert.ThrowsAny<COMException>(() => powerPoint.ActivePresentation);
+            }
+        }
+
+        [Fact]
+        public void GetXmlDocFromPackage_KeepsEachPackagesParts()
+        {
+            using (var decks = new Decks())
+            {
+                PackageUtility.ClearPackageReadCache();
+                var old = PackageUtility.GetXmlDocFromPackage(decks.Copy("text_old.pptx"), "/ppt/slides/slide1.xml");
+                var changed = PackageUtility.GetXmlDocFromPackage(decks.Copy("text_new.pptx"), "/ppt/slides/slide1.xml");
+                Assert.Contains("brown", old.ToString());
+                Assert.Contains("red", changed.ToString());
+                PackageUtility.ClearPackageReadCache();
             }
         }
 

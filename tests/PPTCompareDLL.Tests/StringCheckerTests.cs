@@ -49,6 +49,26 @@ namespace PPTCompareDLL.Tests
         }
 
         [Fact]
+        public void CheckDiff_AgainOnTheSameChecker_DescribesOnlyTheNewPair()
+        {
+            var checker = new StringDiffChecker(50);
+            checker.CheckDiff("abcdef", "abf");
+            Assert.True(checker.MatchRate < 1.0);
+
+            checker.CheckDiff("abc", "abcd");
+            var fresh = new StringDiffChecker(50);
+            fresh.CheckDiff("abc", "abcd");
+            Assert.Empty(checker.LeftDiff);
+            Assert.Equal(new[] { "3-4" }, checker.RightDiff.Select(r => r.Start + "-" + r.End));
+            Assert.Equal(fresh.MatchRate, checker.MatchRate);
+
+            // Below the minimum rate the earlier pair is not reported again.
+            checker.CheckDiff("a", "abcdefghij");
+            Assert.Null(checker.LeftDiff);
+            Assert.Equal(0.0, checker.MatchRate);
+        }
+
+        [Fact]
         public void StringMatchRateChecker_RatesByEditDistance()
         {
             Assert.Equal(1.0, new StringMatchRateChecker("abc", "abc").GetMatchRate());

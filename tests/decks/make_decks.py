@@ -23,10 +23,10 @@ def xfrm(x, y, w, h):
     return '<a:xfrm><a:off x="%d" y="%d"/><a:ext cx="%d" cy="%d"/></a:xfrm>' % (x * EMU, y * EMU, w * EMU, h * EMU)
 
 
-def text(id, paras, x=40, y=40, w=400, h=100):
-    body = ''.join('<a:p><a:r><a:rPr lang="ja-JP" sz="2000"/><a:t>%s</a:t></a:r></a:p>' % t for t in paras)
-    return ('<p:sp><p:nvSpPr><p:cNvPr id="%d" name="Text %d"/><p:cNvSpPr txBox="1"/><p:nvPr/></p:nvSpPr><p:spPr>%s<a:prstGeom prst="rect"><a:avLst/></a:prstGeom></p:spPr>'
-            '<p:txBody><a:bodyPr wrap="square"/><a:lstStyle/>%s</p:txBody></p:sp>') % (id, id, xfrm(x, y, w, h), body)
+def text(id, paras, x=40, y=40, w=400, h=100, rpr='', style=''):
+    body = ''.join('<a:p><a:r><a:rPr lang="ja-JP" sz="2000"%s<a:t>%s</a:t></a:r></a:p>' % ('>%s</a:rPr>' % rpr if rpr else '/>', t) for t in paras)
+    return ('<p:sp><p:nvSpPr><p:cNvPr id="%d" name="Text %d"/><p:cNvSpPr txBox="1"/><p:nvPr/></p:nvSpPr><p:spPr>%s<a:prstGeom prst="rect"><a:avLst/></a:prstGeom></p:spPr>%s'
+            '<p:txBody><a:bodyPr wrap="square"/><a:lstStyle/>%s</p:txBody></p:sp>') % (id, id, xfrm(x, y, w, h), style, body)
 
 
 def pic(id, rid, x=300, y=200, w=100, h=100):
@@ -117,16 +117,19 @@ def frame(id, name, uri, inner, x=40, y=250, w=400, h=200):
             '<p:xfrm><a:off x="%d" y="%d"/><a:ext cx="%d" cy="%d"/></p:xfrm><a:graphic><a:graphicData uri="%s">%s</a:graphicData></a:graphic></p:graphicFrame>') % (id, name, id, x * EMU, y * EMU, w * EMU, h * EMU, uri, inner)
 
 
-def chart(n, series):
-    """A graphicFrame with a bar chart part chart<n>.xml; series: [(name, [values])]"""
-    ser = ''.join('<c:ser><c:idx val="%d"/><c:order val="%d"/><c:tx><c:v>%s</c:v></c:tx><c:val><c:numLit><c:ptCount val="%d"/>%s</c:numLit></c:val></c:ser>' % (
+def chart(n, series, ref=False, x=None):
+    """A graphicFrame with a bar chart part chart<n>.xml; series: [(name, [values])]; ref: sheet references, series and chart-space shape properties"""
+    lit = '<c:val><c:numLit><c:ptCount val="%d"/>%s</c:numLit></c:val>'
+    if ref:
+        lit = '<c:spPr><a:solidFill><a:srgbClr val="4472C4"/></a:solidFill></c:spPr><c:val><c:numRef><c:f>Sheet1!$B$2</c:f><c:numCache><c:ptCount val="%d"/>%s</c:numCache></c:numRef></c:val>'
+    ser = ''.join(('<c:ser><c:idx val="%d"/><c:order val="%d"/><c:tx><c:v>%s</c:v></c:tx>' + lit + '</c:ser>') % (
         i, i, nm, len(v), ''.join('<c:pt idx="%d"><c:v>%s</c:v></c:pt>' % (j, x) for j, x in enumerate(v))) for i, (nm, v) in enumerate(series))
     part = (X + '<c:chartSpace %s><c:chart><c:plotArea><c:layout/><c:barChart><c:barDir val="col"/><c:grouping val="clustered"/>%s<c:axId val="1"/><c:axId val="2"/></c:barChart>'
             '<c:catAx><c:axId val="1"/><c:scaling><c:orientation val="minMax"/></c:scaling><c:delete val="0"/><c:axPos val="b"/><c:crossAx val="2"/></c:catAx>'
-            '<c:valAx><c:axId val="2"/><c:scaling><c:orientation val="minMax"/></c:scaling><c:delete val="0"/><c:axPos val="l"/><c:crossAx val="1"/></c:valAx></c:plotArea></c:chart></c:chartSpace>') % (C, ser)
+            '<c:valAx><c:axId val="2"/><c:scaling><c:orientation val="minMax"/></c:scaling><c:delete val="0"/><c:axPos val="l"/><c:crossAx val="1"/></c:valAx></c:plotArea></c:chart>%s</c:chartSpace>') % (C, ser, '<c:spPr><a:noFill/></c:spPr>' if ref else '')
     PARTCT['charts/chart%d.xml' % n] = CT + 'drawingml.chart+xml'
     xml = frame(2 + n, 'Chart', 'http://schemas.openxmlformats.org/drawingml/2006/chart',
-                '<c:chart xmlns:c="http://schemas.openxmlformats.org/drawingml/2006/chart" r:id="rId%d"/>' % (10 + n), 40 + 450 * (n - 1), 200, 300, 200)
+                '<c:chart xmlns:c="http://schemas.openxmlformats.org/drawingml/2006/chart" r:id="rId%d"/>' % (10 + n), 40 + 450 * (n - 1) if x is None else x, 200, 300, 200)
     return xml, {'rId%d' % (10 + n): ('chart', 'charts/chart%d.xml' % n, part)}
 
 
@@ -170,18 +173,27 @@ if __name__ == '__main__':
     deck('text_new.pptx', [(text(2, ['The quick red fox', 'added line', 'second line']) + text(3, ['box'], 100, 320, 260, 50), {}), (text(2, ['Slide two']), {})])
     deck('slides_old.pptx', [(text(2, ['Alpha slide text']), {}), (text(2, ['Beta slide text']), {}), (text(2, ['Gamma slide text']), {})])
     deck('slides_new.pptx', [(text(2, ['Gamma slide text']), {}), (text(2, ['Alpha slide text']), {}), (text(2, ['Zzz 9876 xyz!']), {})])
+    topics = ['Apple pie recipe', 'Bicycle repair guide', 'Cloud storage plan', 'Desert travel notes', 'Electric guitar setup', 'Forest hiking map']
+    deck('order_old.pptx', [(text(2, [t]), {}) for t in topics])
+    deck('order_new.pptx', [(text(2, [topics[i]]), {}) for i in (0, 2, 5, 3, 4, 1)])
+    outline = '<a:ln w="9525"><a:solidFill><a:srgbClr val="000000"/></a:solidFill></a:ln>'
+    style = lambda fill: '<p:style><a:lnRef idx="2"><a:schemeClr val="accent1"/></a:lnRef><a:fillRef idx="1">%s</a:fillRef><a:effectRef idx="0"><a:schemeClr val="accent1"/></a:effectRef><a:fontRef idx="minor"><a:schemeClr val="lt1"/></a:fontRef></p:style>' % fill
+    deck('blank_old.pptx', [(text(2, ['Outlined text'], rpr=outline) + text(3, ['Styled box'], 40, 300, 200, 50, style=style('<a:srgbClr val="FF0000"/>')), {}), ('', {})])
+    deck('blank_new.pptx', [(text(2, ['Outlined words'], rpr=outline) + text(3, ['Styled box'], 40, 300, 200, 50, style=style('<a:schemeClr val="accent1"/>')), {}), ('', {})])
     deck('empty.pptx', [])
     two = {'rId2': ('image', 'media/image1.png', RED), 'rId3': ('image', 'media/image2.png', BLUE)}
     pics = lambda *p: ''.join(pic(i + 2, 'rId%d' % (i + 2), *xy) for i, xy in enumerate(p))
     deck('pics_old.pptx', [(pics((40, 100), (200, 100)), two), (pics((40, 100), (200, 100)), two), (pic(2, 'rId2', 40, 100), IMG('image1.png', RED)), (pics((40, 100), (200, 300)), two)])
     deck('pics_new.pptx', [(pics((40, 100)) + pic(3, 'rId2', 200, 100), two), (pics((80, 160), (200, 100, 160, 160)), two), (pics((40, 100), (200, 300)), two), (pic(2, 'rId2', 40, 100), IMG('image1.png', RED))])
     tbl = [['Name', 'Qty'], ['apple', '3'], ['pear', '5']]
-    deck('tables_old.pptx', [(table(3, tbl), {}), (table(3, tbl), {})])
-    deck('tables_new.pptx', [(table(3, [['Name', 'Qty'], ['apple', '4'], ['kiwi', '7'], ['pear', '5']]), {}), (table(3, [tbl[0], tbl[1]]).replace('<a:tc>', '<a:tc gridSpan="2">', 1).replace('<a:tc>', '<a:tc hMerge="1">', 1), {})])
+    deck('tables_old.pptx', [(table(3, tbl), {}), (table(3, tbl), {}), (table(3, [tbl[0], tbl[1], ['kiwi', '1']], y=40) + table(4, [tbl[0], tbl[1], ['pear', '6']]), {})])
+    deck('tables_new.pptx', [(table(3, [['Name', 'Qty'], ['apple', '4'], ['kiwi', '7'], ['pear', '5']]), {}), (table(3, [tbl[0], tbl[1]]).replace('<a:tc>', '<a:tc gridSpan="2">', 1).replace('<a:tc>', '<a:tc hMerge="1">', 1), {}), (table(3, tbl), {})])
     c1, c2 = chart(1, [('Sales', [3, 5])]), chart(2, [('Cost', [1, 2])])
-    deck('charts_old.pptx', [(c1[0] + c2[0], merge(c1[1], c2[1]))])
+    r1, r2 = chart(3, [('North', [1, 2]), ('South', [3, 4])], True, 40), chart(3, [('North', [1, 2]), ('West', [3, 4])], True, 40)
+    c4 = chart(4, [('Added', [5, 6])], x=40)
+    deck('charts_old.pptx', [(c1[0] + c2[0], merge(c1[1], c2[1])), r1, (text(2, ['Chart below'], y=40), {})])
     c3 = chart(1, [('Revenue', [3, 8])])
-    deck('charts_new.pptx', [(c3[0] + c2[0], merge(c3[1], c2[1]))])
+    deck('charts_new.pptx', [(c3[0] + c2[0], merge(c3[1], c2[1])), r2, (text(2, ['Chart below'], y=40) + c4[0], c4[1])])
     deck('smartart_old.pptx', [smartart(['Plan', 'Do'], RED)])
     deck('smartart_new.pptx', [smartart(['Plan', 'Act', 'Check'], BLUE)])
     deck('group_old.pptx', [(group(text(4, ['inside group'], 0, 0, 200, 50) + text(5, ['second member'], 200, 100, 200, 50)), {})])

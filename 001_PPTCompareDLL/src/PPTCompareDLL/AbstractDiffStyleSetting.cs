@@ -514,11 +514,11 @@ namespace PPTCompareDLL
 
                     XmlNode tempNode = null;
 
-                    // a:latin is placed after the first element found from this list, so it
-                    // follows the elements that come before it in schema order.
+                    // a:latin is placed after the first child found from this list, so it follows
+                    // the elements that come before it in schema order.
                     foreach (string element in endPoint)
                     {
-                        tempNode = rPrElem.SelectSingleNode(string.Format(".//{0}", element), this.NsMgr);
+                        tempNode = rPrElem.SelectSingleNode(element, this.NsMgr);
                         if (tempNode != null)
                         {
                             break;
@@ -1125,10 +1125,10 @@ namespace PPTCompareDLL
                     result = "dash";
                     break;
                 case "一点鎖線":
-                    result = "lgDashDot";
+                    result = "dashDot";
                     break;
                 case "長破線":
-                    result = "lgDashDot";
+                    result = "lgDash";
                     break;
                 case "長鎖線":
                     result = "lgDashDot";
@@ -1299,7 +1299,9 @@ namespace PPTCompareDLL
 
                 String oldSchemeVal = "";
                 XmlElement oldSchemeNode = xmlTypeNode.SelectSingleNode(".//a:schemeClr",NsMgr) as XmlElement;
-                if (oldSchemeNode.HasAttribute("val"))
+                // An old counterpart with another colour kind has no scheme value, which counts as
+                // a change.
+                if (oldSchemeNode != null && oldSchemeNode.HasAttribute("val"))
                 {
                     oldSchemeVal = oldSchemeNode.GetAttribute("val");
                 }

@@ -174,6 +174,7 @@ namespace PPTCompareDLL.Compare
             }
             catch (Exception)
             {
+                File.Delete(newTempPath);
                 throw new CompareException(Resources.ErrorFileProtectedOrBroken);
             }
             this.col3Width = this.col2Width;
@@ -184,6 +185,7 @@ namespace PPTCompareDLL.Compare
             // Either presentation having no slides ends the comparison with a CompareException.
             if (this.newSlideCounts == 0 || oldSlidePaths.Count == 0)
             {
+                File.Delete(newTempPath);
                 throw new CompareException(Resources.ErrorNoSlideInPresentation);
             }
 
@@ -249,6 +251,7 @@ namespace PPTCompareDLL.Compare
             {
                 // 保存形状的位置和大小信息
                 rect_ = new RectangleF(shape.Left, shape.Top, shape.Width, shape.Height);
+                lockAspect = shape.LockAspectRatio;
 
                 // 对表格类型的形状进行特殊处理
                 if (shape.Type != MsoShapeType.msoTable)
@@ -286,10 +289,6 @@ namespace PPTCompareDLL.Compare
                         lstMargin_.Add(marginRec);
                     }
                 }
-
-                // Reached only for tables. For other shapes lockAspect keeps its default value 0,
-                // which is msoFalse, so they are restored unlocked.
-                lockAspect = shape.LockAspectRatio;
             }
 
             /// <summary>
@@ -1275,6 +1274,7 @@ namespace PPTCompareDLL.Compare
                 {
                     matchingNumList.Add(string.Format("{0},{1}", (i + 1).ToString(), (newSlideCounts + i + 1).ToString()));
                 }
+                matchingList = matchingNumList;
             }
             
             for (int j = 0; j < matchingNumList.Count; j++)
@@ -1478,7 +1478,7 @@ namespace PPTCompareDLL.Compare
                         }
                     }
 
-                    if (el.Attribute("Type").Value == oleFlag)
+                    if (el.Attribute("Type").Value == packageFlag)
                     {
                         packagePathFidOfTable.Add(el.Attribute("Target").Value, id);
                     }
@@ -1567,7 +1567,7 @@ namespace PPTCompareDLL.Compare
                 foreach (KeyValuePair<string, string> keyValue in packagePathFidOfNewSlide)
                 {
                     string tmpString;
-                    if (olePathFidOfTable.TryGetValue(keyValue.Key, out tmpString))
+                    if (packagePathFidOfTable.TryGetValue(keyValue.Key, out tmpString))
                     {
                         if (tmpString != keyValue.Value)
                         {
@@ -1810,8 +1810,7 @@ namespace PPTCompareDLL.Compare
         /// <summary>
         /// Depth-first walk over runs of old slides. Each key lists the later runs that start
         /// higher, and every path from a key to a run with no successors becomes one chain in
-        /// container. routePoint carries the path so far and is reset whenever a chain is
-        /// completed.
+        /// container. routePoint carries the path so far; each successor continues a copy of it.
         /// </summary>
         private void CombineTheRelatedSequence(SortedDictionary<int, List<int>> sortedDic, SortedDictionary<int, List<int>> sortedDicChange, List<List<int>> container, ref List<int> routePoint)
         {
@@ -1843,8 +1842,8 @@ namespace PPTCompareDLL.Compare
                     {
                         tmpDic = new SortedDictionary<int, List<int>>();
                         tmpDic.Add(tmp, sortedDic[tmp]);
-                        routePoint.Add(keyValue.Key);
-                        CombineTheRelatedSequence(sortedDic, tmpDic, container, ref routePoint);
+                        List<int> branchRoute = new List<int>(routePoint) { keyValue.Key };
+                        CombineTheRelatedSequence(sortedDic, tmpDic, container, ref branchRoute);
                     }
                 }
             }

@@ -91,6 +91,7 @@ namespace PPTCompareDLL.Compare
             g.DrawLine(System.Drawing.Pens.Black, pf3, pf4);
             g.DrawLine(System.Drawing.Pens.Black, pf1, pf3);
             g.DrawString(pngNo + "", mFont, mBrush, pf0);
+            g.Dispose();
 
             return bmp;
         }

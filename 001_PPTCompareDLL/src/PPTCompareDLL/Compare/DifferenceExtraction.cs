@@ -87,7 +87,7 @@ namespace PPTCompareDLL.Compare
         /// <returns></returns>
         public bool  ExtractingDifference(List<string> lstMatching)
         {
-            bool hasDiff = true;
+            bool hasDiff = false;
             List<string> allSlidesPath = Util.GetAllSlidesPath(compareTablePath);
             int lstMatchingCnt = lstMatching.Count();
 
@@ -104,6 +104,7 @@ namespace PPTCompareDLL.Compare
                 if (IsAddOrDelete(arr, xmlDoc))
                 {
                     PPTXmlAccessor.WriteXmlDocumentToCache(xmlDoc, compareTablePath, slide);
+                    hasDiff = true;
                     continue;
                 }
 
@@ -111,7 +112,7 @@ namespace PPTCompareDLL.Compare
                 Dictionary<string, List<XmlNode>> oldContents = contents[0];
                 Dictionary<string, List<XmlNode>> newContents = contents[1];
 
-                CompareSlide(newContents, oldContents, xmlDoc, slide, j);
+                hasDiff |= CompareSlide(newContents, oldContents, xmlDoc, slide, j);
             }
             return hasDiff;
         }
@@ -253,9 +254,18 @@ namespace PPTCompareDLL.Compare
         /// <param name="xmlDoc"></param>
         /// <param name="slide"></param>
         /// <param name="slideId"></param>
-        private void CompareSlide(Dictionary<string, List<XmlNode>> oldContents, Dictionary<string, List<XmlNode>> newContents, XmlDocument xmlDoc, string slide, int slideId)
+        private bool CompareSlide(Dictionary<string, List<XmlNode>> oldContents, Dictionary<string, List<XmlNode>> newContents, XmlDocument xmlDoc, string slide, int slideId)
         {
             List<DiffResult> diffResultAll = new List<DiffResult>();
+
+            // A kind found in one column only is compared against an empty list of the other.
+            foreach (string kind in newContents.Keys.Union(oldContents.Keys).ToList())
+            {
+                if (!oldContents.ContainsKey(kind))
+                    oldContents.Add(kind, new List<XmlNode>());
+                if (!newContents.ContainsKey(kind))
+                    newContents.Add(kind, new List<XmlNode>());
+            }
 
             foreach (var content in newContents)
             {
@@ -283,6 +293,7 @@ namespace PPTCompareDLL.Compare
 
             WriteTextToDiffCell(diffResultAll, xmlDoc, string.Empty);
             PPTXmlAccessor.WriteXmlDocumentToCache(xmlDoc, compareTablePath, slide);
+            return diffResultAll.Exists(r => r != DiffResult.Same);
         }
 
         /// <summary>
@@ -1769,11 +1780,14 @@ namespace PPTCompareDLL.Compare
                                         {
                                             max = item.Value;
                                             lastResult = item.Key;
-                                            // closedCol1 holds the ContentsCol2 tables that have
-                                            // been taken, despite its name. Tables never added to
-                                            // it are reported as unpaired afterwards.
-                                            closedCol1.Add(item.Key);
                                         }
+                                    }
+                                    // closedCol1 holds the ContentsCol2 tables that have been
+                                    // taken, despite its name. Tables never added to it are
+                                    // reported as unpaired afterwards.
+                                    if (lastResult != null)
+                                    {
+                                        closedCol1.Add(lastResult);
                                     }
                                     XmlElement[] xmlArray = new XmlElement[2];
                                     xmlArray[0] = node as XmlElement;
@@ -1862,7 +1876,11 @@ namespace PPTCompareDLL.Compare
                                 }
                                 else
                                 {
-                                    AbstractDiffStyleSetting tableGraph = new ImageDiffStyleSetting(xmlNode1 as XmlElement, null, dataReader, customXml, compareTablePath, slide, slideId);
+                                    AbstractDiffStyleSetting tableGraph = null;
+                                    if (dataReader.IsNewColumnLeft)
+                                        tableGraph = new ImageDiffStyleSetting(xmlNode1 as XmlElement, null, dataReader, customXml, compareTablePath, slide, slideId);
+                                    else
+                                        tableGraph = new ImageDiffStyleSetting(null, xmlNode1 as XmlElement, dataReader, customXml, compareTablePath, slide, slideId);
                                     diffInfoAll.Add(tableGraph.SetDiffStyle());
                                 }
 
@@ -1937,9 +1955,11 @@ namespace PPTCompareDLL.Compare
                             {
                                 foreach (XmlNode node in kvp.Value)
                                 {
-                                    // Charts in this pass always use the new-left argument order,
-                                    // regardless of IsNewColumnLeft.
-                                    GraphDiffStyleSetting tdss = new GraphDiffStyleSetting(null, node as XmlElement, dataReader, customXml, compareTablePath, slide, slideId);
+                                    GraphDiffStyleSetting tdss = null;
+                                    if (dataReader.IsNewColumnLeft)
+                                        tdss = new GraphDiffStyleSetting(null, node as XmlElement, dataReader, customXml, compareTablePath, slide, slideId);
+                                    else
+                                        tdss = new GraphDiffStyleSetting(node as XmlElement, null, dataReader, customXml, compareTablePath, slide, slideId);
 
                                     diffInfoAll.Add(tdss.SetDiffStyle());
                                 }

@@ -306,12 +306,19 @@ namespace PPTCompareDLL.Compare
 
         public void CheckDiff(string lhs, string rhs)
         {
+            // The rate of an earlier pair is not kept.
+            matchRate_ = -1;
             if (minMatchRate_ > 0)
             {
                 double min = Math.Min(lhs.Length, rhs.Length);
                 double matchRate = ((min * 2) / (lhs.Length + rhs.Length) * 100);
                 if (matchRate < minMatchRate_)
                 {
+                    // Nothing is compared: like a new checker, this one holds no pair.
+                    this.lhs_ = null;
+                    this.rhs_ = null;
+                    this.lstLeftDiff_ = null;
+                    this.lstRightDiff_ = null;
                     return;
                 }
 
@@ -320,6 +327,7 @@ namespace PPTCompareDLL.Compare
             {
                 this.lhs_ = lhs;
                 this.rhs_ = rhs;
+                isTemp_ = false;
             }
             else
             {

@@ -253,9 +253,15 @@ namespace PPTCompareDLL.Compare
                 try
                 {
                     Microsoft.Office.Interop.PowerPoint.Presentation presentation = pptAccess.Open(sorcFile);
-                    pptAccess.SaveAs2007(destFile);
-                    //pptをひらきっぱなしの会超でファイルをdeleteすると、残ったファイルはロックがかかったままになって次回以降が始まらなくなる。
-                    pptAccess.Close(ref presentation);
+                    try
+                    {
+                        pptAccess.SaveAs2007(destFile);
+                    }
+                    finally
+                    {
+                        //pptをひらきっぱなしの会超でファイルをdeleteすると、残ったファイルはロックがかかったままになって次回以降が始まらなくなる。
+                        pptAccess.Close(ref presentation);
+                    }
                 }
                 catch (Exception ex)
                 {

@@ -106,7 +106,7 @@ ret |= DiffResult.Resize;
                 String currentUniqueRecordGuid = Guid.NewGuid().ToString();
                 String[] imgCoords1 = GetImgCoordinates(NewElement, OldElement);
                 DiffFlagSetting.RecordChangedInfo(imgCoords1[2], imgCoords1[3],
-                    imgCoords1[0], imgCoords1[1], mSlideId, currentUniqueRecordGuid, Enum.DiffResult.Resize);
+                    imgCoords1[0], imgCoords1[1], mSlideId, currentUniqueRecordGuid, (ret & DiffResult.Resize) == DiffResult.Resize ? DiffResult.Resize : DiffResult.Move);
 
                 return ret;
             }
@@ -129,7 +129,7 @@ ret |= DiffResult.Resize;
                     String currentUniqueRecordGuid = Guid.NewGuid().ToString();
                     String[] imgCoords = GetImgCoordinates(NewElement, OldElement);
                     DiffFlagSetting.RecordChangedInfo(imgCoords[2], imgCoords[3],
-                        imgCoords[0], imgCoords[1], mSlideId, currentUniqueRecordGuid, Enum.DiffResult.Resize);
+                        imgCoords[0], imgCoords[1], mSlideId, currentUniqueRecordGuid, Enum.DiffResult.Change);
 
                     return DiffResult.Change;
                 }
@@ -206,10 +206,10 @@ ret |= DiffResult.Resize;
             string newStr = newElem.SelectSingleNode("c:chart", NsMgr).OuterXml;
             string oldStr = oldElem.SelectSingleNode("c:chart", NsMgr).OuterXml;
 
-            // ".*" is greedy and, without Singleline, stays on one line. It spans from the first
-            // opening tag to the last closing tag on that line.
-            System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex("<c:numRef>.*</c:numRef>");
-            System.Text.RegularExpressions.Regex regEx2 = new System.Text.RegularExpressions.Regex("<c:manualLayout>.*</c:manualLayout>");
+            // ".*?" is lazy, so each match ends at its own closing tag and the content between two
+            // references is still compared.
+            System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex("<c:numRef>.*?</c:numRef>");
+            System.Text.RegularExpressions.Regex regEx2 = new System.Text.RegularExpressions.Regex("<c:manualLayout>.*?</c:manualLayout>");
             newStr = regEx.Replace(regEx2.Replace(newStr, ""), "");
             oldStr = regEx.Replace(regEx2.Replace(oldStr, ""), "");
 
@@ -230,8 +230,8 @@ ret |= DiffResult.Resize;
             {
                 return;
             }
-            // Only the first c:spPr at any depth is removed, and that may be a nested one.
-            XmlElement gEle = element.SelectSingleNode(".//c:spPr", NsMgr) as XmlElement;
+            // Only the chart space's own c:spPr is replaced; those of titles, axes and series stay.
+            XmlElement gEle = element.SelectSingleNode("c:spPr", NsMgr) as XmlElement;
             if (gEle != null)
             {
                 gEle.ParentNode.RemoveChild(gEle);

@@ -174,12 +174,12 @@ namespace PPTCompareDLL.Diff
             if (!IsSameImg_Color_2003(NewElement, OldElement))
             {
                 // 変更前変更後のクラス
-                diffResult = DiffResult.Change;
+                diffResult |= DiffResult.Change;
             }
             else if (!IsSameImg_Color_2007(NewElement, OldElement))
             {
                 // 変更前変更後のクラス
-                diffResult = DiffResult.Change;
+                diffResult |= DiffResult.Change;
             }
 
             // 差分があるなら、設定ファイル用出力データに設定

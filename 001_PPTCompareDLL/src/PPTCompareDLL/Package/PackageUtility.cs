@@ -14,14 +14,13 @@ namespace PPTCompareDLL.Package
 	public class PackageUtility
 	{
 		/// <summary>
-		/// Cache keyed by part URI only, not by package path, so the same part URI from a second
-		/// package returns the first package's document until ClearPackageReadCache runs.
+		/// Cache keyed by package path and part URI, so each package keeps its own documents.
 		/// </summary>
 		static Dictionary<string, XDocument> partUriToDocument = new Dictionary<string, XDocument>();
 		public static XDocument GetXmlDocFromPackage(string packagePath, string partUri)
 		{
 			XDocument preDoc = null;
-			if (partUriToDocument.TryGetValue(partUri, out preDoc))
+			if (partUriToDocument.TryGetValue(packagePath + partUri, out preDoc))
 			{
 				// Parts whose URI contains "presentation.xml" skip the cache hit and are always
 				// reloaded from the file.
@@ -41,13 +40,13 @@ namespace PPTCompareDLL.Package
 					// reaching here was not cached, so Add cannot meet a duplicate key.
 					if (partUri.Contains("presentation")) //如果是presentation，则必须替换原有xml, 其它的无所谓
 					{
-						if (partUriToDocument.ContainsKey(partUri))
+						if (partUriToDocument.ContainsKey(packagePath + partUri))
 						{
-							partUriToDocument[partUri] = document;
+							partUriToDocument[packagePath + partUri] = document;
 						}
 						else
 						{
-							partUriToDocument.Add(partUri, document);
+							partUriToDocument.Add(packagePath + partUri, document);
 
 						}
 					}
@@ -55,7 +54,7 @@ namespace PPTCompareDLL.Package
 					{
 						// Add throws if another thread cached the same URI between the lookup and
 						// here, since the dictionary has no locking.
-						partUriToDocument.Add(partUri, document);
+						partUriToDocument.Add(packagePath + partUri, document);
 					}
 					return document;
 				}
@@ -141,9 +140,7 @@ namespace PPTCompareDLL.Package
 		}
 		public static bool IsPartExists(string packagePath,string partPath)
 		{
-			// Opens for ReadWrite, so the file must be writable and not locked even just to check
-			// existence.
-			using (System.IO.Packaging.Package package = System.IO.Packaging.Package.Open(packagePath, FileMode.Open, FileAccess.ReadWrite))
+			using (System.IO.Packaging.Package package = System.IO.Packaging.Package.Open(packagePath, FileMode.Open, FileAccess.Read))
 			{
 				return package.PartExists(new Uri(partPath, UriKind.Relative));
 			}
@@ -156,8 +153,8 @@ namespace PPTCompareDLL.Package
 			}
 		}
 		/// <summary>
-		/// Call between comparisons so cached documents from one package are not served for
-		/// another.
+		/// Call between comparisons so documents read before a package was rewritten are not
+		/// served again.
 		/// </summary>
 		public static void ClearPackageReadCache()
 		{
