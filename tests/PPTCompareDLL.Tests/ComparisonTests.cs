@@ -171,7 +171,7 @@ namespace PPTCompareDLL.Tests
 
                 // Slide 3 of the chart decks has a chart in the new deck only.
                 result = RunWithMatchingList(decks, "charts_old.pptx", "charts_new.pptx", false, true);
-                Assert.Equal(new[] { "変更", "変更", "追加" }, Slides(result).Select(s => Table(s).Last()));
+                Assert.Equal(new[] { "変更", "変更", "追加" }, Slides(result).Take(3).Select(s => Table(s).Last()));
             }
         }
 

@@ -150,13 +150,14 @@ namespace PPTCompareDLL.Tests
         }
 
         [Fact]
-        public void ChartOnlyInTheNewDeck_NewColumnRight_IsAdded()
+        public void OnlyInOneDeck_NewColumnRight_ChartAddedObjectDeleted()
         {
             using (var decks = new Decks())
             {
                 string result = Run(decks, "charts_old.pptx", "charts_new.pptx", isNewColumnLeft: false);
                 Assert.Equal(new[] { Add + " solid" }, Charts(result, 3).Select(Frame));
                 Assert.Equal("追加", Summary(Slide(result, 3)));
+                Assert.Equal("削除", Summary(Slide(result, 4)));
             }
         }
 

@@ -191,9 +191,11 @@ if __name__ == '__main__':
     c1, c2 = chart(1, [('Sales', [3, 5])]), chart(2, [('Cost', [1, 2])])
     r1, r2 = chart(3, [('North', [1, 2]), ('South', [3, 4])], True, 40), chart(3, [('North', [1, 2]), ('West', [3, 4])], True, 40)
     c4 = chart(4, [('Added', [5, 6])], x=40)
-    deck('charts_old.pptx', [(c1[0] + c2[0], merge(c1[1], c2[1])), r1, (text(2, ['Chart below'], y=40), {})])
+    PARTCT['embeddings/oleObject1.bin'] = CT + 'oleObject'
+    obj = frame(5, 'Object', 'http://schemas.openxmlformats.org/presentationml/2006/ole', '<p:oleObj r:id="rId30" progId="Package" name="Package"><p:embed/></p:oleObj>', 40, 150, 100, 100)
+    deck('charts_old.pptx', [(c1[0] + c2[0], merge(c1[1], c2[1])), r1, (text(2, ['Chart below'], y=40), {}), (text(2, ['Object below'], y=40) + obj, {'rId30': ('oleObject', 'embeddings/oleObject1.bin', b'embedded object')})])
     c3 = chart(1, [('Revenue', [3, 8])])
-    deck('charts_new.pptx', [(c3[0] + c2[0], merge(c3[1], c2[1])), r2, (text(2, ['Chart below'], y=40) + c4[0], c4[1])])
+    deck('charts_new.pptx', [(c3[0] + c2[0], merge(c3[1], c2[1])), r2, (text(2, ['Chart below'], y=40) + c4[0], c4[1]), (text(2, ['Object below'], y=40), {})])
     deck('smartart_old.pptx', [smartart(['Plan', 'Do'], RED)])
     deck('smartart_new.pptx', [smartart(['Plan', 'Act', 'Check'], BLUE)])
     deck('group_old.pptx', [(group(text(4, ['inside group'], 0, 0, 200, 50) + text(5, ['second member'], 200, 100, 200, 50)), {})])
