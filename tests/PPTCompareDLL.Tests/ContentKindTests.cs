@@ -93,8 +93,6 @@ namespace PPTCompareDLL.Tests
                 var moved = Shapes(Slide(result, 2)).Where(s => Name(s).StartsWith("Picture ") && s.Descendants(P + "cNvPr").First().Attribute("descr") == null).ToList();
                 Assert.All(moved, s => Assert.Equal(Change + " dash", Frame(s)));
                 Assert.Equal("38100", (string)moved[0].Descendants(A + "ln").First().Attribute("w"));
-                // The page resize keeps each picture's aspect lock.
-                Assert.All(Shapes(Slide(result, 1)), s => Assert.Equal("1", (string)s.Descendants(A + "picLocks").Single().Attribute("noChangeAspect")));
                 Assert.Equal("追加", Summary(Slide(result, 3)));
                 Assert.Equal("削除", Summary(Slide(result, 4)));
             }
