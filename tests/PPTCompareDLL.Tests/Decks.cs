@@ -31,11 +31,12 @@ namespace PPTCompareDLL.Tests
 
         /// <summary>
         /// The library as the add-in joins it: PPTAccess over the PowerPoint stand-in. The
-        /// interop types are the library's embedded ones, so they are reached late-bound.
+        /// interop types are the library's embedded ones, so they are reached late-bound. A test
+        /// that looks at the application afterwards hands in its own.
         /// </summary>
-        public static dynamic Access()
+        public static dynamic Access(object powerPoint = null)
         {
-            return typeof(PPTAccess).GetConstructors()[0].Invoke(new[] { PowerPointStandIn.Application.Start() });
+            return typeof(PPTAccess).GetConstructors()[0].Invoke(new[] { powerPoint ?? PowerPointStandIn.Application.Start() });
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace PPTCompareDLL.Tests
             using (var decks = new Decks())
             {
                 dynamic powerPoint = PowerPointStandIn.Application.Start();
-                var access = (PPTAccess)typeof(PPTAccess).GetConstructors()[0].Invoke(new object[] { powerPoint });
+                PPTAccess access = Decks.Access(powerPoint);
                 string work = Path.Combine(decks.Folder, "work");
                 string copy = Util.GetAnotherNewTemporaryPath(work, NewOrOld.New);
                 Util.CopyToWorkFolder(access, decks.Copy("basic.pptx"), copy, false);

@@ -20,7 +20,8 @@ namespace PPTCompareDLL.Package
 		public static XDocument GetXmlDocFromPackage(string packagePath, string partUri)
 		{
 			XDocument preDoc = null;
-			if (partUriToDocument.TryGetValue(packagePath + partUri, out preDoc))
+			string key = packagePath + partUri;
+			if (partUriToDocument.TryGetValue(key, out preDoc))
 			{
 				// Parts whose URI contains "presentation.xml" skip the cache hit and are always
 				// reloaded from the file.
@@ -40,13 +41,13 @@ namespace PPTCompareDLL.Package
 					// reaching here was not cached, so Add cannot meet a duplicate key.
 					if (partUri.Contains("presentation")) //如果是presentation，则必须替换原有xml, 其它的无所谓
 					{
-						if (partUriToDocument.ContainsKey(packagePath + partUri))
+						if (partUriToDocument.ContainsKey(key))
 						{
-							partUriToDocument[packagePath + partUri] = document;
+							partUriToDocument[key] = document;
 						}
 						else
 						{
-							partUriToDocument.Add(packagePath + partUri, document);
+							partUriToDocument.Add(key, document);
 
 						}
 					}
@@ -54,7 +55,7 @@ namespace PPTCompareDLL.Package
 					{
 						// Add throws if another thread cached the same URI between the lookup and
 						// here, since the dictionary has no locking.
-						partUriToDocument.Add(packagePath + partUri, document);
+						partUriToDocument.Add(key, document);
 					}
 					return document;
 				}
