@@ -9,14 +9,14 @@ using Xunit;
 
 namespace SettingXml.Tests
 {
-	public class JobTests : Harness
+	public class MainFormTests : Harness
 	{
 		string[] Defaults => Doc.SelectNodes("//SettingData[@IsDefault='1']/@Name").Cast<XmlNode>().Select(n => n.Value).ToArray();
 		System.Windows.Forms.Control Tool(string panel, string name) => Ctl<System.Windows.Forms.Control>(panel, name);
 		void Save() { Answer(Press(DialogResult.OK)); Do("menu_Save_Click"); }
 
 		[Fact]
-		public void S1_Start_MakesTheFileFromTheTemplate_AndShowsTheDefault()
+		public void Start_MakesTheFileFromTheTemplate_AndShowsTheDefault()
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(SettingFile));
 			File.WriteAllText(SettingFile, "<Setting><SettingData");
@@ -31,7 +31,7 @@ namespace SettingXml.Tests
 		}
 
 		[Fact]
-		public void S2_Switch_WritesTheShownProfileBack_AndShowsTheChosenOne()
+		public void Switch_WritesTheShownProfileBack_AndShowsTheChosenOne()
 		{
 			Open();
 			AddProfile("B");
@@ -44,7 +44,7 @@ namespace SettingXml.Tests
 		}
 
 		[Fact]
-		public void S3_Add_NeedsAName_AndAsksBeforeReusingOne()
+		public void Add_NeedsAName_AndAsksBeforeReusingOne()
 		{
 			Open();
 			bool okWhenEmpty = true;
@@ -67,7 +67,7 @@ namespace SettingXml.Tests
 		}
 
 		[Fact]
-		public void S4_Delete_Asks_KeepsTheLastProfile_AndMovesADeletedDefaultToTheFirst()
+		public void Delete_Asks_KeepsTheLastProfile_AndMovesADeletedDefaultToTheFirst()
 		{
 			Open();
 			Do("deleteSettingMenu_Click");
@@ -94,7 +94,7 @@ namespace SettingXml.Tests
 		}
 
 		[Fact]
-		public void S5_BaseTab_DefaultBoxMovesTheMark_AndTheBaseValuesSave()
+		public void BaseTab_DefaultBoxMovesTheMark_AndTheBaseValuesSave()
 		{
 			Open();
 			AddProfile("B");
@@ -123,7 +123,7 @@ namespace SettingXml.Tests
 		}
 
 		[Fact]
-		public void S6_TextTab_SavesTheThreeStyles_AndRefusesAnEmptyMarker()
+		public void TextTab_SavesTheThreeStyles_AndRefusesAnEmptyMarker()
 		{
 			Open();
 			var add = Tool("control_Tab_FontSetting1", "fontDataTool_Add");
@@ -151,7 +151,7 @@ namespace SettingXml.Tests
 		}
 
 		[Fact]
-		public void S7_ImageTab_SavesTheThreeLineStyles()
+		public void ImageTab_SavesTheThreeLineStyles()
 		{
 			Open();
 			var add = Tool("control_Tab_ImageSetting1", "imageDataTool_Add");
@@ -172,7 +172,7 @@ namespace SettingXml.Tests
 		}
 
 		[Fact]
-		public void S8_Save_WritesTheFile_AndCloseThenAsksNothing()
+		public void Save_WritesTheFile_AndCloseThenAsksNothing()
 		{
 			Open();
 			AddProfile("B");
@@ -186,7 +186,7 @@ namespace SettingXml.Tests
 		}
 
 		[Fact]
-		public void S9_Import_Asks_ReportsABrokenFile_AndLoadsAGoodOne()
+		public void Import_Asks_ReportsABrokenFile_AndLoadsAGoodOne()
 		{
 			string broken = Path.Combine(AppData, "broken.xml"), good = Path.Combine(AppData, "good.xml");
 			Open();
@@ -209,7 +209,7 @@ namespace SettingXml.Tests
 		}
 
 		[Fact]
-		public void S10_Export_WritesTheCurrentSettingsToThePickedFile()
+		public void Export_WritesTheCurrentSettingsToThePickedFile()
 		{
 			string path = Path.Combine(AppData, "export.xml");
 			Open();
@@ -224,7 +224,7 @@ namespace SettingXml.Tests
 		}
 
 		[Fact]
-		public void S11_WorkingFolder_IsKeptInTheTempFolderElement()
+		public void WorkingFolder_IsKeptInTheTempFolderElement()
 		{
 			Open();
 			Answer(f => {
@@ -244,7 +244,7 @@ namespace SettingXml.Tests
 		}
 
 		[Fact]
-		public void S12_Help_FindsTheManualNextToTheProgram_OrSaysItIsMissing()
+		public void Help_FindsTheManualNextToTheProgram_OrSaysItIsMissing()
 		{
 			string manual = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "新旧文書PowerPoint設定ツール操作手順書.pdf");
 			// A recorder named xdg-open, first on PATH, stands for the desktop's opener on Mono.
@@ -272,7 +272,7 @@ namespace SettingXml.Tests
 		}
 
 		[Fact]
-		public void S13_Close_AsksAboutChanges_CancelStays_NoDiscards_YesSaves()
+		public void Close_AsksAboutChanges_CancelStays_NoDiscards_YesSaves()
 		{
 			Open();
 			var description = Ctl<TextBox>("control_Tab_Base1", "description_textBox");
