@@ -559,8 +559,7 @@ namespace SettingXml {
             this.control_Tab_ImageSetting1.ReadImageStyle(settingDataList[0]);
 
             // デフォルトを探す
-            XmlElement defNode = null;
-            defNode = (this._doc.DocumentElement.SelectSingleNode("SettingData[@IsDefault='1']") as XmlElement);
+            XmlElement defNode = (this._doc.DocumentElement.SelectSingleNode("SettingData[@IsDefault='1']") as XmlElement);
             // When no profile is marked default, the first one is marked in _doc, in _read and on
             // the checkbox. _prevDoc is left unmarked, so a later close sees a difference and asks
             // to save.
@@ -581,8 +580,6 @@ namespace SettingXml {
         /// </summary>
         /// <param name="isCheck"></param>
         private void CheckDefault(bool isCheck) {
-            Control.Base_SettingName uiName = new Control.Base_SettingName();
-
             // All IsDefault marks in _doc and _read are cleared first so that exactly one profile
             // ends up marked; positions in the node list match reader indexes.
             XmlNodeList xlnode = this._doc.SelectNodes(".//SettingData");
@@ -595,12 +592,10 @@ namespace SettingXml {
 
             // Ticking the box makes the shown profile the default.
             if ( isCheck ) {
-                {
-                    XmlElement e = (xlnode[this._curIndex]) as XmlElement;
-                    e.SetAttribute("IsDefault", "1");
-                    this._read.dataReaderList[this._curIndex].IsDefault = true;
-                    lbDefaultName.Text = "デフォルトの設定：" + this._read.dataReaderList[this._curIndex].StyleName;
-                }
+                XmlElement e = (xlnode[this._curIndex]) as XmlElement;
+                e.SetAttribute("IsDefault", "1");
+                this._read.dataReaderList[this._curIndex].IsDefault = true;
+                lbDefaultName.Text = "デフォルトの設定：" + this._read.dataReaderList[this._curIndex].StyleName;
             }
             else {
                 // Clearing the box hands the default to another profile: the second one when the
