@@ -314,20 +314,20 @@ namespace SettingXml {
             }
 
             // 現在の設定情報を削除する
-            int n = nowIndex - 1;
+            int deletedIndex = nowIndex - 1;
             // Removing the same index from the reader list and from the combo box keeps the views
             // aligned with the XML.
-            this._read.dataReaderList.RemoveAt(n);
+            this._read.dataReaderList.RemoveAt(deletedIndex);
             // With _curIndex at -1, the selection handler skips validation and UpdateXml skips the
             // write-back, so the panels, still showing the removed profile, never overwrite a
             // neighbour. It is set before the item is removed, since removing the selected item
             // may itself clear the selection and raise the handler.
             this._curIndex = -1;    // 削除がかかった時はupdatexmlをしない
-            this.selectComboBox.Items.RemoveAt(n);
+            this.selectComboBox.Items.RemoveAt(deletedIndex);
             // The next profile moves into the freed index, and deleting the last one selects the
             // new last; for example, deleting index 2 of 3 leaves two items and selects index 1.
-            if ( n < this.selectComboBox.Items.Count ) {
-                this.selectComboBox.SelectedIndex = (n);
+            if ( deletedIndex < this.selectComboBox.Items.Count ) {
+                this.selectComboBox.SelectedIndex = (deletedIndex);
             }
             else {
                 this.selectComboBox.SelectedIndex = this.selectComboBox.Items.Count - 1;
