@@ -15,10 +15,10 @@ namespace SettingXml.Control
 	public class Control_Tab_Base : UserControl, IXmlControl
 	{
 		/// <summary>
-		/// Holds the combined subscriber list behind DefaultEventHandler. It is null while nobody
+		/// Passes on the name panel's default-changed notification. It is null while nobody
 		/// is subscribed.
 		/// </summary>
-		private DefaultChangedEventHandler _handler;
+		public event DefaultChangedEventHandler DefaultEventHandler;
 
 		private System.ComponentModel.IContainer components = null;
 		private Base_SettingName base_SettingName1;
@@ -34,10 +34,10 @@ namespace SettingXml.Control
 			this.base_SettingName1.DefaultHandler += new DefaultChangedEventHandler(base_SettingName1_DefaultHandler);
 		}
 
-		private void base_SettingName1_DefaultHandler(object sender, System.Boolean isDefault, string name)
+		private void base_SettingName1_DefaultHandler(object sender, bool isDefault, string name)
 		{
-			if (_handler != null)
-				_handler(sender, isDefault, name);
+			if (DefaultEventHandler != null)
+				DefaultEventHandler(sender, isDefault, name);
 		}
 
 		/// <summary>
@@ -96,33 +96,6 @@ namespace SettingXml.Control
 			// テーブルレイアウト
 			this.base_TableLayout1.SaveSettingXml(settingDataElem);
 
-		}
-
-		public event DefaultChangedEventHandler DefaultEventHandler
-		{
-			add
-			{
-				DefaultChangedEventHandler oldHandler;
-				DefaultChangedEventHandler newHandler;
-				do
-				{
-					// Lock-free update: the combined delegate is stored only if _handler still
-					// equals the value it was built from. Otherwise the loop rebuilds from the
-					// newer value, so concurrent subscribers are not lost.
-					oldHandler = _handler;
-					newHandler = (DefaultChangedEventHandler)Delegate.Combine(oldHandler, value);
-				} while (System.Threading.Interlocked.CompareExchange(ref _handler, newHandler, oldHandler) != oldHandler);
-			}
-			remove
-			{
-				DefaultChangedEventHandler oldHandler;
-				DefaultChangedEventHandler newHandler;
-				do
-				{
-					oldHandler = _handler;
-					newHandler = (DefaultChangedEventHandler)Delegate.Remove(oldHandler, value);
-				} while (System.Threading.Interlocked.CompareExchange(ref _handler, newHandler, oldHandler) != oldHandler);
-			}
 		}
 
 		/// <summary>
