@@ -24,7 +24,7 @@ namespace PPTCompareDLL.Compare
         }
         public int CompareTo(DiffRange rhs)
         {
-            return (int)(this.start_ - rhs.start_);
+            return this.start_ - rhs.start_;
         }
         public int Start
         {
