@@ -57,8 +57,8 @@ namespace PPTCompareDLL.Settings
 
                     // Only the exact text "1" turns the flag on. "true", "01" and a missing
                     // attribute all read as false.
-                    string stateChange = setingEle.GetAttribute("IsDefault");
-                    if (stateChange == "1")
+                    string isDefault = setingEle.GetAttribute("IsDefault");
+                    if (isDefault == "1")
                     {
                         _isDefault = true;
                     }
@@ -93,8 +93,8 @@ namespace PPTCompareDLL.Settings
                     {
                         // Only "0" puts the new column on the right. A missing attribute or any
                         // other value keeps it on the left.
-                        string opp = columnNode.GetAttribute("IsNewColumnLeft");
-                        if (opp == "0")
+                        string isNewColumnLeft = columnNode.GetAttribute("IsNewColumnLeft");
+                        if (isNewColumnLeft == "0")
                         {
                             _isNewColumnLeft = false;
                         }
