@@ -123,17 +123,17 @@ namespace PPTCompareDLL.PowerPoint
         {
             foreach (Slide s in prsn.Slides)
             {
-                List<Comment> le = new List<Comment>();
+                List<Comment> comments = new List<Comment>();
                 foreach (Comment c in s.Comments)
                 {
-                    le.Add(c);
+                    comments.Add(c);
                 }
-                for (int i = 0; i < le.Count; i++)
+                for (int i = 0; i < comments.Count; i++)
                 {
-                    le[i].Delete();
-                    if (Marshal.IsComObject(le[i]))
-                        Marshal.ReleaseComObject(le[i]);
-                    le[i] = null;
+                    comments[i].Delete();
+                    if (Marshal.IsComObject(comments[i]))
+                        Marshal.ReleaseComObject(comments[i]);
+                    comments[i] = null;
                 }
             }
             
