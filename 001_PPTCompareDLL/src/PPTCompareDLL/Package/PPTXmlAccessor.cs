@@ -174,14 +174,14 @@ namespace PPTCompareDLL.Package
                 // the package because GetPart throws for a missing part.
                 foreach (var kvp in partUriToDocument)
                 {
-                    var stringWriter = System.IO.Path.GetTempFileName();
+                    var tempFile = System.IO.Path.GetTempFileName();
                     // DisableFormatting keeps the cached whitespace as is instead of adding
                     // indentation, so text content is not changed by the save.
-                    kvp.Value.Save(stringWriter, SaveOptions.DisableFormatting);
+                    kvp.Value.Save(tempFile, SaveOptions.DisableFormatting);
                     byte[] sourceByte = null;
 
                     // C# でよく使われるコードパターン ｜ Office プログラミング http://msdn.microsoft.com/ja-jp/library/ee692146.aspx
-                    using (var streamSource = new System.IO.FileStream(stringWriter, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                    using (var streamSource = new System.IO.FileStream(tempFile, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                     {
                         // FileStream オブジェクトから取得する byte 配列のサイズは、
                         // byte 配列のサイズは、FileStream オブジェクトの Length プロパティから取得できる
@@ -189,7 +189,7 @@ namespace PPTCompareDLL.Package
                         // ストリームから byte 配列にデータを読み書きする
                         streamSource.Read(sourceByte, 0, sourceByte.Length);
                     }
-                    System.IO.File.Delete(stringWriter);
+                    System.IO.File.Delete(tempFile);
 
                     //パッケージの任意のパートを上書き
                     //https://social.msdn.microsoft.com/Forums/ja-JP/e2e05d10-0386-4f50-a34e-19fb3fa4e8e0/package-packagepart io?forum=ngbjapanese
