@@ -61,36 +61,36 @@ namespace PPTCompareDLL.Compare
             System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp);
             g.Clear(System.Drawing.Color.Transparent);
 
-            System.Drawing.PointF pf1 = new System.Drawing.PointF(mPointStart, mPointStart);
-            System.Drawing.PointF pf2 = new System.Drawing.PointF(mPointEnd, mPointStart);
-            System.Drawing.PointF pf3 = new System.Drawing.PointF(mPointStart, mPointEnd);
-            System.Drawing.PointF pf4 = new System.Drawing.PointF(mPointEnd, mPointEnd);
+            System.Drawing.PointF topLeft = new System.Drawing.PointF(mPointStart, mPointStart);
+            System.Drawing.PointF topRight = new System.Drawing.PointF(mPointEnd, mPointStart);
+            System.Drawing.PointF bottomLeft = new System.Drawing.PointF(mPointStart, mPointEnd);
+            System.Drawing.PointF bottomRight = new System.Drawing.PointF(mPointEnd, mPointEnd);
 
-            System.Drawing.PointF pf0;
+            System.Drawing.PointF textPoint;
             // Moves the text left as the number gets more digits so it stays roughly centred. Four
             // or more digits fall back to the one-digit position.
             switch (pngNo.ToString().Length)
             {
                 case 1:
-                    pf0 = new System.Drawing.PointF(10, 10);
+                    textPoint = new System.Drawing.PointF(10, 10);
                     break;
                 case 2:
-                    pf0 = new System.Drawing.PointF(7, 10);
+                    textPoint = new System.Drawing.PointF(7, 10);
                     break;
                 case 3:
-                    pf0 = new System.Drawing.PointF(3, 10);
+                    textPoint = new System.Drawing.PointF(3, 10);
                     break;
                 default:
-                    pf0 = new System.Drawing.PointF(10, 10);
+                    textPoint = new System.Drawing.PointF(10, 10);
                     break;
             }
 
             // The border runs from 1 to 30, which keeps it inside the 32-pixel image.
-            g.DrawLine(System.Drawing.Pens.Black, pf1, pf2);
-            g.DrawLine(System.Drawing.Pens.Black, pf2, pf4);
-            g.DrawLine(System.Drawing.Pens.Black, pf3, pf4);
-            g.DrawLine(System.Drawing.Pens.Black, pf1, pf3);
-            g.DrawString(pngNo + "", mFont, mBrush, pf0);
+            g.DrawLine(System.Drawing.Pens.Black, topLeft, topRight);
+            g.DrawLine(System.Drawing.Pens.Black, topRight, bottomRight);
+            g.DrawLine(System.Drawing.Pens.Black, bottomLeft, bottomRight);
+            g.DrawLine(System.Drawing.Pens.Black, topLeft, bottomLeft);
+            g.DrawString(pngNo + "", mFont, mBrush, textPoint);
             g.Dispose();
 
             return bmp;
