@@ -87,7 +87,7 @@ namespace PPTCompareDLL.Compare
                     throw new ArgumentException("Argument with invalid path characters.");
             }
 
-            int num = 0;
+            int maxNumber = 0;
             foreach (string existFilePath in Directory.GetFiles(directory))
             {
                 // Picks the digits just before the extension, allowing any " - コピー" copy suffixes
@@ -95,12 +95,12 @@ namespace PPTCompareDLL.Compare
                 Regex regex = new Regex(@"\d+(?=( - コピー.*)*\.)");
                 var res = regex.Match(existFilePath).ToString();
                 int value;
-                if (int.TryParse(res, out value) && value > num)
-                    num = value;
+                if (int.TryParse(res, out value) && value > maxNumber)
+                    maxNumber = value;
             }
             // The timestamp uses the invariant culture and hyphens in the time, so the name stays
             // the same on any locale and holds no colons.
-            var fileName = String.Format(temporaryFileName + "_" + DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss", CultureInfo.InvariantCulture) + "_{0}.pptx", num);
+            var fileName = String.Format(temporaryFileName + "_" + DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss", CultureInfo.InvariantCulture) + "_{0}.pptx", maxNumber);
             return Path.Combine(directory, fileName);
         }
 
