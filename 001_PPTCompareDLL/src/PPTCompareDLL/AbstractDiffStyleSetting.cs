@@ -231,9 +231,9 @@ namespace PPTCompareDLL
             {
                 String tmpText = tNode.InnerText;
 
-                foreach (DiffRange rightDiff in leftDiffs)
+                foreach (DiffRange leftDiff in leftDiffs)
                 {
-                    if (rightDiff.IsInRange(st))
+                    if (leftDiff.IsInRange(st))
                     {
                         XmlElement rElem = tNode.ParentNode as XmlElement;
                         this.SetTextStyle(rElem, this.DiffStyle.AddFont);
@@ -244,10 +244,10 @@ namespace PPTCompareDLL
 
 
             // The old element is split and styled the same way, using the delete font.
-            foreach (DiffRange leftDiff in rightDiffs)
+            foreach (DiffRange rightDiff in rightDiffs)
             {
-                this.DivideRElem(oldElem, leftDiff.Start);
-                this.DivideRElem(oldElem, leftDiff.End);
+                this.DivideRElem(oldElem, rightDiff.Start);
+                this.DivideRElem(oldElem, rightDiff.End);
             }
 
             st = 0;
