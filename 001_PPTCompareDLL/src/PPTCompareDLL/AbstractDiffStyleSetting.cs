@@ -1053,8 +1053,7 @@ namespace PPTCompareDLL
             }
             else
             {
-                XmlNode tNode = spPrElem.OwnerDocument.CreateElement("a:ln", "http://schemas.openxmlformats.org/drawingml/2006/main");
-                elem = spPrElem.InsertAfter(tNode, tempNode) as XmlElement;
+                elem = spPrElem.InsertAfter(spPrElem.OwnerDocument.CreateElement("a:ln", "http://schemas.openxmlformats.org/drawingml/2006/main"), tempNode) as XmlElement;
             }
 
 
@@ -1181,8 +1180,7 @@ namespace PPTCompareDLL
             Uri slideDocUri = new Uri("c:" + SlideUrl, UriKind.Absolute);
             Uri targetUri = new Uri(slideDocUri, target);
 
-            XmlDocument targetDoc = PPTXmlAccessor.GetXmlDocumentFromCacheBlank(PPTFileName, targetUri.AbsolutePath.TrimStart('/').Substring(2));
-            return targetDoc;
+            return PPTXmlAccessor.GetXmlDocumentFromCacheBlank(PPTFileName, targetUri.AbsolutePath.TrimStart('/').Substring(2));
         }
 
         /// <summary>
