@@ -252,8 +252,8 @@ namespace PPTCompareDLL.Diff
             if (fontSetting.FontSize != 0)
             {
                 // sz is in hundredths of a point, e.g. 12 pt becomes "1200".
-                var nize = fontSetting.FontSize * 100;
-                rPrNode.SetAttribute("sz", nize.ToString());
+                var size = fontSetting.FontSize * 100;
+                rPrNode.SetAttribute("sz", size.ToString());
             }
 
             // 太字

@@ -104,9 +104,9 @@ ret |= DiffResult.Resize;
             {
                 // 変更履歴の設定を行う
                 String currentUniqueRecordGuid = Guid.NewGuid().ToString();
-                String[] imgCoords1 = GetImgCoordinates(NewElement, OldElement);
-                DiffFlagSetting.RecordChangedInfo(imgCoords1[2], imgCoords1[3],
-                    imgCoords1[0], imgCoords1[1], mSlideId, currentUniqueRecordGuid, (ret & DiffResult.Resize) == DiffResult.Resize ? DiffResult.Resize : DiffResult.Move);
+                String[] imgCoords = GetImgCoordinates(NewElement, OldElement);
+                DiffFlagSetting.RecordChangedInfo(imgCoords[2], imgCoords[3],
+                    imgCoords[0], imgCoords[1], mSlideId, currentUniqueRecordGuid, (ret & DiffResult.Resize) == DiffResult.Resize ? DiffResult.Resize : DiffResult.Move);
 
                 return ret;
             }

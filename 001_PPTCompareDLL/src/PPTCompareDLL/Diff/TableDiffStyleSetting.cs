@@ -208,21 +208,21 @@ namespace PPTCompareDLL.Diff
             // Rows are collected from the whole table, but cells only from direct children of each
             // row.
             var trNodeList = tblNode.SelectNodes(".//a:tr", NsMgr);
-            var maxIetr = 0;
+            var maxTcCount = 0;
             foreach (XmlNode tr in trNodeList)
             {
                 var thisRowList = tr.SelectNodes("a:tc", NsMgr);
-                if (maxIetr < thisRowList.Count)
+                if (maxTcCount < thisRowList.Count)
                 {
-                    maxIetr = thisRowList.Count;
+                    maxTcCount = thisRowList.Count;
                 }
             }
             // The array width is the widest row; in a narrower row the indexer returns null for
             // the missing positions.
-            var retTable = new XmlElement[trNodeList.Count, maxIetr];
+            var retTable = new XmlElement[trNodeList.Count, maxTcCount];
             for (var i = 0; i < trNodeList.Count; i++)
             {
-                for (var j = 0; j < maxIetr; j++)
+                for (var j = 0; j < maxTcCount; j++)
                 {
                     retTable[i, j] = trNodeList[i].SelectNodes("a:tc", NsMgr)[j] as XmlElement;
                 }
