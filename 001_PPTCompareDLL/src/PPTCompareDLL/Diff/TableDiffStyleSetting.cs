@@ -177,25 +177,25 @@ namespace PPTCompareDLL.Diff
         /// <returns></returns>
         private XmlElement GetLastTcNode(XmlElement[,] table, int y, int x)
         {
-            // The parameters are swapped into xt (row) and yt (column). This walks up through
+            // The parameters are copied into yt (row) and xt (column). This walks up through
             // vMerge and left through hMerge until it reaches a cell with neither attribute, the
             // visible cell that covers this position.
-            var xt = y;
-            var yt = x;
-            while (table[xt, yt].HasAttribute("vMerge") || table[xt, yt].HasAttribute("hMerge"))
+            var yt = y;
+            var xt = x;
+            while (table[yt, xt].HasAttribute("vMerge") || table[yt, xt].HasAttribute("hMerge"))
             {
 
-                if (table[xt, yt].HasAttribute("vMerge"))
-                {
-                    xt--;
-                }
-
-                if (table[xt, yt].HasAttribute("hMerge"))
+                if (table[yt, xt].HasAttribute("vMerge"))
                 {
                     yt--;
                 }
+
+                if (table[yt, xt].HasAttribute("hMerge"))
+                {
+                    xt--;
+                }
             }
-            return table[xt, yt];
+            return table[yt, xt];
         }
 
         /// <summary>
