@@ -71,10 +71,10 @@ namespace PPTCompareDLL.Diff
 
             // 处理p:xfrm
             // 处理a:custGeom和a:prstGeom
-            var txBox = SetDiffStyle_TextBoxType(NewElement, OldElement);
-            diffInfo |= txBox;
+            var txBoxDiffInfo = SetDiffStyle_TextBoxType(NewElement, OldElement);
+            diffInfo |= txBoxDiffInfo;
             // Flags are recorded only when the box-type comparison reports exactly Change.
-            if (txBox != DiffResult.Change) return diffInfo;
+            if (txBoxDiffInfo != DiffResult.Change) return diffInfo;
             // One GUID ties the before and after flag records of this box together.
             var newGuid = System.Guid.NewGuid().ToString();
             // 设置枥外差分图片
