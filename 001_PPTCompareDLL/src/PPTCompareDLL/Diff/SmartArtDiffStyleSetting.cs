@@ -211,8 +211,8 @@ namespace PPTCompareDLL.Diff
                 return;
             }
 
-            // spPr is dereferenced without a check, so the data part must contain dgm:whole.
-            XmlElement spPr = element.SelectSingleNode(".//dgm:whole", NsMgr) as XmlElement;
+            // wholeElem is dereferenced without a check, so the data part must contain dgm:whole.
+            XmlElement wholeElem = element.SelectSingleNode(".//dgm:whole", NsMgr) as XmlElement;
 
             // Children that come before the outline in this order; the new a:ln goes after the
             // first found.
@@ -221,7 +221,7 @@ namespace PPTCompareDLL.Diff
             orderList.Add("cxnLst");
             orderList.Add("ptLst");
 
-            XmlElement outLine = spPr.SelectSingleNode(".//a:ln", NsMgr) as XmlElement;
+            XmlElement outLine = wholeElem.SelectSingleNode(".//a:ln", NsMgr) as XmlElement;
 
             // 元の外線設定はを削除する
             if (outLine != null)
@@ -232,7 +232,7 @@ namespace PPTCompareDLL.Diff
             XmlNode beforeNode = null;
             foreach (string nameOrder in orderList)
             {
-                beforeNode = spPr.SelectSingleNode(string.Format(".//{0}", nameOrder), NsMgr);
+                beforeNode = wholeElem.SelectSingleNode(string.Format(".//{0}", nameOrder), NsMgr);
                 if (beforeNode != null)
                 {
                     break;
@@ -242,24 +242,24 @@ namespace PPTCompareDLL.Diff
             if (beforeNode == null)
             {
                 //要素がひとつもない場合
-                if (spPr.FirstChild == null)
+                if (wholeElem.FirstChild == null)
                 {
-                    outLine = (XmlElement)spPr.AppendChild(
-                        spPr.OwnerDocument.CreateElement("a:ln", DiffDefineValue.MS_DRAWINGML_URI));
+                    outLine = (XmlElement)wholeElem.AppendChild(
+                        wholeElem.OwnerDocument.CreateElement("a:ln", DiffDefineValue.MS_DRAWINGML_URI));
                 }
                 else
                 {
                     //beforeNodeがない場合、要素の先頭に格納
-                    outLine = (XmlElement)spPr.InsertBefore(
-                        spPr.OwnerDocument.CreateElement("a:ln", DiffDefineValue.MS_DRAWINGML_URI),
-                        spPr.FirstChild);
+                    outLine = (XmlElement)wholeElem.InsertBefore(
+                        wholeElem.OwnerDocument.CreateElement("a:ln", DiffDefineValue.MS_DRAWINGML_URI),
+                        wholeElem.FirstChild);
                 }
             }
             else
             {
                 //beforeNodeがあれば、beforeNodeの後に格納
-                outLine = (XmlElement)spPr.InsertAfter(
-                    spPr.OwnerDocument.CreateElement("a:ln", DiffDefineValue.MS_DRAWINGML_URI),
+                outLine = (XmlElement)wholeElem.InsertAfter(
+                    wholeElem.OwnerDocument.CreateElement("a:ln", DiffDefineValue.MS_DRAWINGML_URI),
                     beforeNode);
             }
 
@@ -281,9 +281,9 @@ namespace PPTCompareDLL.Diff
                 if (fillNode == null)
                 {
                     fillNode = outLine.AppendChild(
-                        spPr.OwnerDocument.CreateElement("a:solidFill", DiffDefineValue.MS_DRAWINGML_URI));
+                        wholeElem.OwnerDocument.CreateElement("a:solidFill", DiffDefineValue.MS_DRAWINGML_URI));
                     colorElem = fillNode.AppendChild(
-                         spPr.OwnerDocument.CreateElement("a:srgbClr", DiffDefineValue.MS_DRAWINGML_URI))
+                         wholeElem.OwnerDocument.CreateElement("a:srgbClr", DiffDefineValue.MS_DRAWINGML_URI))
                          as XmlElement;
                 }
                 else
@@ -292,7 +292,7 @@ namespace PPTCompareDLL.Diff
                     if (colorElem == null)
                     {
                         colorElem = fillNode.AppendChild(
-                             spPr.OwnerDocument.CreateElement("a:srgbClr", DiffDefineValue.MS_DRAWINGML_URI))
+                             wholeElem.OwnerDocument.CreateElement("a:srgbClr", DiffDefineValue.MS_DRAWINGML_URI))
                             as XmlElement;
                     }
                 }
@@ -305,11 +305,11 @@ namespace PPTCompareDLL.Diff
             var lineType = GetLineTypeValue(settingData);
             // The search covers the whole dgm:whole subtree, so an existing prstDash elsewhere in
             // it is reused rather than one added under the new outline.
-            XmlElement linePresetDash = spPr.SelectSingleNode(".//a:prstDash", NsMgr) as XmlElement;
+            XmlElement linePresetDash = wholeElem.SelectSingleNode(".//a:prstDash", NsMgr) as XmlElement;
             if (linePresetDash == null)
             {
                 linePresetDash = (XmlElement)outLine.AppendChild(
-                     spPr.OwnerDocument.CreateElement("a:prstDash", DiffDefineValue.MS_DRAWINGML_URI));
+                     wholeElem.OwnerDocument.CreateElement("a:prstDash", DiffDefineValue.MS_DRAWINGML_URI));
             }
             linePresetDash.SetAttribute("val", lineType);
         }
