@@ -83,7 +83,7 @@ namespace PPTCompareDLL.Diff
                 SetDiffStyleForGraph(oldDoc.DocumentElement, this.DiffStyle.ChangeImage);
                 UpDateRelatedXml(oldDoc, rIdOfOldGraph);
 
-ret |= DiffResult.Resize;
+                ret |= DiffResult.Resize;
             }
             // 座標が違う場合
             if (!IsSameImg_Coordinates(NewElement, OldElement))
