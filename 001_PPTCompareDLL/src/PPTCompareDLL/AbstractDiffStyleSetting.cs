@@ -231,9 +231,9 @@ namespace PPTCompareDLL
             {
                 String tmpText = tNode.InnerText;
 
-                foreach (DiffRange rightDiff in leftDiffs)
+                foreach (DiffRange leftDiff in leftDiffs)
                 {
-                    if (rightDiff.IsInRange(st))
+                    if (leftDiff.IsInRange(st))
                     {
                         XmlElement rElem = tNode.ParentNode as XmlElement;
                         this.SetTextStyle(rElem, this.DiffStyle.AddFont);
@@ -244,10 +244,10 @@ namespace PPTCompareDLL
 
 
             // The old element is split and styled the same way, using the delete font.
-            foreach (DiffRange leftDiff in rightDiffs)
+            foreach (DiffRange rightDiff in rightDiffs)
             {
-                this.DivideRElem(oldElem, leftDiff.Start);
-                this.DivideRElem(oldElem, leftDiff.End);
+                this.DivideRElem(oldElem, rightDiff.Start);
+                this.DivideRElem(oldElem, rightDiff.End);
             }
 
             st = 0;
@@ -1053,8 +1053,7 @@ namespace PPTCompareDLL
             }
             else
             {
-                XmlNode tNode = spPrElem.OwnerDocument.CreateElement("a:ln", "http://schemas.openxmlformats.org/drawingml/2006/main");
-                elem = spPrElem.InsertAfter(tNode, tempNode) as XmlElement;
+                elem = spPrElem.InsertAfter(spPrElem.OwnerDocument.CreateElement("a:ln", "http://schemas.openxmlformats.org/drawingml/2006/main"), tempNode) as XmlElement;
             }
 
 
@@ -1181,8 +1180,7 @@ namespace PPTCompareDLL
             Uri slideDocUri = new Uri("c:" + SlideUrl, UriKind.Absolute);
             Uri targetUri = new Uri(slideDocUri, target);
 
-            XmlDocument targetDoc = PPTXmlAccessor.GetXmlDocumentFromCacheBlank(PPTFileName, targetUri.AbsolutePath.TrimStart('/').Substring(2));
-            return targetDoc;
+            return PPTXmlAccessor.GetXmlDocumentFromCacheBlank(PPTFileName, targetUri.AbsolutePath.TrimStart('/').Substring(2));
         }
 
         /// <summary>

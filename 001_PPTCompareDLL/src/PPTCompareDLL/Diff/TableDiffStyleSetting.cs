@@ -177,25 +177,25 @@ namespace PPTCompareDLL.Diff
         /// <returns></returns>
         private XmlElement GetLastTcNode(XmlElement[,] table, int y, int x)
         {
-            // The parameters are swapped into xt (row) and yt (column). This walks up through
+            // The parameters are copied into yt (row) and xt (column). This walks up through
             // vMerge and left through hMerge until it reaches a cell with neither attribute, the
             // visible cell that covers this position.
-            var xt = y;
-            var yt = x;
-            while (table[xt, yt].HasAttribute("vMerge") || table[xt, yt].HasAttribute("hMerge"))
+            var yt = y;
+            var xt = x;
+            while (table[yt, xt].HasAttribute("vMerge") || table[yt, xt].HasAttribute("hMerge"))
             {
 
-                if (table[xt, yt].HasAttribute("vMerge"))
-                {
-                    xt--;
-                }
-
-                if (table[xt, yt].HasAttribute("hMerge"))
+                if (table[yt, xt].HasAttribute("vMerge"))
                 {
                     yt--;
                 }
+
+                if (table[yt, xt].HasAttribute("hMerge"))
+                {
+                    xt--;
+                }
             }
-            return table[xt, yt];
+            return table[yt, xt];
         }
 
         /// <summary>
@@ -208,21 +208,21 @@ namespace PPTCompareDLL.Diff
             // Rows are collected from the whole table, but cells only from direct children of each
             // row.
             var trNodeList = tblNode.SelectNodes(".//a:tr", NsMgr);
-            var maxIetr = 0;
+            var maxTcCount = 0;
             foreach (XmlNode tr in trNodeList)
             {
                 var thisRowList = tr.SelectNodes("a:tc", NsMgr);
-                if (maxIetr < thisRowList.Count)
+                if (maxTcCount < thisRowList.Count)
                 {
-                    maxIetr = thisRowList.Count;
+                    maxTcCount = thisRowList.Count;
                 }
             }
             // The array width is the widest row; in a narrower row the indexer returns null for
             // the missing positions.
-            var retTable = new XmlElement[trNodeList.Count, maxIetr];
+            var retTable = new XmlElement[trNodeList.Count, maxTcCount];
             for (var i = 0; i < trNodeList.Count; i++)
             {
-                for (var j = 0; j < maxIetr; j++)
+                for (var j = 0; j < maxTcCount; j++)
                 {
                     retTable[i, j] = trNodeList[i].SelectNodes("a:tc", NsMgr)[j] as XmlElement;
                 }
