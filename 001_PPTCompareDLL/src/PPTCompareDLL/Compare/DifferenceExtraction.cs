@@ -171,16 +171,16 @@ namespace PPTCompareDLL.Compare
 
             XmlDocument thisSlideXmlDoc = PPTXmlAccessor.GetXmlDocumentFromCache(compareTablePath, slide);
             XmlElement thisSlideXmlDocRoot = thisSlideXmlDoc.DocumentElement;
-            XmlNodeList nodeListxfrmFirstLevel = thisSlideXmlDocRoot.GetElementsByTagName("xfrm", aNs);
-            XmlNodeList nodeListxfrmOfGrandChildren = thisSlideXmlDocRoot.GetElementsByTagName("xfrm", pNs);
+            XmlNodeList shapeXfrms = thisSlideXmlDocRoot.GetElementsByTagName("xfrm", aNs);
+            XmlNodeList graphicFrameXfrms = thisSlideXmlDocRoot.GetElementsByTagName("xfrm", pNs);
 
-            List<XmlNodeList> alllistNoteIggrageOfSingleSlide = new List<XmlNodeList>();
-            alllistNoteIggrageOfSingleSlide.Add(nodeListxfrmFirstLevel);
-            alllistNoteIggrageOfSingleSlide.Add(nodeListxfrmOfGrandChildren);
+            List<XmlNodeList> xfrmNodeList = new List<XmlNodeList>();
+            xfrmNodeList.Add(shapeXfrms);
+            xfrmNodeList.Add(graphicFrameXfrms);
 
-            foreach (XmlNodeList nodeListIggrageOfSingleSlide in alllistNoteIggrageOfSingleSlide)
+            foreach (XmlNodeList xfrms in xfrmNodeList)
             {
-                foreach (XmlNode xfrm in nodeListIggrageOfSingleSlide)
+                foreach (XmlNode xfrm in xfrms)
                 {
                     int absx = int.Parse(xfrm.FirstChild.Attributes["x"].Value);
                     int absy = int.Parse(xfrm.FirstChild.Attributes["y"].Value);
@@ -847,11 +847,11 @@ namespace PPTCompareDLL.Compare
                 XmlElement xmlRoot = xmlDoc.DocumentElement;
                 // Both DrawingML a:xfrm and PresentationML p:xfrm are scanned, because a
                 // graphicFrame carries its position in p:xfrm rather than a:xfrm.
-                XmlNodeList xfrmNeedless = xmlRoot.GetElementsByTagName("xfrm", aNs);
-                XmlNodeList xfrmGroupContent = xmlRoot.GetElementsByTagName("xfrm", pNs);
+                XmlNodeList shapeXfrms = xmlRoot.GetElementsByTagName("xfrm", aNs);
+                XmlNodeList graphicFrameXfrms = xmlRoot.GetElementsByTagName("xfrm", pNs);
                 List<XmlNodeList> xfrmNodeList = new List<XmlNodeList>();
-                xfrmNodeList.Add(xfrmNeedless);
-                xfrmNodeList.Add(xfrmGroupContent);
+                xfrmNodeList.Add(shapeXfrms);
+                xfrmNodeList.Add(graphicFrameXfrms);
                 foreach (var xfrms in xfrmNodeList)
                 {
                     foreach (XmlNode xfrm in xfrms)
