@@ -1272,16 +1272,16 @@ namespace PPTCompareDLL.Compare
                                 foreach (var item in newTextbox)
                                 {
                                     string newTextBoxName = item.Value;
-                                    XmlNodeList textNow3 = Util.SelectNodesByXmlPath(item.Key, ".//a:t");
+                                    XmlNodeList textNow1 = Util.SelectNodesByXmlPath(item.Key, ".//a:t");
                                     string text1 = "";
-                                    foreach (XmlNode item1 in textNow3)
+                                    foreach (XmlNode item1 in textNow1)
                                     {
                                         text1 += item1.InnerText;
                                     }
 
-                                    double[] leftXY3 = GetCoordinateValueByEntityElem(Util.SelectNodeByXmlPath(item.Key, ".//a:xfrm"));//左边
-                                    XmlNode xfrm3 = Util.SelectNodeByXmlPath(item.Key, ".//a:xfrm");
-                                    double areaNew = double.Parse(xfrm3.ChildNodes[1].Attributes["cx"].Value) * double.Parse(xfrm3.ChildNodes[1].Attributes["cy"].Value);
+                                    double[] leftXY = GetCoordinateValueByEntityElem(Util.SelectNodeByXmlPath(item.Key, ".//a:xfrm"));//左边
+                                    XmlNode leftXfrm = Util.SelectNodeByXmlPath(item.Key, ".//a:xfrm");
+                                    double areaNew = double.Parse(leftXfrm.ChildNodes[1].Attributes["cx"].Value) * double.Parse(leftXfrm.ChildNodes[1].Attributes["cy"].Value);
                                     XmlNode resultNode = null;
                                     double fdiff = 0, ddiff = 0, adiff = 0;
                                     string[] arrayNew = newTextBoxName.Split(' ');
@@ -1289,38 +1289,38 @@ namespace PPTCompareDLL.Compare
 
                                     foreach (var item1 in oldTextbox)
                                     {
-                                        string leftpairName1 = item1.Value;
-                                        string[] arrayOld = leftpairName1.Split(' ');
-                                        bool flag = false;
+                                        string oldTextBoxName = item1.Value;
+                                        string[] arrayOld = oldTextBoxName.Split(' ');
+                                        bool bothNamesTwoWords = false;
                                         // When both names split into exactly two words, the
                                         // candidate is considered even if its name differs or it
                                         // is already paired.
-                                        if (arrayNew.Length == 2 && arrayOld.Length == 2) { flag = true; }
-                                        if ((item1.Value == newTextBoxName && !itmedOldRightList.Contains(item1.Key)) || flag)
+                                        if (arrayNew.Length == 2 && arrayOld.Length == 2) { bothNamesTwoWords = true; }
+                                        if ((item1.Value == newTextBoxName && !itmedOldRightList.Contains(item1.Key)) || bothNamesTwoWords)
                                         {
 
                                             Count++;
 
-                                            XmlNodeList textNow1 = Util.SelectNodesByXmlPath(item1.Key, ".//a:t");
-                                            string text12 = "";
-                                            foreach (XmlNode item11 in textNow1)
+                                            XmlNodeList textNow2 = Util.SelectNodesByXmlPath(item1.Key, ".//a:t");
+                                            string text2 = "";
+                                            foreach (XmlNode item11 in textNow2)
                                             {
-                                                text12 += item11.InnerText;
+                                                text2 += item11.InnerText;
                                             }
-                                            double[] leftXY = GetCoordinateValueByEntityElem(Util.SelectNodeByXmlPath(item1.Key, ".//a:xfrm"));
-                                            XmlNode xfrm = Util.SelectNodeByXmlPath(item1.Key, ".//a:xfrm");
-                                            double area1 = double.Parse(xfrm.ChildNodes[1].Attributes["cx"].Value) * double.Parse(xfrm.ChildNodes[1].Attributes["cy"].Value);
-                                            StringDiffChecker diff1 = new StringDiffChecker(dataReader.MatchRate);
-                                            diff1.CheckDiff(text1, text12);
-                                            double rateNow = diff1.MatchRate;
+                                            double[] rightXY = GetCoordinateValueByEntityElem(Util.SelectNodeByXmlPath(item1.Key, ".//a:xfrm"));
+                                            XmlNode rightXfrm = Util.SelectNodeByXmlPath(item1.Key, ".//a:xfrm");
+                                            double areaOld = double.Parse(rightXfrm.ChildNodes[1].Attributes["cx"].Value) * double.Parse(rightXfrm.ChildNodes[1].Attributes["cy"].Value);
+                                            StringDiffChecker diff = new StringDiffChecker(dataReader.MatchRate);
+                                            diff.CheckDiff(text1, text2);
+                                            double rateNow = diff.MatchRate;
                                             if (Count == 1)
                                             {
                                                 fdiff = rateNow;
                                                 // col2Width is added to the left-side x so that both
                                                 // points are measured as if they were in the same
                                                 // column before taking the distance.
-                                                ddiff = GetDistanceOfTwoPoint(leftXY3[0] + tblSize["col2Width"], leftXY3[1], leftXY[0], leftXY[1]);
-                                                adiff = Math.Abs(areaNew - area1);
+                                                ddiff = GetDistanceOfTwoPoint(leftXY[0] + tblSize["col2Width"], leftXY[1], rightXY[0], rightXY[1]);
+                                                adiff = Math.Abs(areaNew - areaOld);
                                                 resultNode = item1.Key;
                                             }
                                             else
@@ -1332,23 +1332,23 @@ namespace PPTCompareDLL.Compare
                                                 if (rateNow > fdiff && rateNow != -1)
                                                 {
                                                     fdiff = rateNow;
-                                                    ddiff = GetDistanceOfTwoPoint(leftXY3[0] + tblSize["col2Width"], leftXY3[1], leftXY[0], leftXY[1]);
-                                                    adiff = Math.Abs(areaNew - area1);
+                                                    ddiff = GetDistanceOfTwoPoint(leftXY[0] + tblSize["col2Width"], leftXY[1], rightXY[0], rightXY[1]);
+                                                    adiff = Math.Abs(areaNew - areaOld);
                                                     resultNode = item1.Key;
                                                 }
                                                 else if (rateNow == fdiff)
                                                 {
                                                     // コストをマッチングのレートのほかに座標も考慮するよう変更
-                                                    if (GetDistanceOfTwoPoint(leftXY3[0] + tblSize["col2Width"], leftXY3[1], leftXY[0], leftXY[1]) < ddiff)
+                                                    if (GetDistanceOfTwoPoint(leftXY[0] + tblSize["col2Width"], leftXY[1], rightXY[0], rightXY[1]) < ddiff)
                                                     {
-                                                        ddiff = GetDistanceOfTwoPoint(leftXY3[0] + tblSize["col2Width"], leftXY3[1], leftXY[0], leftXY[1]);
-                                                        adiff = Math.Abs(areaNew - area1);
+                                                        ddiff = GetDistanceOfTwoPoint(leftXY[0] + tblSize["col2Width"], leftXY[1], rightXY[0], rightXY[1]);
+                                                        adiff = Math.Abs(areaNew - areaOld);
                                                         resultNode = item1.Key;
                                                     }
-                                                    else if (GetDistanceOfTwoPoint(leftXY3[0] + tblSize["col2Width"], leftXY3[1], leftXY[0], leftXY[1]) == ddiff
-                                                        && Math.Abs(areaNew - area1) < adiff)
+                                                    else if (GetDistanceOfTwoPoint(leftXY[0] + tblSize["col2Width"], leftXY[1], rightXY[0], rightXY[1]) == ddiff
+                                                        && Math.Abs(areaNew - areaOld) < adiff)
                                                     {
-                                                        adiff = Math.Abs(areaNew - area1);
+                                                        adiff = Math.Abs(areaNew - areaOld);
                                                         resultNode = item1.Key;
                                                     }
                                                 }
