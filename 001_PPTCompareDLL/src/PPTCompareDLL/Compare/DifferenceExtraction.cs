@@ -1410,8 +1410,8 @@ namespace PPTCompareDLL.Compare
                             List<XmlElement[]> lstPair = new List<XmlElement[]>();
                             if (ContentsCol2.Keys.Contains(imgFlag))
                             {
-                                List<XmlNode> remainingImageCol1 = new List<XmlNode>();
-                                List<XmlNode> remainingImageCol2 = new List<XmlNode>();
+                                List<XmlNode> visitedImageCol2 = new List<XmlNode>();
+                                List<XmlNode> pairedImageCol2 = new List<XmlNode>();
                                 foreach (XmlNode node in kvp.Value)
                                 {
                                     // Pictures are first grouped by identical image part target.
@@ -1464,7 +1464,7 @@ namespace PPTCompareDLL.Compare
                                                 // The ContentsCol2 pictures are collected here once
                                                 // per outer picture, so the list repeats them.
                                                 // Except below returns each leftover node only once.
-                                                remainingImageCol1.Add(node1);
+                                                visitedImageCol2.Add(node1);
                                             }
 
                                         }
@@ -1474,7 +1474,7 @@ namespace PPTCompareDLL.Compare
                                         foreach (KeyValuePair<XmlNode, Dictionary<string, double[]>> item in distanceSorted)
                                         {
                                             KeyValuePair<string, double[]> matchPic = item.Value.FirstOrDefault();
-                                            if (matchPic.Key == imagePath1 && !remainingImageCol2.Contains(item.Key))
+                                            if (matchPic.Key == imagePath1 && !pairedImageCol2.Contains(item.Key))
                                             {
                                                 distanceSortedMatched.Add(item.Key, item.Value.FirstOrDefault().Value);
                                             }
@@ -1492,7 +1492,7 @@ namespace PPTCompareDLL.Compare
                                             xmlArray[0] = node as XmlElement;
                                             xmlArray[1] = distanceSortedMatched.ElementAt(0).Key as XmlElement;
                                             lstPair.Add(xmlArray);
-                                            remainingImageCol2.Add(distanceSortedMatched.ElementAt(0).Key);
+                                            pairedImageCol2.Add(distanceSortedMatched.ElementAt(0).Key);
                                         }
                                         else if (distanceSortedMatched.Count > 1)
                                         {
@@ -1516,18 +1516,18 @@ namespace PPTCompareDLL.Compare
                                             // Among unpaired pictures with the same image, the
                                             // nearest one wins, and a tie goes to the closer area.
                                             int index = SelectTheRowOfTheMinValue(distanceArray);
-                                            if (!remainingImageCol2.Contains(distanceSortedMatched.ElementAt(index).Key))
+                                            if (!pairedImageCol2.Contains(distanceSortedMatched.ElementAt(index).Key))
                                             {
                                                 xmlArray[0] = node as XmlElement;
                                                 xmlArray[1] = distanceSortedMatched.ElementAt(index).Key as XmlElement;
                                                 lstPair.Add(xmlArray);
-                                                remainingImageCol2.Add(distanceSortedMatched.ElementAt(index).Key);
+                                                pairedImageCol2.Add(distanceSortedMatched.ElementAt(index).Key);
                                             }
                                         }
 
                                     }
                                 }
-                                IEnumerable<XmlNode> remaining = remainingImageCol1.Except(remainingImageCol2);
+                                IEnumerable<XmlNode> remaining = visitedImageCol2.Except(pairedImageCol2);
                                 foreach (var item in remaining)
                                 {
                                     XmlElement[] xmlArray1 = new XmlElement[2];
@@ -1741,7 +1741,7 @@ namespace PPTCompareDLL.Compare
                         if (kvp.Key == tableFlag)
                         {
                             List<XmlElement[]> lstPair = new List<XmlElement[]>();
-                            List<XmlNode> closedCol1 = new List<XmlNode>();
+                            List<XmlNode> pairedCol2 = new List<XmlNode>();
                             List<XmlNode> closedCol2 = new List<XmlNode>();
 
                             if (ContentsCol2.ContainsKey(tableFlag))
@@ -1776,26 +1776,26 @@ namespace PPTCompareDLL.Compare
                                     XmlNode lastResult = null;
                                     foreach (KeyValuePair<XmlNode, double> item in rateA)
                                     {
-                                        if (item.Value > max && item.Value >= dataReader.MatchRate / 100.0 && !closedCol1.Contains(item.Key))
+                                        if (item.Value > max && item.Value >= dataReader.MatchRate / 100.0 && !pairedCol2.Contains(item.Key))
                                         {
                                             max = item.Value;
                                             lastResult = item.Key;
                                         }
                                     }
-                                    // closedCol1 holds the ContentsCol2 tables that have been
-                                    // taken, despite its name. Tables never added to it are
-                                    // reported as unpaired afterwards.
+                                    // pairedCol2 holds the ContentsCol2 tables that have been
+                                    // taken. Tables never added to it are reported as unpaired
+                                    // afterwards.
                                     if (lastResult != null)
                                     {
-                                        closedCol1.Add(lastResult);
+                                        pairedCol2.Add(lastResult);
                                     }
                                     XmlElement[] xmlArray = new XmlElement[2];
                                     xmlArray[0] = node as XmlElement;
                                     xmlArray[1] = lastResult as XmlElement;
                                     lstPair.Add(xmlArray);
                                 }
-                                IEnumerable<XmlNode> mm = closedCol2.Except(closedCol1);
-                                foreach (var item in mm)
+                                IEnumerable<XmlNode> remaining = closedCol2.Except(pairedCol2);
+                                foreach (var item in remaining)
                                 {
                                     XmlElement[] xmlArray = new XmlElement[2];
                                     xmlArray[0] = null;
@@ -1834,20 +1834,20 @@ namespace PPTCompareDLL.Compare
                         if (kvp.Key == tableGraph)
                         {
                             toSkipVisitCol2.Add(tableGraph);
-                            List<XmlNode> placeholder = new List<XmlNode>();
+                            List<XmlNode> pairedCol2 = new List<XmlNode>();
                             foreach (XmlNode xmlNode1 in kvp.Value)
                             {
                                 string nodeName = Util.SelectNodeByXmlPath(xmlNode1, "./p:nvGraphicFramePr/p:cNvPr").Attributes["name"].Value;
-                                int iccnt = 0;
+                                int sameNameCount = 0;
                                 if (ContentsCol2.ContainsKey(tableGraph))
                                 {
-                                    bool jicchecked = false;
+                                    bool paired = false;
                                     foreach (XmlNode xmlNode2 in ContentsCol2[tableGraph])
                                     {
                                         string nodeName2 = Util.SelectNodeByXmlPath(xmlNode2, "./p:nvGraphicFramePr/p:cNvPr").Attributes["name"].Value;
                                         if (nodeName == nodeName2)
                                         {
-                                            iccnt += 1;
+                                            sameNameCount += 1;
                                             AbstractDiffStyleSetting tableGraph = null;
                                             if (dataReader.IsNewColumnLeft)
                                                 tableGraph = new ImageDiffStyleSetting(xmlNode1 as XmlElement, xmlNode2 as XmlElement, dataReader, customXml, compareTablePath, slide, slideId);
@@ -1855,8 +1855,8 @@ namespace PPTCompareDLL.Compare
                                                 tableGraph = new ImageDiffStyleSetting(xmlNode2 as XmlElement, xmlNode1 as XmlElement, dataReader, customXml, compareTablePath, slide, slideId);
                                             diffInfoAll.Add(tableGraph.SetDiffStyle());
 
-                                            jicchecked = true;
-                                            placeholder.Add(xmlNode2);
+                                            paired = true;
+                                            pairedCol2.Add(xmlNode2);
 
                                             break;
                                         }
@@ -1864,7 +1864,7 @@ namespace PPTCompareDLL.Compare
                                     }
                                     // No object with the same name exists on the other side, so
                                     // this object is reported alone.
-                                    if (iccnt == 0 && !jicchecked)
+                                    if (sameNameCount == 0 && !paired)
                                     {
                                         AbstractDiffStyleSetting tableGraph = null;
                                         if (dataReader.IsNewColumnLeft)
@@ -1889,7 +1889,7 @@ namespace PPTCompareDLL.Compare
                             {
                                 foreach (XmlNode xmlNode2 in ContentsCol2[tableGraph])
                                 {
-                                    if (!placeholder.Contains(xmlNode2))
+                                    if (!pairedCol2.Contains(xmlNode2))
                                     {
                                         AbstractDiffStyleSetting tableGraph1 = null;
                                         if (dataReader.IsNewColumnLeft)
