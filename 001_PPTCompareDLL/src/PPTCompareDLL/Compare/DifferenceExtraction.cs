@@ -98,7 +98,7 @@ namespace PPTCompareDLL.Compare
                 var arr = lstMatching[i].Split(',');
                 string slide = allSlidesPath[i];
                 XmlDocument xmlDoc = PPTXmlAccessor.GetXmlDocumentFromCache(compareTablePath, slide);
-                int j = i + 1;
+                int slideId = i + 1;
                 //新規追加のスライド
                 //削除となったスライド
                 if (IsAddOrDelete(arr, xmlDoc))
@@ -112,7 +112,7 @@ namespace PPTCompareDLL.Compare
                 Dictionary<string, List<XmlNode>> oldContents = contents[0];
                 Dictionary<string, List<XmlNode>> newContents = contents[1];
 
-                hasDiff |= CompareSlide(newContents, oldContents, xmlDoc, slide, j);
+                hasDiff |= CompareSlide(newContents, oldContents, xmlDoc, slide, slideId);
             }
             return hasDiff;
         }
@@ -349,14 +349,14 @@ namespace PPTCompareDLL.Compare
         /// <returns></returns>
         private List<string> GetDiffTextInfo(List<XmlNode> newNodeList, List<XmlNode> oldNodeList)
         {
-            List<string> allNodeIds = new List<string>();
+            List<string> newNodeIds = new List<string>();
 
             foreach (XmlNode xmlNode in newNodeList)
             {
                 // Text shapes are keyed by their cNvPr id, while the other kinds below are keyed
                 // by cNvPr name.
                 string id = Util.SelectNodeByXmlPath(xmlNode, ".//p:cNvPr").Attributes["id"].Value;
-                allNodeIds.Add(id);
+                newNodeIds.Add(id);
             }
 
             List<string> oldNodeIds = new List<string>();
@@ -366,7 +366,7 @@ namespace PPTCompareDLL.Compare
                 oldNodeIds.Add(id);
             }
 
-            return GetSlideInfoCommon(allNodeIds, oldNodeIds);
+            return GetSlideInfoCommon(newNodeIds, oldNodeIds);
         }
 
         /// <summary>
@@ -422,22 +422,22 @@ namespace PPTCompareDLL.Compare
         /// <returns></returns>
         private List<string> GetDiffImgInfo(List<XmlNode> newNodeList, List<XmlNode> oldNodeList)
         {
-            List<string> allNodeIds = new List<string>();
+            List<string> newNodeNames = new List<string>();
 
             foreach (XmlNode xmlNode in newNodeList)
             {
-                string id = Util.SelectNodeByXmlPath(xmlNode, ".//p:cNvPr").Attributes["name"].Value;
-                allNodeIds.Add(id);
+                string name = Util.SelectNodeByXmlPath(xmlNode, ".//p:cNvPr").Attributes["name"].Value;
+                newNodeNames.Add(name);
             }
 
-            List<string> oldNodeIds = new List<string>();
+            List<string> oldNodeNames = new List<string>();
             foreach (XmlNode xmlNode in oldNodeList)
             {
-                string id = Util.SelectNodeByXmlPath(xmlNode, ".//p:cNvPr").Attributes["name"].Value;
-                oldNodeIds.Add(id);
+                string name = Util.SelectNodeByXmlPath(xmlNode, ".//p:cNvPr").Attributes["name"].Value;
+                oldNodeNames.Add(name);
             }
 
-            return GetSlideInfoCommon(allNodeIds, oldNodeIds);
+            return GetSlideInfoCommon(newNodeNames, oldNodeNames);
         }
 
         /// <summary>
@@ -588,7 +588,7 @@ namespace PPTCompareDLL.Compare
             allIdUnion = newList.Union(oldList).ToList();
             allIdUnion.Sort();
 
-            List<string> ret1 = new List<string>();
+            List<string> ret = new List<string>();
             for (int i = 0; i < allIdUnion.Count; i++)
             {
                 string left = string.Empty;
@@ -610,10 +610,10 @@ namespace PPTCompareDLL.Compare
                     right = "-1";
                 }
 
-                ret1.Add(left + "," + right);
+                ret.Add(left + "," + right);
             }
 
-            return ret1;
+            return ret;
         }
 
         /// <summary>
@@ -1507,10 +1507,10 @@ namespace PPTCompareDLL.Compare
                                                 double aToCur = x_1 + tblSize["col2Width"], bToCur = y_1;
 
                                                 double xt = item.Value[0], yt = item.Value[1];
-                                                double h = GetDistanceOfTwoPoint(aToCur, bToCur, xt, yt);
-                                                double w = Math.Abs(item.Value[2] * item.Value[3] - cx_1 * cy_1);
-                                                distanceArray[toSettled][0] = h;
-                                                distanceArray[toSettled][1] = w;
+                                                double distance = GetDistanceOfTwoPoint(aToCur, bToCur, xt, yt);
+                                                double areaDiff = Math.Abs(item.Value[2] * item.Value[3] - cx_1 * cy_1);
+                                                distanceArray[toSettled][0] = distance;
+                                                distanceArray[toSettled][1] = areaDiff;
                                             }
 
                                             // Among unpaired pictures with the same image, the
@@ -1599,10 +1599,10 @@ namespace PPTCompareDLL.Compare
                                         double amcnt = ccnt / (imageName.Count > imageName1.Count ? imageName.Count : imageName1.Count);// 画像ファイル数の比率の高いほうを採用
 
 
-                                        double[] kk = new double[2];
-                                        kk[0] = diff.MatchRate;
-                                        kk[1] = amcnt;
-                                        smartArtDic.Add(node1, kk);
+                                        double[] rates = new double[2];
+                                        rates[0] = diff.MatchRate;
+                                        rates[1] = amcnt;
+                                        smartArtDic.Add(node1, rates);
                                         closedRightList.Add(node1);
                                     }
                                     double max_t = 0;
@@ -2336,7 +2336,7 @@ namespace PPTCompareDLL.Compare
             return ret;
         }
 
-        private void WriteTextToDiffCell(List<DiffResult> diffKinds, XmlDocument xmlDoc, string flag)
+        private void WriteTextToDiffCell(List<DiffResult> diffKinds, XmlDocument xmlDoc, string slideResult)
         {
             // The summary table is the top-level graphicFrame whose offset equals the one in the
             // table resource template. The first such frame wins.
@@ -2382,15 +2382,15 @@ namespace PPTCompareDLL.Compare
                 return;
             }
 
-            // The flag string must equal the DiffResult name exactly. Any other value, including
-            // empty, summarises diffKinds instead.
-            if (flag == "SlideAdd")
+            // The slideResult string must equal the DiffResult name exactly. Any other value,
+            // including empty, summarises diffKinds instead.
+            if (slideResult == "SlideAdd")
             {
                 DiffRowTextStyle ddrts = new DiffRowTextStyle(dataReader);
                 ddrts.SetStyleForDiffRowText(node, DiffResult.SlideAdd);
 
             }
-            else if (flag == "SlideDelete")
+            else if (slideResult == "SlideDelete")
             {
                 DiffRowTextStyle ddrts = new DiffRowTextStyle(dataReader);
                 ddrts.SetStyleForDiffRowText(node, DiffResult.SlideDelete);
