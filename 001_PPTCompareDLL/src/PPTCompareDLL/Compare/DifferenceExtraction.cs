@@ -594,7 +594,7 @@ namespace PPTCompareDLL.Compare
                 string left = string.Empty;
                 if (newList.Contains(allIdUnion[i]))
                 {
-                    left = allIdUnion[i].ToString();
+                    left = allIdUnion[i];
                 }
                 else
                 {
@@ -603,7 +603,7 @@ namespace PPTCompareDLL.Compare
                 string right = string.Empty;
                 if (oldList.Contains(allIdUnion[i]))
                 {
-                    right = allIdUnion[i].ToString();
+                    right = allIdUnion[i];
                 }
                 else
                 {
@@ -1001,9 +1001,9 @@ namespace PPTCompareDLL.Compare
 
                     }
                     if (dataReader.IsNewColumnLeft)
-                        WriteTextToDiffCell(null, xmlDoc, PPTCompareDLL.Enum.DiffResult.SlideDelete.ToString());
+                        WriteTextToDiffCell(null, xmlDoc, DiffResult.SlideDelete.ToString());
                     else
-                        WriteTextToDiffCell(null, xmlDoc, PPTCompareDLL.Enum.DiffResult.SlideAdd.ToString());
+                        WriteTextToDiffCell(null, xmlDoc, DiffResult.SlideAdd.ToString());
                 }
                 else if (ContentsCol2.Count == 0 && ContentsCol1.Count != 0)
                 {
@@ -1086,9 +1086,9 @@ namespace PPTCompareDLL.Compare
 
                     }
                     if (dataReader.IsNewColumnLeft)
-                        WriteTextToDiffCell(null, xmlDoc, PPTCompareDLL.Enum.DiffResult.SlideAdd.ToString());
+                        WriteTextToDiffCell(null, xmlDoc, DiffResult.SlideAdd.ToString());
                     else
-                        WriteTextToDiffCell(null, xmlDoc, PPTCompareDLL.Enum.DiffResult.SlideDelete.ToString());
+                        WriteTextToDiffCell(null, xmlDoc, DiffResult.SlideDelete.ToString());
                 }
                 else
                 {
@@ -1450,8 +1450,7 @@ namespace PPTCompareDLL.Compare
                                                 int fIndex = 0;
                                                 foreach (double upCoordinateNeedRound in GetCoordinateValueByEntityElem(nodeGetXfrm))
                                                 {
-                                                    double oMD = upCoordinateNeedRound;
-                                                    upCoordinateOrigin[fIndex++] = oMD;
+                                                    upCoordinateOrigin[fIndex++] = upCoordinateNeedRound;
                                                 }
 
                                                 upCoordinateOrigin[fIndex++] = double.Parse(nodeGetXfrm.ChildNodes[1].Attributes["cx"].Value);
