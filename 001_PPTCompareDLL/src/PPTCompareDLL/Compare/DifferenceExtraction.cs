@@ -98,7 +98,7 @@ namespace PPTCompareDLL.Compare
                 var arr = lstMatching[i].Split(',');
                 string slide = allSlidesPath[i];
                 XmlDocument xmlDoc = PPTXmlAccessor.GetXmlDocumentFromCache(compareTablePath, slide);
-                int j = i + 1;
+                int slideId = i + 1;
                 //新規追加のスライド
                 //削除となったスライド
                 if (IsAddOrDelete(arr, xmlDoc))
@@ -112,7 +112,7 @@ namespace PPTCompareDLL.Compare
                 Dictionary<string, List<XmlNode>> oldContents = contents[0];
                 Dictionary<string, List<XmlNode>> newContents = contents[1];
 
-                hasDiff |= CompareSlide(newContents, oldContents, xmlDoc, slide, j);
+                hasDiff |= CompareSlide(newContents, oldContents, xmlDoc, slide, slideId);
             }
             return hasDiff;
         }
@@ -171,16 +171,16 @@ namespace PPTCompareDLL.Compare
 
             XmlDocument thisSlideXmlDoc = PPTXmlAccessor.GetXmlDocumentFromCache(compareTablePath, slide);
             XmlElement thisSlideXmlDocRoot = thisSlideXmlDoc.DocumentElement;
-            XmlNodeList nodeListxfrmFirstLevel = thisSlideXmlDocRoot.GetElementsByTagName("xfrm", aNs);
-            XmlNodeList nodeListxfrmOfGrandChildren = thisSlideXmlDocRoot.GetElementsByTagName("xfrm", pNs);
+            XmlNodeList shapeXfrms = thisSlideXmlDocRoot.GetElementsByTagName("xfrm", aNs);
+            XmlNodeList graphicFrameXfrms = thisSlideXmlDocRoot.GetElementsByTagName("xfrm", pNs);
 
-            List<XmlNodeList> alllistNoteIggrageOfSingleSlide = new List<XmlNodeList>();
-            alllistNoteIggrageOfSingleSlide.Add(nodeListxfrmFirstLevel);
-            alllistNoteIggrageOfSingleSlide.Add(nodeListxfrmOfGrandChildren);
+            List<XmlNodeList> xfrmNodeList = new List<XmlNodeList>();
+            xfrmNodeList.Add(shapeXfrms);
+            xfrmNodeList.Add(graphicFrameXfrms);
 
-            foreach (XmlNodeList nodeListIggrageOfSingleSlide in alllistNoteIggrageOfSingleSlide)
+            foreach (XmlNodeList xfrms in xfrmNodeList)
             {
-                foreach (XmlNode xfrm in nodeListIggrageOfSingleSlide)
+                foreach (XmlNode xfrm in xfrms)
                 {
                     int absx = int.Parse(xfrm.FirstChild.Attributes["x"].Value);
                     int absy = int.Parse(xfrm.FirstChild.Attributes["y"].Value);
@@ -349,14 +349,14 @@ namespace PPTCompareDLL.Compare
         /// <returns></returns>
         private List<string> GetDiffTextInfo(List<XmlNode> newNodeList, List<XmlNode> oldNodeList)
         {
-            List<string> allNodeIds = new List<string>();
+            List<string> newNodeIds = new List<string>();
 
             foreach (XmlNode xmlNode in newNodeList)
             {
                 // Text shapes are keyed by their cNvPr id, while the other kinds below are keyed
                 // by cNvPr name.
                 string id = Util.SelectNodeByXmlPath(xmlNode, ".//p:cNvPr").Attributes["id"].Value;
-                allNodeIds.Add(id);
+                newNodeIds.Add(id);
             }
 
             List<string> oldNodeIds = new List<string>();
@@ -366,7 +366,7 @@ namespace PPTCompareDLL.Compare
                 oldNodeIds.Add(id);
             }
 
-            return GetSlideInfoCommon(allNodeIds, oldNodeIds);
+            return GetSlideInfoCommon(newNodeIds, oldNodeIds);
         }
 
         /// <summary>
@@ -422,22 +422,22 @@ namespace PPTCompareDLL.Compare
         /// <returns></returns>
         private List<string> GetDiffImgInfo(List<XmlNode> newNodeList, List<XmlNode> oldNodeList)
         {
-            List<string> allNodeIds = new List<string>();
+            List<string> newNodeNames = new List<string>();
 
             foreach (XmlNode xmlNode in newNodeList)
             {
-                string id = Util.SelectNodeByXmlPath(xmlNode, ".//p:cNvPr").Attributes["name"].Value;
-                allNodeIds.Add(id);
+                string name = Util.SelectNodeByXmlPath(xmlNode, ".//p:cNvPr").Attributes["name"].Value;
+                newNodeNames.Add(name);
             }
 
-            List<string> oldNodeIds = new List<string>();
+            List<string> oldNodeNames = new List<string>();
             foreach (XmlNode xmlNode in oldNodeList)
             {
-                string id = Util.SelectNodeByXmlPath(xmlNode, ".//p:cNvPr").Attributes["name"].Value;
-                oldNodeIds.Add(id);
+                string name = Util.SelectNodeByXmlPath(xmlNode, ".//p:cNvPr").Attributes["name"].Value;
+                oldNodeNames.Add(name);
             }
 
-            return GetSlideInfoCommon(allNodeIds, oldNodeIds);
+            return GetSlideInfoCommon(newNodeNames, oldNodeNames);
         }
 
         /// <summary>
@@ -588,13 +588,13 @@ namespace PPTCompareDLL.Compare
             allIdUnion = newList.Union(oldList).ToList();
             allIdUnion.Sort();
 
-            List<string> ret1 = new List<string>();
+            List<string> ret = new List<string>();
             for (int i = 0; i < allIdUnion.Count; i++)
             {
                 string left = string.Empty;
                 if (newList.Contains(allIdUnion[i]))
                 {
-                    left = allIdUnion[i].ToString();
+                    left = allIdUnion[i];
                 }
                 else
                 {
@@ -603,17 +603,17 @@ namespace PPTCompareDLL.Compare
                 string right = string.Empty;
                 if (oldList.Contains(allIdUnion[i]))
                 {
-                    right = allIdUnion[i].ToString();
+                    right = allIdUnion[i];
                 }
                 else
                 {
                     right = "-1";
                 }
 
-                ret1.Add(left + "," + right);
+                ret.Add(left + "," + right);
             }
 
-            return ret1;
+            return ret;
         }
 
         /// <summary>
@@ -847,11 +847,11 @@ namespace PPTCompareDLL.Compare
                 XmlElement xmlRoot = xmlDoc.DocumentElement;
                 // Both DrawingML a:xfrm and PresentationML p:xfrm are scanned, because a
                 // graphicFrame carries its position in p:xfrm rather than a:xfrm.
-                XmlNodeList xfrmNeedless = xmlRoot.GetElementsByTagName("xfrm", aNs);
-                XmlNodeList xfrmGroupContent = xmlRoot.GetElementsByTagName("xfrm", pNs);
+                XmlNodeList shapeXfrms = xmlRoot.GetElementsByTagName("xfrm", aNs);
+                XmlNodeList graphicFrameXfrms = xmlRoot.GetElementsByTagName("xfrm", pNs);
                 List<XmlNodeList> xfrmNodeList = new List<XmlNodeList>();
-                xfrmNodeList.Add(xfrmNeedless);
-                xfrmNodeList.Add(xfrmGroupContent);
+                xfrmNodeList.Add(shapeXfrms);
+                xfrmNodeList.Add(graphicFrameXfrms);
                 foreach (var xfrms in xfrmNodeList)
                 {
                     foreach (XmlNode xfrm in xfrms)
@@ -1001,9 +1001,9 @@ namespace PPTCompareDLL.Compare
 
                     }
                     if (dataReader.IsNewColumnLeft)
-                        WriteTextToDiffCell(null, xmlDoc, PPTCompareDLL.Enum.DiffResult.SlideDelete.ToString());
+                        WriteTextToDiffCell(null, xmlDoc, DiffResult.SlideDelete.ToString());
                     else
-                        WriteTextToDiffCell(null, xmlDoc, PPTCompareDLL.Enum.DiffResult.SlideAdd.ToString());
+                        WriteTextToDiffCell(null, xmlDoc, DiffResult.SlideAdd.ToString());
                 }
                 else if (ContentsCol2.Count == 0 && ContentsCol1.Count != 0)
                 {
@@ -1086,9 +1086,9 @@ namespace PPTCompareDLL.Compare
 
                     }
                     if (dataReader.IsNewColumnLeft)
-                        WriteTextToDiffCell(null, xmlDoc, PPTCompareDLL.Enum.DiffResult.SlideAdd.ToString());
+                        WriteTextToDiffCell(null, xmlDoc, DiffResult.SlideAdd.ToString());
                     else
-                        WriteTextToDiffCell(null, xmlDoc, PPTCompareDLL.Enum.DiffResult.SlideDelete.ToString());
+                        WriteTextToDiffCell(null, xmlDoc, DiffResult.SlideDelete.ToString());
                 }
                 else
                 {
@@ -1272,16 +1272,16 @@ namespace PPTCompareDLL.Compare
                                 foreach (var item in newTextbox)
                                 {
                                     string newTextBoxName = item.Value;
-                                    XmlNodeList textNow3 = Util.SelectNodesByXmlPath(item.Key, ".//a:t");
+                                    XmlNodeList textNow1 = Util.SelectNodesByXmlPath(item.Key, ".//a:t");
                                     string text1 = "";
-                                    foreach (XmlNode item1 in textNow3)
+                                    foreach (XmlNode item1 in textNow1)
                                     {
                                         text1 += item1.InnerText;
                                     }
 
-                                    double[] leftXY3 = GetCoordinateValueByEntityElem(Util.SelectNodeByXmlPath(item.Key, ".//a:xfrm"));//左边
-                                    XmlNode xfrm3 = Util.SelectNodeByXmlPath(item.Key, ".//a:xfrm");
-                                    double areaNew = double.Parse(xfrm3.ChildNodes[1].Attributes["cx"].Value) * double.Parse(xfrm3.ChildNodes[1].Attributes["cy"].Value);
+                                    double[] leftXY = GetCoordinateValueByEntityElem(Util.SelectNodeByXmlPath(item.Key, ".//a:xfrm"));//左边
+                                    XmlNode leftXfrm = Util.SelectNodeByXmlPath(item.Key, ".//a:xfrm");
+                                    double areaNew = double.Parse(leftXfrm.ChildNodes[1].Attributes["cx"].Value) * double.Parse(leftXfrm.ChildNodes[1].Attributes["cy"].Value);
                                     XmlNode resultNode = null;
                                     double fdiff = 0, ddiff = 0, adiff = 0;
                                     string[] arrayNew = newTextBoxName.Split(' ');
@@ -1289,38 +1289,38 @@ namespace PPTCompareDLL.Compare
 
                                     foreach (var item1 in oldTextbox)
                                     {
-                                        string leftpairName1 = item1.Value;
-                                        string[] arrayOld = leftpairName1.Split(' ');
-                                        bool flag = false;
+                                        string oldTextBoxName = item1.Value;
+                                        string[] arrayOld = oldTextBoxName.Split(' ');
+                                        bool bothNamesTwoWords = false;
                                         // When both names split into exactly two words, the
                                         // candidate is considered even if its name differs or it
                                         // is already paired.
-                                        if (arrayNew.Length == 2 && arrayOld.Length == 2) { flag = true; }
-                                        if ((item1.Value == newTextBoxName && !itmedOldRightList.Contains(item1.Key)) || flag)
+                                        if (arrayNew.Length == 2 && arrayOld.Length == 2) { bothNamesTwoWords = true; }
+                                        if ((item1.Value == newTextBoxName && !itmedOldRightList.Contains(item1.Key)) || bothNamesTwoWords)
                                         {
 
                                             Count++;
 
-                                            XmlNodeList textNow1 = Util.SelectNodesByXmlPath(item1.Key, ".//a:t");
-                                            string text12 = "";
-                                            foreach (XmlNode item11 in textNow1)
+                                            XmlNodeList textNow2 = Util.SelectNodesByXmlPath(item1.Key, ".//a:t");
+                                            string text2 = "";
+                                            foreach (XmlNode item11 in textNow2)
                                             {
-                                                text12 += item11.InnerText;
+                                                text2 += item11.InnerText;
                                             }
-                                            double[] leftXY = GetCoordinateValueByEntityElem(Util.SelectNodeByXmlPath(item1.Key, ".//a:xfrm"));
-                                            XmlNode xfrm = Util.SelectNodeByXmlPath(item1.Key, ".//a:xfrm");
-                                            double area1 = double.Parse(xfrm.ChildNodes[1].Attributes["cx"].Value) * double.Parse(xfrm.ChildNodes[1].Attributes["cy"].Value);
-                                            StringDiffChecker diff1 = new StringDiffChecker(dataReader.MatchRate);
-                                            diff1.CheckDiff(text1, text12);
-                                            double rateNow = diff1.MatchRate;
+                                            double[] rightXY = GetCoordinateValueByEntityElem(Util.SelectNodeByXmlPath(item1.Key, ".//a:xfrm"));
+                                            XmlNode rightXfrm = Util.SelectNodeByXmlPath(item1.Key, ".//a:xfrm");
+                                            double areaOld = double.Parse(rightXfrm.ChildNodes[1].Attributes["cx"].Value) * double.Parse(rightXfrm.ChildNodes[1].Attributes["cy"].Value);
+                                            StringDiffChecker diff = new StringDiffChecker(dataReader.MatchRate);
+                                            diff.CheckDiff(text1, text2);
+                                            double rateNow = diff.MatchRate;
                                             if (Count == 1)
                                             {
                                                 fdiff = rateNow;
                                                 // col2Width is added to the left-side x so that both
                                                 // points are measured as if they were in the same
                                                 // column before taking the distance.
-                                                ddiff = GetDistanceOfTwoPoint(leftXY3[0] + tblSize["col2Width"], leftXY3[1], leftXY[0], leftXY[1]);
-                                                adiff = Math.Abs(areaNew - area1);
+                                                ddiff = GetDistanceOfTwoPoint(leftXY[0] + tblSize["col2Width"], leftXY[1], rightXY[0], rightXY[1]);
+                                                adiff = Math.Abs(areaNew - areaOld);
                                                 resultNode = item1.Key;
                                             }
                                             else
@@ -1332,23 +1332,23 @@ namespace PPTCompareDLL.Compare
                                                 if (rateNow > fdiff && rateNow != -1)
                                                 {
                                                     fdiff = rateNow;
-                                                    ddiff = GetDistanceOfTwoPoint(leftXY3[0] + tblSize["col2Width"], leftXY3[1], leftXY[0], leftXY[1]);
-                                                    adiff = Math.Abs(areaNew - area1);
+                                                    ddiff = GetDistanceOfTwoPoint(leftXY[0] + tblSize["col2Width"], leftXY[1], rightXY[0], rightXY[1]);
+                                                    adiff = Math.Abs(areaNew - areaOld);
                                                     resultNode = item1.Key;
                                                 }
                                                 else if (rateNow == fdiff)
                                                 {
                                                     // コストをマッチングのレートのほかに座標も考慮するよう変更
-                                                    if (GetDistanceOfTwoPoint(leftXY3[0] + tblSize["col2Width"], leftXY3[1], leftXY[0], leftXY[1]) < ddiff)
+                                                    if (GetDistanceOfTwoPoint(leftXY[0] + tblSize["col2Width"], leftXY[1], rightXY[0], rightXY[1]) < ddiff)
                                                     {
-                                                        ddiff = GetDistanceOfTwoPoint(leftXY3[0] + tblSize["col2Width"], leftXY3[1], leftXY[0], leftXY[1]);
-                                                        adiff = Math.Abs(areaNew - area1);
+                                                        ddiff = GetDistanceOfTwoPoint(leftXY[0] + tblSize["col2Width"], leftXY[1], rightXY[0], rightXY[1]);
+                                                        adiff = Math.Abs(areaNew - areaOld);
                                                         resultNode = item1.Key;
                                                     }
-                                                    else if (GetDistanceOfTwoPoint(leftXY3[0] + tblSize["col2Width"], leftXY3[1], leftXY[0], leftXY[1]) == ddiff
-                                                        && Math.Abs(areaNew - area1) < adiff)
+                                                    else if (GetDistanceOfTwoPoint(leftXY[0] + tblSize["col2Width"], leftXY[1], rightXY[0], rightXY[1]) == ddiff
+                                                        && Math.Abs(areaNew - areaOld) < adiff)
                                                     {
-                                                        adiff = Math.Abs(areaNew - area1);
+                                                        adiff = Math.Abs(areaNew - areaOld);
                                                         resultNode = item1.Key;
                                                     }
                                                 }
@@ -1410,8 +1410,8 @@ namespace PPTCompareDLL.Compare
                             List<XmlElement[]> lstPair = new List<XmlElement[]>();
                             if (ContentsCol2.Keys.Contains(imgFlag))
                             {
-                                List<XmlNode> remainingImageCol1 = new List<XmlNode>();
-                                List<XmlNode> remainingImageCol2 = new List<XmlNode>();
+                                List<XmlNode> visitedImageCol2 = new List<XmlNode>();
+                                List<XmlNode> pairedImageCol2 = new List<XmlNode>();
                                 foreach (XmlNode node in kvp.Value)
                                 {
                                     // Pictures are first grouped by identical image part target.
@@ -1450,8 +1450,7 @@ namespace PPTCompareDLL.Compare
                                                 int fIndex = 0;
                                                 foreach (double upCoordinateNeedRound in GetCoordinateValueByEntityElem(nodeGetXfrm))
                                                 {
-                                                    double oMD = upCoordinateNeedRound;
-                                                    upCoordinateOrigin[fIndex++] = oMD;
+                                                    upCoordinateOrigin[fIndex++] = upCoordinateNeedRound;
                                                 }
 
                                                 upCoordinateOrigin[fIndex++] = double.Parse(nodeGetXfrm.ChildNodes[1].Attributes["cx"].Value);
@@ -1464,7 +1463,7 @@ namespace PPTCompareDLL.Compare
                                                 // The ContentsCol2 pictures are collected here once
                                                 // per outer picture, so the list repeats them.
                                                 // Except below returns each leftover node only once.
-                                                remainingImageCol1.Add(node1);
+                                                visitedImageCol2.Add(node1);
                                             }
 
                                         }
@@ -1474,7 +1473,7 @@ namespace PPTCompareDLL.Compare
                                         foreach (KeyValuePair<XmlNode, Dictionary<string, double[]>> item in distanceSorted)
                                         {
                                             KeyValuePair<string, double[]> matchPic = item.Value.FirstOrDefault();
-                                            if (matchPic.Key == imagePath1 && !remainingImageCol2.Contains(item.Key))
+                                            if (matchPic.Key == imagePath1 && !pairedImageCol2.Contains(item.Key))
                                             {
                                                 distanceSortedMatched.Add(item.Key, item.Value.FirstOrDefault().Value);
                                             }
@@ -1492,7 +1491,7 @@ namespace PPTCompareDLL.Compare
                                             xmlArray[0] = node as XmlElement;
                                             xmlArray[1] = distanceSortedMatched.ElementAt(0).Key as XmlElement;
                                             lstPair.Add(xmlArray);
-                                            remainingImageCol2.Add(distanceSortedMatched.ElementAt(0).Key);
+                                            pairedImageCol2.Add(distanceSortedMatched.ElementAt(0).Key);
                                         }
                                         else if (distanceSortedMatched.Count > 1)
                                         {
@@ -1507,27 +1506,27 @@ namespace PPTCompareDLL.Compare
                                                 double aToCur = x_1 + tblSize["col2Width"], bToCur = y_1;
 
                                                 double xt = item.Value[0], yt = item.Value[1];
-                                                double h = GetDistanceOfTwoPoint(aToCur, bToCur, xt, yt);
-                                                double w = Math.Abs(item.Value[2] * item.Value[3] - cx_1 * cy_1);
-                                                distanceArray[toSettled][0] = h;
-                                                distanceArray[toSettled][1] = w;
+                                                double distance = GetDistanceOfTwoPoint(aToCur, bToCur, xt, yt);
+                                                double areaDiff = Math.Abs(item.Value[2] * item.Value[3] - cx_1 * cy_1);
+                                                distanceArray[toSettled][0] = distance;
+                                                distanceArray[toSettled][1] = areaDiff;
                                             }
 
                                             // Among unpaired pictures with the same image, the
                                             // nearest one wins, and a tie goes to the closer area.
                                             int index = SelectTheRowOfTheMinValue(distanceArray);
-                                            if (!remainingImageCol2.Contains(distanceSortedMatched.ElementAt(index).Key))
+                                            if (!pairedImageCol2.Contains(distanceSortedMatched.ElementAt(index).Key))
                                             {
                                                 xmlArray[0] = node as XmlElement;
                                                 xmlArray[1] = distanceSortedMatched.ElementAt(index).Key as XmlElement;
                                                 lstPair.Add(xmlArray);
-                                                remainingImageCol2.Add(distanceSortedMatched.ElementAt(index).Key);
+                                                pairedImageCol2.Add(distanceSortedMatched.ElementAt(index).Key);
                                             }
                                         }
 
                                     }
                                 }
-                                IEnumerable<XmlNode> remaining = remainingImageCol1.Except(remainingImageCol2);
+                                IEnumerable<XmlNode> remaining = visitedImageCol2.Except(pairedImageCol2);
                                 foreach (var item in remaining)
                                 {
                                     XmlElement[] xmlArray1 = new XmlElement[2];
@@ -1599,10 +1598,10 @@ namespace PPTCompareDLL.Compare
                                         double amcnt = ccnt / (imageName.Count > imageName1.Count ? imageName.Count : imageName1.Count);// 画像ファイル数の比率の高いほうを採用
 
 
-                                        double[] kk = new double[2];
-                                        kk[0] = diff.MatchRate;
-                                        kk[1] = amcnt;
-                                        smartArtDic.Add(node1, kk);
+                                        double[] rates = new double[2];
+                                        rates[0] = diff.MatchRate;
+                                        rates[1] = amcnt;
+                                        smartArtDic.Add(node1, rates);
                                         closedRightList.Add(node1);
                                     }
                                     double max_t = 0;
@@ -1741,7 +1740,7 @@ namespace PPTCompareDLL.Compare
                         if (kvp.Key == tableFlag)
                         {
                             List<XmlElement[]> lstPair = new List<XmlElement[]>();
-                            List<XmlNode> closedCol1 = new List<XmlNode>();
+                            List<XmlNode> pairedCol2 = new List<XmlNode>();
                             List<XmlNode> closedCol2 = new List<XmlNode>();
 
                             if (ContentsCol2.ContainsKey(tableFlag))
@@ -1776,26 +1775,26 @@ namespace PPTCompareDLL.Compare
                                     XmlNode lastResult = null;
                                     foreach (KeyValuePair<XmlNode, double> item in rateA)
                                     {
-                                        if (item.Value > max && item.Value >= dataReader.MatchRate / 100.0 && !closedCol1.Contains(item.Key))
+                                        if (item.Value > max && item.Value >= dataReader.MatchRate / 100.0 && !pairedCol2.Contains(item.Key))
                                         {
                                             max = item.Value;
                                             lastResult = item.Key;
                                         }
                                     }
-                                    // closedCol1 holds the ContentsCol2 tables that have been
-                                    // taken, despite its name. Tables never added to it are
-                                    // reported as unpaired afterwards.
+                                    // pairedCol2 holds the ContentsCol2 tables that have been
+                                    // taken. Tables never added to it are reported as unpaired
+                                    // afterwards.
                                     if (lastResult != null)
                                     {
-                                        closedCol1.Add(lastResult);
+                                        pairedCol2.Add(lastResult);
                                     }
                                     XmlElement[] xmlArray = new XmlElement[2];
                                     xmlArray[0] = node as XmlElement;
                                     xmlArray[1] = lastResult as XmlElement;
                                     lstPair.Add(xmlArray);
                                 }
-                                IEnumerable<XmlNode> mm = closedCol2.Except(closedCol1);
-                                foreach (var item in mm)
+                                IEnumerable<XmlNode> remaining = closedCol2.Except(pairedCol2);
+                                foreach (var item in remaining)
                                 {
                                     XmlElement[] xmlArray = new XmlElement[2];
                                     xmlArray[0] = null;
@@ -1834,20 +1833,20 @@ namespace PPTCompareDLL.Compare
                         if (kvp.Key == tableGraph)
                         {
                             toSkipVisitCol2.Add(tableGraph);
-                            List<XmlNode> placeholder = new List<XmlNode>();
+                            List<XmlNode> pairedCol2 = new List<XmlNode>();
                             foreach (XmlNode xmlNode1 in kvp.Value)
                             {
                                 string nodeName = Util.SelectNodeByXmlPath(xmlNode1, "./p:nvGraphicFramePr/p:cNvPr").Attributes["name"].Value;
-                                int iccnt = 0;
+                                int sameNameCount = 0;
                                 if (ContentsCol2.ContainsKey(tableGraph))
                                 {
-                                    bool jicchecked = false;
+                                    bool paired = false;
                                     foreach (XmlNode xmlNode2 in ContentsCol2[tableGraph])
                                     {
                                         string nodeName2 = Util.SelectNodeByXmlPath(xmlNode2, "./p:nvGraphicFramePr/p:cNvPr").Attributes["name"].Value;
                                         if (nodeName == nodeName2)
                                         {
-                                            iccnt += 1;
+                                            sameNameCount += 1;
                                             AbstractDiffStyleSetting tableGraph = null;
                                             if (dataReader.IsNewColumnLeft)
                                                 tableGraph = new ImageDiffStyleSetting(xmlNode1 as XmlElement, xmlNode2 as XmlElement, dataReader, customXml, compareTablePath, slide, slideId);
@@ -1855,8 +1854,8 @@ namespace PPTCompareDLL.Compare
                                                 tableGraph = new ImageDiffStyleSetting(xmlNode2 as XmlElement, xmlNode1 as XmlElement, dataReader, customXml, compareTablePath, slide, slideId);
                                             diffInfoAll.Add(tableGraph.SetDiffStyle());
 
-                                            jicchecked = true;
-                                            placeholder.Add(xmlNode2);
+                                            paired = true;
+                                            pairedCol2.Add(xmlNode2);
 
                                             break;
                                         }
@@ -1864,7 +1863,7 @@ namespace PPTCompareDLL.Compare
                                     }
                                     // No object with the same name exists on the other side, so
                                     // this object is reported alone.
-                                    if (iccnt == 0 && !jicchecked)
+                                    if (sameNameCount == 0 && !paired)
                                     {
                                         AbstractDiffStyleSetting tableGraph = null;
                                         if (dataReader.IsNewColumnLeft)
@@ -1889,7 +1888,7 @@ namespace PPTCompareDLL.Compare
                             {
                                 foreach (XmlNode xmlNode2 in ContentsCol2[tableGraph])
                                 {
-                                    if (!placeholder.Contains(xmlNode2))
+                                    if (!pairedCol2.Contains(xmlNode2))
                                     {
                                         AbstractDiffStyleSetting tableGraph1 = null;
                                         if (dataReader.IsNewColumnLeft)
@@ -2336,7 +2335,7 @@ namespace PPTCompareDLL.Compare
             return ret;
         }
 
-        private void WriteTextToDiffCell(List<DiffResult> diffKinds, XmlDocument xmlDoc, string flag)
+        private void WriteTextToDiffCell(List<DiffResult> diffKinds, XmlDocument xmlDoc, string slideResult)
         {
             // The summary table is the top-level graphicFrame whose offset equals the one in the
             // table resource template. The first such frame wins.
@@ -2382,15 +2381,15 @@ namespace PPTCompareDLL.Compare
                 return;
             }
 
-            // The flag string must equal the DiffResult name exactly. Any other value, including
-            // empty, summarises diffKinds instead.
-            if (flag == "SlideAdd")
+            // The slideResult string must equal the DiffResult name exactly. Any other value,
+            // including empty, summarises diffKinds instead.
+            if (slideResult == "SlideAdd")
             {
                 DiffRowTextStyle ddrts = new DiffRowTextStyle(dataReader);
                 ddrts.SetStyleForDiffRowText(node, DiffResult.SlideAdd);
 
             }
-            else if (flag == "SlideDelete")
+            else if (slideResult == "SlideDelete")
             {
                 DiffRowTextStyle ddrts = new DiffRowTextStyle(dataReader);
                 ddrts.SetStyleForDiffRowText(node, DiffResult.SlideDelete);
