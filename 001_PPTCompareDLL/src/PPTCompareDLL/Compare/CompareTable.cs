@@ -629,11 +629,11 @@ namespace PPTCompareDLL.Compare
                                     {
                                         isFindRelationOfSlideAndLayout = true;
                                         // 获取形状位置和大小信息
-                                        XElement bnhChild = sldLayTexBox.Element(pNs + "spPr");
+                                        XElement layoutSpPr = sldLayTexBox.Element(pNs + "spPr");
 
-                                        if (bnhChild.HasElements && bnhChild.Descendants(aNs + "xfrm").Count() != 0)
+                                        if (layoutSpPr.HasElements && layoutSpPr.Descendants(aNs + "xfrm").Count() != 0)
                                         {
-                                            foreach (XNode childNode in bnhChild.Nodes())
+                                            foreach (XNode childNode in layoutSpPr.Nodes())
                                             {
                                                 textBoxChildrenElement.Add(childNode);
                                             }
@@ -849,11 +849,11 @@ namespace PPTCompareDLL.Compare
             IEnumerable<XElement> selText = Util.SelectElementsByPath(slideDoc.Root, pathText);
             if (selText.Count() != 0)
             {
-                foreach (XElement xmlEsteve in selText)
+                foreach (XElement shapeElement in selText)
                 {
                     // 储存文本框和形状的位置和大小信息
-                    XElement offElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:off");
-                    XElement extElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:ext");
+                    XElement offElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:off");
+                    XElement extElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:ext");
 
                     if (offElement != null && extElement != null)
                     {
@@ -883,11 +883,11 @@ namespace PPTCompareDLL.Compare
             selText = Util.SelectElementsByPath(slideDoc.Root, pathText);
             if (selText.Count() != 0)
             {
-                foreach (XElement xmlEsteve in selText)
+                foreach (XElement shapeElement in selText)
                 {
                     // 储存文本框和形状的位置和大小信息
-                    XElement offElement = Util.SelectElementByPath(xmlEsteve, "./p:grpSpPr/a:xfrm/a:off");
-                    XElement extElement = Util.SelectElementByPath(xmlEsteve, "./p:grpSpPr/a:xfrm/a:ext");
+                    XElement offElement = Util.SelectElementByPath(shapeElement, "./p:grpSpPr/a:xfrm/a:off");
+                    XElement extElement = Util.SelectElementByPath(shapeElement, "./p:grpSpPr/a:xfrm/a:ext");
 
                     if (offElement != null && extElement != null)
                     {
@@ -917,11 +917,11 @@ namespace PPTCompareDLL.Compare
             selText = Util.SelectElementsByPath(slideDoc.Root, pathText);
             if (selText.Count() != 0)
             {
-                foreach (XElement xmlEsteve in selText)
+                foreach (XElement shapeElement in selText)
                 {
                     // 储存图片和形状的位置和大小信息
-                    XElement offElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:off");
-                    XElement extElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:ext");
+                    XElement offElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:off");
+                    XElement extElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:ext");
 
                     if (offElement != null && extElement != null)
                     {
@@ -949,11 +949,11 @@ namespace PPTCompareDLL.Compare
             selText = Util.SelectElementsByPath(slideDoc.Root, pathText);
             if (selText.Count() != 0)
             {
-                foreach (XElement xmlEsteve in selText)
+                foreach (XElement shapeElement in selText)
                 {
                     // 储存组合形状和形状的位置和大小信息
-                    XElement offElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:off");
-                    XElement extElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:ext");
+                    XElement offElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:off");
+                    XElement extElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:ext");
 
                     if (offElement != null && extElement != null)
                     {
@@ -981,10 +981,10 @@ namespace PPTCompareDLL.Compare
             selText = Util.SelectElementsByPath(slideDoc.Root, pathText);
             if (selText.Count() != 0)
             {
-                foreach (XElement xmlEsteve in selText)
+                foreach (XElement shapeElement in selText)
                 {
-                    var xfrmOff = Util.SelectElementByPath(xmlEsteve, "./p:xfrm/a:off");
-                    var xfrmExt = Util.SelectElementByPath(xmlEsteve, "./p:xfrm/a:ext");
+                    var xfrmOff = Util.SelectElementByPath(shapeElement, "./p:xfrm/a:off");
+                    var xfrmExt = Util.SelectElementByPath(shapeElement, "./p:xfrm/a:ext");
                     if (xfrmOff != null && xfrmExt != null)
                     {
                         var strCooridateSize = new StringBuilder(64);
@@ -1010,13 +1010,13 @@ namespace PPTCompareDLL.Compare
             selText = Util.SelectElementsByPath(slideDoc.Root, pathText);
             if (selText.Count() != 0)
             {
-                foreach (XElement xmlEsteve in selText)
+                foreach (XElement shapeElement in selText)
                 {
                     // 储存表格的位置、列宽和行高信息
-                    var xfrmOff = Util.SelectElementByPath(xmlEsteve, "./p:xfrm/a:off");
-                    var xfrmExt = Util.SelectElementByPath(xmlEsteve, "./p:xfrm/a:ext");
-                    var tblGridCol = Util.SelectElementsByPath(xmlEsteve, "./a:graphic/a:graphicData/a:tbl/a:tblGrid/a:gridCol");
-                    var tabr = Util.SelectElementsByPath(xmlEsteve, "./a:graphic/a:graphicData/a:tbl/a:tr");
+                    var xfrmOff = Util.SelectElementByPath(shapeElement, "./p:xfrm/a:off");
+                    var xfrmExt = Util.SelectElementByPath(shapeElement, "./p:xfrm/a:ext");
+                    var tblGridCol = Util.SelectElementsByPath(shapeElement, "./a:graphic/a:graphicData/a:tbl/a:tblGrid/a:gridCol");
+                    var tabr = Util.SelectElementsByPath(shapeElement, "./a:graphic/a:graphicData/a:tbl/a:tr");
                     if (xfrmOff != null && xfrmExt != null)
                     {
                         StringBuilder widthList = new StringBuilder(256), heightList = new StringBuilder(256);
@@ -1051,11 +1051,11 @@ namespace PPTCompareDLL.Compare
             selText = Util.SelectElementsByPath(slideDoc.Root, pathText);
             if (selText.Count() != 0)
             {
-                foreach (XElement xmlEsteve in selText)
+                foreach (XElement shapeElement in selText)
                 {
                     // 储存CxnSp和形状的位置和大小信息
-                    XElement offElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:off");
-                    XElement extElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:ext");
+                    XElement offElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:off");
+                    XElement extElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:ext");
 
                     if (offElement != null && extElement != null)
                     {
