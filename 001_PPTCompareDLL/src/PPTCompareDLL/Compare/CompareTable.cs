@@ -2776,7 +2776,7 @@ namespace PPTCompareDLL.Compare
             //处理页的值，获取相应的匹配的新、旧页序号集合
             for(int i = 0;i<overallSims.Count;i++)
             {
-                bool rowValues = false;
+                bool rowMatched = false;
                 Dictionary<int ,double> result = new Dictionary<int, double>();
                 for(int j = 0;j<overallSims[i].Count;j++)
                 {
@@ -2797,11 +2797,11 @@ namespace PPTCompareDLL.Compare
                         }
                     }
 
-                    if (num == 0 && !rowValues && !slidesStatus.Contains(j))
+                    if (num == 0 && !rowMatched && !slidesStatus.Contains(j))
                     {
                         matchingNumList.Add(string.Format("{0},{1}", (i + 1).ToString(), (j + 1 + this.newSlideCounts).ToString()));
                         slidesStatus.Add(j);
-                        rowValues = true;
+                        rowMatched = true;
                     }
                     double sim0 = overallSims[i][j][0];
                     // A candidate needs most categories at or above the threshold, and also the
@@ -2811,7 +2811,7 @@ namespace PPTCompareDLL.Compare
                         result.Add(j, cnt);
                     }
                 }
-                if (!rowValues)
+                if (!rowMatched)
                 {
                     if (result.Count == 0)
                     {
@@ -2886,30 +2886,29 @@ namespace PPTCompareDLL.Compare
             }
 
             String tempString = "";
-            int tmp = 0;
+            int lastOldNum = 0;
             // Old numbers in pair order are grouped into consecutive runs. For example,
             // 11,12,13,15,14 becomes "11,12,13|15|14".
             foreach(string re in matchingNumList)
             {
-                String tttmpString = re;
-                int eventt = Int32.Parse(tttmpString.Split(',')[1]);
-                if (eventt == -1)
+                int oldNum = Int32.Parse(re.Split(',')[1]);
+                if (oldNum == -1)
 				{
 					continue;
 				}
 				
 				if (tempString.Length == 0) 
 				{
-					tempString += eventt;
-					tmp = Int32.Parse(eventt.ToString());
-				}else if ((Int32.Parse(eventt.ToString())==tmp+1))
+					tempString += oldNum;
+					lastOldNum = oldNum;
+				}else if ((oldNum==lastOldNum+1))
 				{
-					tempString += "," + eventt;
-					tmp = Int32.Parse(eventt.ToString());
+					tempString += "," + oldNum;
+					lastOldNum = oldNum;
 				}else
 				{
-					tempString += "|" + eventt;
-					tmp = Int32.Parse(eventt.ToString());
+					tempString += "|" + oldNum;
+					lastOldNum = oldNum;
 				}    
                }
 				String[] tempStringArray =tempString.Split('|');
@@ -2965,7 +2964,7 @@ namespace PPTCompareDLL.Compare
 				sameValueCount.Add(re, tmpCount);
 			}
 			int maxCount = 0;
-			int maxValue = -1;
+			int longestChain = -1;
 
 			// The chain covering the most old slides is kept. Old slides outside it are unpaired
 			// from their new slides, so the sequence stays in order.
@@ -2974,31 +2973,31 @@ namespace PPTCompareDLL.Compare
 				if(keyVal.Value > maxCount)
 				{
 					maxCount = keyVal.Value;
-					maxValue = keyVal.Key;
+					longestChain = keyVal.Key;
 				}
 			}
-			List<int> candidates = container[maxValue];
+			List<int> candidates = container[longestChain];
 	    	List<int> newValues = new List<int>() ;
 			for (int i = 0; i < matchingNumList.Count; i++)
 			{
 				string tmpStr = matchingNumList[i];
-				int tmpStr1 = Int32.Parse(tmpStr.Split(',')[0]);
-				int tmpStr2 = Int32.Parse(tmpStr.Split(',')[1]);
-				if (tmpStr2 != -1)
+				int newNum = Int32.Parse(tmpStr.Split(',')[0]);
+				int oldNum = Int32.Parse(tmpStr.Split(',')[1]);
+				if (oldNum != -1)
 				{
 					int tmpcnt = 0;
-					foreach (int valeve in candidates)
+					foreach (int runIndex in candidates)
 					{
-						if (Enumerable.Contains(tempIntArray[valeve], tmpStr2))
+						if (Enumerable.Contains(tempIntArray[runIndex], oldNum))
 						{
 							tmpcnt = 1;
 							break;
 						}
 					}
-					if (tmpcnt == 0 && tmpStr1 != -1)
+					if (tmpcnt == 0 && newNum != -1)
 					{
-						newValues.Add(tmpStr1);
-						matchingNumList[i] = "-1" + "," + tmpStr2;
+						newValues.Add(newNum);
+						matchingNumList[i] = "-1" + "," + oldNum;
 					}
 				}
 			}
