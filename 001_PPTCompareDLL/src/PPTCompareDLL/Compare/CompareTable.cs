@@ -1982,10 +1982,9 @@ namespace PPTCompareDLL.Compare
 
                     double tmpSumPicRelatedNum = 0;
 
-                    foreach (var keyValue in lstSimilarityOfImageScale)
+                    foreach (var imageScale in lstSimilarityOfImageScale)
                     {
-                        double curSim = keyValue;
-                        tmpSumPicRelatedNum += curSim;
+                        tmpSumPicRelatedNum += imageScale;
                     }
 
                     // Example: the new slide uses A once and B once, and the old slide uses A
@@ -2163,20 +2162,20 @@ namespace PPTCompareDLL.Compare
                     
 
                     // 计算出关联的图片
-                    int tmpT = 0;
+                    int sharedImageCount = 0;
                     foreach (string tmpStrSA in imageSA)
                     {
                         if (oldImageSA.Contains(tmpStrSA))
                         {
-                            tmpT++;
+                            sharedImageCount++;
                         }
                     }
                     
                     // The shared-image ratio is taken against the larger image count. For example,
                     // 2 shared images out of 3 and 4 give 0.5.
-                    double tmpG = tmpT / (double)(imageSA.Count > oldImageSA.Count ? imageSA.Count : oldImageSA.Count);
+                    double sharedImageRate = sharedImageCount / (double)(imageSA.Count > oldImageSA.Count ? imageSA.Count : oldImageSA.Count);
 
-                    sims.Add((simTemp + tmpG) / 2);
+                    sims.Add((simTemp + sharedImageRate) / 2);
                 }
                 similaritys.Add(sims);
             }
