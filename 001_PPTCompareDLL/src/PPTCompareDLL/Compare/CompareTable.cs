@@ -2564,14 +2564,14 @@ namespace PPTCompareDLL.Compare
                 matchIdandSldid.Add(x);
             }
 
-            List<string> newids = new List<string>();
+            List<string> unusedIds = new List<string>();
             foreach (XElement el in sldIdLst.Elements())
             {
                 // Slides no longer referenced by any pair were merged into another slide. Their
                 // part, their relationship file and their viewProps entry are deleted.
                 if(!curIdList.Contains(el.Attribute(rNs + "id").Value))
                 {
-                    newids.Add(el.Attribute(rNs + "id").Value);
+                    unusedIds.Add(el.Attribute(rNs + "id").Value);
                 }
             }
 
@@ -2580,22 +2580,22 @@ namespace PPTCompareDLL.Compare
                 el.Remove();
             }
  
-            foreach(string newid in newids)
+            foreach(string unusedId in unusedIds)
             {
                 var presPath = "/ppt/_rels/presentation.xml.rels";
-                var newplace = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, presPath);
+                var presRelXdoc = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, presPath);
                 string xePath = "";
-                string slidePath = "";
-                foreach (XElement xe in newplace.Root.Elements())
+                string slideRelPath = "";
+                foreach (XElement xe in presRelXdoc.Root.Elements())
                 {
-                    if (xe.Attribute("Id").Value == newid)
+                    if (xe.Attribute("Id").Value == unusedId)
                     {
                         xePath = string.Format(@"/ppt/slides/{0}", Path.GetFileName(xe.Attribute("Target").Value));
-                        slidePath = string.Format(@"/ppt/slides/_rels/{0}.rels", Path.GetFileName(xe.Attribute("Target").Value));
+                        slideRelPath = string.Format(@"/ppt/slides/_rels/{0}.rels", Path.GetFileName(xe.Attribute("Target").Value));
                     }
                 }
                 PPTXmlAccessor.DeleteXmlFromCacheAndFile(this.compareTablePath, xePath);
-                PPTXmlAccessor.DeleteXmlFromCacheAndFile(this.compareTablePath, slidePath);
+                PPTXmlAccessor.DeleteXmlFromCacheAndFile(this.compareTablePath, slideRelPath);
                 string viewPropsPath = @"/ppt/_rels/viewProps.xml.rels";
                 if (PackageUtility.IsPartExists(this.compareTablePath, viewPropsPath))
                 {
