@@ -420,10 +420,9 @@ namespace PPTCompareDLL.Compare
             // newSlideCounts + k, and every later index calculation relies on this layout.
             slideRng.Copy();
             newSlides.Paste(-1);
-            string mkString = "<NewOldCompare/>";
 
             // Marker part, found again after saving so the table geometry can be written into it.
-            newPre.CustomXMLParts.Add(mkString, System.Type.Missing);
+            newPre.CustomXMLParts.Add("<NewOldCompare/>", System.Type.Missing);
 
             // 重设页面尺寸（每磅12700 EMU）
             float width = (col1Width + col2Width + col3Width + col4Width) / 12700;
@@ -1289,9 +1288,7 @@ namespace PPTCompareDLL.Compare
                 // slide: it is shifted into the old column and given its own header table.
                 if (tmpIndexNewSlide < 0)
                 {
-                    string tempString1 = lstNewSlidePath[tmpIndexOldSlide];
-                    
-                    var newSlideRel1Path = "/ppt/slides/_rels/" + tempString1.Split('/').Last() + ".rels";
+                    var newSlideRel1Path = "/ppt/slides/_rels/" + lstNewSlidePath[tmpIndexOldSlide].Split('/').Last() + ".rels";
                     var pathXduc = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, newSlideRel1Path);
                     // vmlDrawing relationships are dropped. ToArray copies the list first, so
                     // removing elements does not disturb the loop.
@@ -1318,9 +1315,7 @@ namespace PPTCompareDLL.Compare
                 }
                 else if (tmpIndexOldSlide < 0)
                 {
-                    string tempString1 = lstNewSlidePath[tmpIndexNewSlide];
-                    
-                    var newSlideRel2Path = "/ppt/slides/_rels/" + tempString1.Split('/').Last() + ".rels";
+                    var newSlideRel2Path = "/ppt/slides/_rels/" + lstNewSlidePath[tmpIndexNewSlide].Split('/').Last() + ".rels";
                     var pathXduc = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, newSlideRel2Path);
                     foreach(var re in pathXduc.Root.Elements().ToArray())
                     {
@@ -1345,9 +1340,8 @@ namespace PPTCompareDLL.Compare
                 // The old slide's relationships are read so that every resource it references can
                 // be re-registered on the new slide. The old slide's shapes are moved onto that
                 // new slide.
-                string tempString2 = lstNewSlidePath[tmpIndexOldSlide];
                 // 获取旧文档此页的Relationship
-                var newSlideRel2Path1 = "/ppt/slides/_rels/" + tempString2.Split('/').Last() + ".rels"; 
+                var newSlideRel2Path1 = "/ppt/slides/_rels/" + lstNewSlidePath[tmpIndexOldSlide].Split('/').Last() + ".rels"; 
                 
                 var newSlideRelXduc = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, newSlideRel2Path1);
 
