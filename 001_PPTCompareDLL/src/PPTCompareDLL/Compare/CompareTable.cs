@@ -373,14 +373,14 @@ namespace PPTCompareDLL.Compare
             // 保存各个页的形状原始大小、位置信息
             foreach (Slide sd in pre.Slides)
             {
-                Dictionary<int, ShapeData> d = new Dictionary<int, ShapeData>();
+                Dictionary<int, ShapeData> slideInit = new Dictionary<int, ShapeData>();
                  foreach (Shape shp in sd.Shapes)
                  {
-                    ShapeData sett = new ShapeData(pre);
-                    sett.StoreData(shp);
-                    d.Add(shp.Id, sett);
+                    ShapeData shapeData = new ShapeData(pre);
+                    shapeData.StoreData(shp);
+                    slideInit.Add(shp.Id, shapeData);
                  }
-                 dictInit.Add(sd.SlideIndex , d);
+                 dictInit.Add(sd.SlideIndex , slideInit);
             }
 
             // Changing the page size makes PowerPoint rescale and move every shape. The data
@@ -3188,19 +3188,19 @@ namespace PPTCompareDLL.Compare
             // 添加Ole对象的保护机制
             string toChangeRelationShip = string.Format("/ppt/slides/_rels/{0}.rels", Path.GetFileName(newSlidePath));
 
-            XDocument adjusterNew = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, toChangeRelationShip);
+            XDocument newRelXdoc = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, toChangeRelationShip);
 
             XNamespace srcPkgRels = @"http://schemas.openxmlformats.org/package/2006/relationships";
 
             // 判断新幻灯片中是否有Ole元素
-            bool existFlag = false;
+            bool newHasOle = false;
             // 获取最大的Rid值
             int iRId = 0;
-            foreach (XElement xe in adjusterNew.Root.Elements(srcPkgRels + "Relationship"))
+            foreach (XElement xe in newRelXdoc.Root.Elements(srcPkgRels + "Relationship"))
             {
                 if (xe.Attribute("Type").Value == oleFlag)
                 {
-                    existFlag = true;
+                    newHasOle = true;
                 }
                 // Remove(0, 3) strips "rId", so all Ids must have that prefix or int.Parse throws.
                 iRId = int.Parse(xe.Attribute("Id").Value.Remove(0, 3)) > iRId
@@ -3223,18 +3223,18 @@ namespace PPTCompareDLL.Compare
             // 回溯源页，获取OLE对象
             string srcRelationShip = string.Format(@"/ppt/slides/_rels/{0}.rels", Path.GetFileName(oldSlidePath));
 
-            XDocument adjusterSrc = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, srcRelationShip);
-            List<XElement> srcalterSrc = new List<XElement>();
+            XDocument srcRelXdoc = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, srcRelationShip);
+            List<XElement> srcOleRels = new List<XElement>();
             XElement vmlElement = null;
 
             string vmlDrawingType = "http://schemas.openxmlformats.org/officeDocument/2006/relationships/vmlDrawing";
 
             // 取出源页中的资源文件映射关系
-            foreach (XElement xe in adjusterSrc.Root.Elements())
+            foreach (XElement xe in srcRelXdoc.Root.Elements())
             {
                 if (xe.Attribute("Type").Value == oleFlag)
                 {
-                    srcalterSrc.Add(xe);
+                    srcOleRels.Add(xe);
                 }
 
                 if (xe.Attribute("Type").Value == vmlDrawingType)
@@ -3243,24 +3243,24 @@ namespace PPTCompareDLL.Compare
                 }
             }
 
-            foreach (XElement xe in srcalterSrc)
+            foreach (XElement xe in srcOleRels)
             {
                 if (newInsertRel.ContainsKey(xe.Attribute("Id").Value))
                 {
                     oleDictionary[xe.Attribute("Id").Value].Attribute(rNs + "id").Value =
                         newInsertRel[xe.Attribute("Id").Value];
                     xe.Attribute("Id").Value = newInsertRel[xe.Attribute("Id").Value];
-                    adjusterNew.Root.Add(xe);
+                    newRelXdoc.Root.Add(xe);
                 }
             }
 
             // 保存对newSlidePath关系文件的更改
-            PPTXmlAccessor.WriteXDocumentToCache(adjusterNew, this.compareTablePath, toChangeRelationShip);
+            PPTXmlAccessor.WriteXDocumentToCache(newRelXdoc, this.compareTablePath, toChangeRelationShip);
 
-            if (!existFlag)
+            if (!newHasOle)
             {
                 vmlElement.Attribute("Id").Value = string.Format("rId{0}", ++iRId);
-                adjusterNew.Root.Add(vmlElement);
+                newRelXdoc.Root.Add(vmlElement);
                 return;
             }
 
@@ -3271,7 +3271,7 @@ namespace PPTCompareDLL.Compare
 
             // 获取新文档中对Drawing中Vml文件的指向
             vmlPath = null;
-            foreach (XElement xe in adjusterNew.Root.Elements())
+            foreach (XElement xe in newRelXdoc.Root.Elements())
             {
                 if (xe.Attribute("Type").Value == vmlDrawingType)
                 {
