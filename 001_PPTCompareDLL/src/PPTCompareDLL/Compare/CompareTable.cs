@@ -373,14 +373,14 @@ namespace PPTCompareDLL.Compare
             // 保存各个页的形状原始大小、位置信息
             foreach (Slide sd in pre.Slides)
             {
-                Dictionary<int, ShapeData> d = new Dictionary<int, ShapeData>();
+                Dictionary<int, ShapeData> slideInit = new Dictionary<int, ShapeData>();
                  foreach (Shape shp in sd.Shapes)
                  {
-                    ShapeData sett = new ShapeData(pre);
-                    sett.StoreData(shp);
-                    d.Add(shp.Id, sett);
+                    ShapeData shapeData = new ShapeData(pre);
+                    shapeData.StoreData(shp);
+                    slideInit.Add(shp.Id, shapeData);
                  }
-                 dictInit.Add(sd.SlideIndex , d);
+                 dictInit.Add(sd.SlideIndex , slideInit);
             }
 
             // Changing the page size makes PowerPoint rescale and move every shape. The data
@@ -420,10 +420,9 @@ namespace PPTCompareDLL.Compare
             // newSlideCounts + k, and every later index calculation relies on this layout.
             slideRng.Copy();
             newSlides.Paste(-1);
-            string mkString = "<NewOldCompare/>";
 
             // Marker part, found again after saving so the table geometry can be written into it.
-            newPre.CustomXMLParts.Add(mkString, System.Type.Missing);
+            newPre.CustomXMLParts.Add("<NewOldCompare/>", System.Type.Missing);
 
             // 重设页面尺寸（每磅12700 EMU）
             float width = (col1Width + col2Width + col3Width + col4Width) / 12700;
@@ -629,11 +628,11 @@ namespace PPTCompareDLL.Compare
                                     {
                                         isFindRelationOfSlideAndLayout = true;
                                         // 获取形状位置和大小信息
-                                        XElement bnhChild = sldLayTexBox.Element(pNs + "spPr");
+                                        XElement layoutSpPr = sldLayTexBox.Element(pNs + "spPr");
 
-                                        if (bnhChild.HasElements && bnhChild.Descendants(aNs + "xfrm").Count() != 0)
+                                        if (layoutSpPr.HasElements && layoutSpPr.Descendants(aNs + "xfrm").Count() != 0)
                                         {
-                                            foreach (XNode childNode in bnhChild.Nodes())
+                                            foreach (XNode childNode in layoutSpPr.Nodes())
                                             {
                                                 textBoxChildrenElement.Add(childNode);
                                             }
@@ -849,11 +848,11 @@ namespace PPTCompareDLL.Compare
             IEnumerable<XElement> selText = Util.SelectElementsByPath(slideDoc.Root, pathText);
             if (selText.Count() != 0)
             {
-                foreach (XElement xmlEsteve in selText)
+                foreach (XElement shapeElement in selText)
                 {
                     // 储存文本框和形状的位置和大小信息
-                    XElement offElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:off");
-                    XElement extElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:ext");
+                    XElement offElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:off");
+                    XElement extElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:ext");
 
                     if (offElement != null && extElement != null)
                     {
@@ -883,11 +882,11 @@ namespace PPTCompareDLL.Compare
             selText = Util.SelectElementsByPath(slideDoc.Root, pathText);
             if (selText.Count() != 0)
             {
-                foreach (XElement xmlEsteve in selText)
+                foreach (XElement shapeElement in selText)
                 {
                     // 储存文本框和形状的位置和大小信息
-                    XElement offElement = Util.SelectElementByPath(xmlEsteve, "./p:grpSpPr/a:xfrm/a:off");
-                    XElement extElement = Util.SelectElementByPath(xmlEsteve, "./p:grpSpPr/a:xfrm/a:ext");
+                    XElement offElement = Util.SelectElementByPath(shapeElement, "./p:grpSpPr/a:xfrm/a:off");
+                    XElement extElement = Util.SelectElementByPath(shapeElement, "./p:grpSpPr/a:xfrm/a:ext");
 
                     if (offElement != null && extElement != null)
                     {
@@ -917,11 +916,11 @@ namespace PPTCompareDLL.Compare
             selText = Util.SelectElementsByPath(slideDoc.Root, pathText);
             if (selText.Count() != 0)
             {
-                foreach (XElement xmlEsteve in selText)
+                foreach (XElement shapeElement in selText)
                 {
                     // 储存图片和形状的位置和大小信息
-                    XElement offElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:off");
-                    XElement extElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:ext");
+                    XElement offElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:off");
+                    XElement extElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:ext");
 
                     if (offElement != null && extElement != null)
                     {
@@ -949,11 +948,11 @@ namespace PPTCompareDLL.Compare
             selText = Util.SelectElementsByPath(slideDoc.Root, pathText);
             if (selText.Count() != 0)
             {
-                foreach (XElement xmlEsteve in selText)
+                foreach (XElement shapeElement in selText)
                 {
                     // 储存组合形状和形状的位置和大小信息
-                    XElement offElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:off");
-                    XElement extElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:ext");
+                    XElement offElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:off");
+                    XElement extElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:ext");
 
                     if (offElement != null && extElement != null)
                     {
@@ -981,10 +980,10 @@ namespace PPTCompareDLL.Compare
             selText = Util.SelectElementsByPath(slideDoc.Root, pathText);
             if (selText.Count() != 0)
             {
-                foreach (XElement xmlEsteve in selText)
+                foreach (XElement shapeElement in selText)
                 {
-                    var xfrmOff = Util.SelectElementByPath(xmlEsteve, "./p:xfrm/a:off");
-                    var xfrmExt = Util.SelectElementByPath(xmlEsteve, "./p:xfrm/a:ext");
+                    var xfrmOff = Util.SelectElementByPath(shapeElement, "./p:xfrm/a:off");
+                    var xfrmExt = Util.SelectElementByPath(shapeElement, "./p:xfrm/a:ext");
                     if (xfrmOff != null && xfrmExt != null)
                     {
                         var strCooridateSize = new StringBuilder(64);
@@ -1010,13 +1009,13 @@ namespace PPTCompareDLL.Compare
             selText = Util.SelectElementsByPath(slideDoc.Root, pathText);
             if (selText.Count() != 0)
             {
-                foreach (XElement xmlEsteve in selText)
+                foreach (XElement shapeElement in selText)
                 {
                     // 储存表格的位置、列宽和行高信息
-                    var xfrmOff = Util.SelectElementByPath(xmlEsteve, "./p:xfrm/a:off");
-                    var xfrmExt = Util.SelectElementByPath(xmlEsteve, "./p:xfrm/a:ext");
-                    var tblGridCol = Util.SelectElementsByPath(xmlEsteve, "./a:graphic/a:graphicData/a:tbl/a:tblGrid/a:gridCol");
-                    var tabr = Util.SelectElementsByPath(xmlEsteve, "./a:graphic/a:graphicData/a:tbl/a:tr");
+                    var xfrmOff = Util.SelectElementByPath(shapeElement, "./p:xfrm/a:off");
+                    var xfrmExt = Util.SelectElementByPath(shapeElement, "./p:xfrm/a:ext");
+                    var tblGridCol = Util.SelectElementsByPath(shapeElement, "./a:graphic/a:graphicData/a:tbl/a:tblGrid/a:gridCol");
+                    var tabr = Util.SelectElementsByPath(shapeElement, "./a:graphic/a:graphicData/a:tbl/a:tr");
                     if (xfrmOff != null && xfrmExt != null)
                     {
                         StringBuilder widthList = new StringBuilder(256), heightList = new StringBuilder(256);
@@ -1051,11 +1050,11 @@ namespace PPTCompareDLL.Compare
             selText = Util.SelectElementsByPath(slideDoc.Root, pathText);
             if (selText.Count() != 0)
             {
-                foreach (XElement xmlEsteve in selText)
+                foreach (XElement shapeElement in selText)
                 {
                     // 储存CxnSp和形状的位置和大小信息
-                    XElement offElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:off");
-                    XElement extElement = Util.SelectElementByPath(xmlEsteve, "./p:spPr/a:xfrm/a:ext");
+                    XElement offElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:off");
+                    XElement extElement = Util.SelectElementByPath(shapeElement, "./p:spPr/a:xfrm/a:ext");
 
                     if (offElement != null && extElement != null)
                     {
@@ -1289,9 +1288,7 @@ namespace PPTCompareDLL.Compare
                 // slide: it is shifted into the old column and given its own header table.
                 if (tmpIndexNewSlide < 0)
                 {
-                    string tempString1 = lstNewSlidePath[tmpIndexOldSlide];
-                    
-                    var newSlideRel1Path = "/ppt/slides/_rels/" + tempString1.Split('/').Last() + ".rels";
+                    var newSlideRel1Path = "/ppt/slides/_rels/" + lstNewSlidePath[tmpIndexOldSlide].Split('/').Last() + ".rels";
                     var pathXduc = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, newSlideRel1Path);
                     // vmlDrawing relationships are dropped. ToArray copies the list first, so
                     // removing elements does not disturb the loop.
@@ -1318,9 +1315,7 @@ namespace PPTCompareDLL.Compare
                 }
                 else if (tmpIndexOldSlide < 0)
                 {
-                    string tempString1 = lstNewSlidePath[tmpIndexNewSlide];
-                    
-                    var newSlideRel2Path = "/ppt/slides/_rels/" + tempString1.Split('/').Last() + ".rels";
+                    var newSlideRel2Path = "/ppt/slides/_rels/" + lstNewSlidePath[tmpIndexNewSlide].Split('/').Last() + ".rels";
                     var pathXduc = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, newSlideRel2Path);
                     foreach(var re in pathXduc.Root.Elements().ToArray())
                     {
@@ -1345,9 +1340,8 @@ namespace PPTCompareDLL.Compare
                 // The old slide's relationships are read so that every resource it references can
                 // be re-registered on the new slide. The old slide's shapes are moved onto that
                 // new slide.
-                string tempString2 = lstNewSlidePath[tmpIndexOldSlide];
                 // 获取旧文档此页的Relationship
-                var newSlideRel2Path1 = "/ppt/slides/_rels/" + tempString2.Split('/').Last() + ".rels"; 
+                var newSlideRel2Path1 = "/ppt/slides/_rels/" + lstNewSlidePath[tmpIndexOldSlide].Split('/').Last() + ".rels"; 
                 
                 var newSlideRelXduc = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, newSlideRel2Path1);
 
@@ -1982,10 +1976,9 @@ namespace PPTCompareDLL.Compare
 
                     double tmpSumPicRelatedNum = 0;
 
-                    foreach (var keyValue in lstSimilarityOfImageScale)
+                    foreach (var imageScale in lstSimilarityOfImageScale)
                     {
-                        double curSim = keyValue;
-                        tmpSumPicRelatedNum += curSim;
+                        tmpSumPicRelatedNum += imageScale;
                     }
 
                     // Example: the new slide uses A once and B once, and the old slide uses A
@@ -2163,20 +2156,20 @@ namespace PPTCompareDLL.Compare
                     
 
                     // 计算出关联的图片
-                    int tmpT = 0;
+                    int sharedImageCount = 0;
                     foreach (string tmpStrSA in imageSA)
                     {
                         if (oldImageSA.Contains(tmpStrSA))
                         {
-                            tmpT++;
+                            sharedImageCount++;
                         }
                     }
                     
                     // The shared-image ratio is taken against the larger image count. For example,
                     // 2 shared images out of 3 and 4 give 0.5.
-                    double tmpG = tmpT / (double)(imageSA.Count > oldImageSA.Count ? imageSA.Count : oldImageSA.Count);
+                    double sharedImageRate = sharedImageCount / (double)(imageSA.Count > oldImageSA.Count ? imageSA.Count : oldImageSA.Count);
 
-                    sims.Add((simTemp + tmpG) / 2);
+                    sims.Add((simTemp + sharedImageRate) / 2);
                 }
                 similaritys.Add(sims);
             }
@@ -2565,14 +2558,14 @@ namespace PPTCompareDLL.Compare
                 matchIdandSldid.Add(x);
             }
 
-            List<string> newids = new List<string>();
+            List<string> unusedIds = new List<string>();
             foreach (XElement el in sldIdLst.Elements())
             {
                 // Slides no longer referenced by any pair were merged into another slide. Their
                 // part, their relationship file and their viewProps entry are deleted.
                 if(!curIdList.Contains(el.Attribute(rNs + "id").Value))
                 {
-                    newids.Add(el.Attribute(rNs + "id").Value);
+                    unusedIds.Add(el.Attribute(rNs + "id").Value);
                 }
             }
 
@@ -2581,22 +2574,22 @@ namespace PPTCompareDLL.Compare
                 el.Remove();
             }
  
-            foreach(string newid in newids)
+            foreach(string unusedId in unusedIds)
             {
                 var presPath = "/ppt/_rels/presentation.xml.rels";
-                var newplace = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, presPath);
+                var presRelXdoc = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, presPath);
                 string xePath = "";
-                string slidePath = "";
-                foreach (XElement xe in newplace.Root.Elements())
+                string slideRelPath = "";
+                foreach (XElement xe in presRelXdoc.Root.Elements())
                 {
-                    if (xe.Attribute("Id").Value == newid)
+                    if (xe.Attribute("Id").Value == unusedId)
                     {
                         xePath = string.Format(@"/ppt/slides/{0}", Path.GetFileName(xe.Attribute("Target").Value));
-                        slidePath = string.Format(@"/ppt/slides/_rels/{0}.rels", Path.GetFileName(xe.Attribute("Target").Value));
+                        slideRelPath = string.Format(@"/ppt/slides/_rels/{0}.rels", Path.GetFileName(xe.Attribute("Target").Value));
                     }
                 }
                 PPTXmlAccessor.DeleteXmlFromCacheAndFile(this.compareTablePath, xePath);
-                PPTXmlAccessor.DeleteXmlFromCacheAndFile(this.compareTablePath, slidePath);
+                PPTXmlAccessor.DeleteXmlFromCacheAndFile(this.compareTablePath, slideRelPath);
                 string viewPropsPath = @"/ppt/_rels/viewProps.xml.rels";
                 if (PackageUtility.IsPartExists(this.compareTablePath, viewPropsPath))
                 {
@@ -2776,7 +2769,7 @@ namespace PPTCompareDLL.Compare
             //处理页的值，获取相应的匹配的新、旧页序号集合
             for(int i = 0;i<overallSims.Count;i++)
             {
-                bool rowValues = false;
+                bool rowMatched = false;
                 Dictionary<int ,double> result = new Dictionary<int, double>();
                 for(int j = 0;j<overallSims[i].Count;j++)
                 {
@@ -2797,11 +2790,11 @@ namespace PPTCompareDLL.Compare
                         }
                     }
 
-                    if (num == 0 && !rowValues && !slidesStatus.Contains(j))
+                    if (num == 0 && !rowMatched && !slidesStatus.Contains(j))
                     {
                         matchingNumList.Add(string.Format("{0},{1}", (i + 1).ToString(), (j + 1 + this.newSlideCounts).ToString()));
                         slidesStatus.Add(j);
-                        rowValues = true;
+                        rowMatched = true;
                     }
                     double sim0 = overallSims[i][j][0];
                     // A candidate needs most categories at or above the threshold, and also the
@@ -2811,7 +2804,7 @@ namespace PPTCompareDLL.Compare
                         result.Add(j, cnt);
                     }
                 }
-                if (!rowValues)
+                if (!rowMatched)
                 {
                     if (result.Count == 0)
                     {
@@ -2886,30 +2879,29 @@ namespace PPTCompareDLL.Compare
             }
 
             String tempString = "";
-            int tmp = 0;
+            int lastOldNum = 0;
             // Old numbers in pair order are grouped into consecutive runs. For example,
             // 11,12,13,15,14 becomes "11,12,13|15|14".
             foreach(string re in matchingNumList)
             {
-                String tttmpString = re;
-                int eventt = Int32.Parse(tttmpString.Split(',')[1]);
-                if (eventt == -1)
+                int oldNum = Int32.Parse(re.Split(',')[1]);
+                if (oldNum == -1)
 				{
 					continue;
 				}
 				
 				if (tempString.Length == 0) 
 				{
-					tempString += eventt;
-					tmp = Int32.Parse(eventt.ToString());
-				}else if ((Int32.Parse(eventt.ToString())==tmp+1))
+					tempString += oldNum;
+					lastOldNum = oldNum;
+				}else if ((oldNum==lastOldNum+1))
 				{
-					tempString += "," + eventt;
-					tmp = Int32.Parse(eventt.ToString());
+					tempString += "," + oldNum;
+					lastOldNum = oldNum;
 				}else
 				{
-					tempString += "|" + eventt;
-					tmp = Int32.Parse(eventt.ToString());
+					tempString += "|" + oldNum;
+					lastOldNum = oldNum;
 				}    
                }
 				String[] tempStringArray =tempString.Split('|');
@@ -2965,7 +2957,7 @@ namespace PPTCompareDLL.Compare
 				sameValueCount.Add(re, tmpCount);
 			}
 			int maxCount = 0;
-			int maxValue = -1;
+			int longestChain = -1;
 
 			// The chain covering the most old slides is kept. Old slides outside it are unpaired
 			// from their new slides, so the sequence stays in order.
@@ -2974,31 +2966,31 @@ namespace PPTCompareDLL.Compare
 				if(keyVal.Value > maxCount)
 				{
 					maxCount = keyVal.Value;
-					maxValue = keyVal.Key;
+					longestChain = keyVal.Key;
 				}
 			}
-			List<int> candidates = container[maxValue];
+			List<int> candidates = container[longestChain];
 	    	List<int> newValues = new List<int>() ;
 			for (int i = 0; i < matchingNumList.Count; i++)
 			{
 				string tmpStr = matchingNumList[i];
-				int tmpStr1 = Int32.Parse(tmpStr.Split(',')[0]);
-				int tmpStr2 = Int32.Parse(tmpStr.Split(',')[1]);
-				if (tmpStr2 != -1)
+				int newNum = Int32.Parse(tmpStr.Split(',')[0]);
+				int oldNum = Int32.Parse(tmpStr.Split(',')[1]);
+				if (oldNum != -1)
 				{
 					int tmpcnt = 0;
-					foreach (int valeve in candidates)
+					foreach (int runIndex in candidates)
 					{
-						if (Enumerable.Contains(tempIntArray[valeve], tmpStr2))
+						if (Enumerable.Contains(tempIntArray[runIndex], oldNum))
 						{
 							tmpcnt = 1;
 							break;
 						}
 					}
-					if (tmpcnt == 0 && tmpStr1 != -1)
+					if (tmpcnt == 0 && newNum != -1)
 					{
-						newValues.Add(tmpStr1);
-						matchingNumList[i] = "-1" + "," + tmpStr2;
+						newValues.Add(newNum);
+						matchingNumList[i] = "-1" + "," + oldNum;
 					}
 				}
 			}
@@ -3196,19 +3188,19 @@ namespace PPTCompareDLL.Compare
             // 添加Ole对象的保护机制
             string toChangeRelationShip = string.Format("/ppt/slides/_rels/{0}.rels", Path.GetFileName(newSlidePath));
 
-            XDocument adjusterNew = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, toChangeRelationShip);
+            XDocument newRelXdoc = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, toChangeRelationShip);
 
             XNamespace srcPkgRels = @"http://schemas.openxmlformats.org/package/2006/relationships";
 
             // 判断新幻灯片中是否有Ole元素
-            bool existFlag = false;
+            bool newHasOle = false;
             // 获取最大的Rid值
             int iRId = 0;
-            foreach (XElement xe in adjusterNew.Root.Elements(srcPkgRels + "Relationship"))
+            foreach (XElement xe in newRelXdoc.Root.Elements(srcPkgRels + "Relationship"))
             {
                 if (xe.Attribute("Type").Value == oleFlag)
                 {
-                    existFlag = true;
+                    newHasOle = true;
                 }
                 // Remove(0, 3) strips "rId", so all Ids must have that prefix or int.Parse throws.
                 iRId = int.Parse(xe.Attribute("Id").Value.Remove(0, 3)) > iRId
@@ -3231,18 +3223,18 @@ namespace PPTCompareDLL.Compare
             // 回溯源页，获取OLE对象
             string srcRelationShip = string.Format(@"/ppt/slides/_rels/{0}.rels", Path.GetFileName(oldSlidePath));
 
-            XDocument adjusterSrc = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, srcRelationShip);
-            List<XElement> srcalterSrc = new List<XElement>();
+            XDocument srcRelXdoc = PPTXmlAccessor.GetXDocumentFromCache(this.compareTablePath, srcRelationShip);
+            List<XElement> srcOleRels = new List<XElement>();
             XElement vmlElement = null;
 
             string vmlDrawingType = "http://schemas.openxmlformats.org/officeDocument/2006/relationships/vmlDrawing";
 
             // 取出源页中的资源文件映射关系
-            foreach (XElement xe in adjusterSrc.Root.Elements())
+            foreach (XElement xe in srcRelXdoc.Root.Elements())
             {
                 if (xe.Attribute("Type").Value == oleFlag)
                 {
-                    srcalterSrc.Add(xe);
+                    srcOleRels.Add(xe);
                 }
 
                 if (xe.Attribute("Type").Value == vmlDrawingType)
@@ -3251,24 +3243,24 @@ namespace PPTCompareDLL.Compare
                 }
             }
 
-            foreach (XElement xe in srcalterSrc)
+            foreach (XElement xe in srcOleRels)
             {
                 if (newInsertRel.ContainsKey(xe.Attribute("Id").Value))
                 {
                     oleDictionary[xe.Attribute("Id").Value].Attribute(rNs + "id").Value =
                         newInsertRel[xe.Attribute("Id").Value];
                     xe.Attribute("Id").Value = newInsertRel[xe.Attribute("Id").Value];
-                    adjusterNew.Root.Add(xe);
+                    newRelXdoc.Root.Add(xe);
                 }
             }
 
             // 保存对newSlidePath关系文件的更改
-            PPTXmlAccessor.WriteXDocumentToCache(adjusterNew, this.compareTablePath, toChangeRelationShip);
+            PPTXmlAccessor.WriteXDocumentToCache(newRelXdoc, this.compareTablePath, toChangeRelationShip);
 
-            if (!existFlag)
+            if (!newHasOle)
             {
                 vmlElement.Attribute("Id").Value = string.Format("rId{0}", ++iRId);
-                adjusterNew.Root.Add(vmlElement);
+                newRelXdoc.Root.Add(vmlElement);
                 return;
             }
 
@@ -3279,7 +3271,7 @@ namespace PPTCompareDLL.Compare
 
             // 获取新文档中对Drawing中Vml文件的指向
             vmlPath = null;
-            foreach (XElement xe in adjusterNew.Root.Elements())
+            foreach (XElement xe in newRelXdoc.Root.Elements())
             {
                 if (xe.Attribute("Type").Value == vmlDrawingType)
                 {
